@@ -1,0 +1,199 @@
+using Android.Content;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.Views;
+using Android.Widget;
+using AndroidX.ViewPager.Widget;
+using Google.Android.Material.BottomNavigation;
+using Google.Android.Material.Tabs;
+using DordaNor.Views;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xamarin.Forms.Platform.Android.AppCompat;
+using static Android.Views.View;
+using StateListDrawable = Android.Graphics.Drawables.StateListDrawable;
+using TabLayout = Google.Android.Material.Tabs.TabLayout;
+using View = Android.Views.View;
+using Color = Xamarin.Forms.Color;
+
+namespace DordaNor.Droid
+{
+    /// <summary>
+    /// Draws the bottom tab bar with custom per-state icons, no visible labels, and an enlarged
+    /// centre button.
+    /// </summary>
+    public class MLPTabbedPageRenderer : TabbedPageRenderer
+    {
+        MLPTabbedPageRenderer _instance;
+
+        private int i=0;
+        private int tabPositionIndex;
+        private int numTab;
+        private TabLayout tabLayout;
+        private ViewPager viewPager;
+        private TabbedPage tabbedPage;
+
+        private List<ImageView> tabbarIcons = new List<ImageView>();
+        private List<Drawable> unselectedTabbarIconResources = new List<Drawable>();
+        private List<Drawable> selectedTabbarIconResources = new List<Drawable>();
+
+        public MLPTabbedPageRenderer(Context context) : base(context)
+        {
+            SetWillNotDraw(false);
+
+           // Both icon lists are indexed by tab position and must hold exactly five entries in the
+           // same tab order, because TabChanged indexes them 0 to 4.
+           unselectedTabbarIconResources.Add(GetIconDrawable((FileImageSource)ImageSource.FromFile("menu_user_icon.png")));
+           unselectedTabbarIconResources.Add(GetIconDrawable((FileImageSource)ImageSource.FromFile("menu_contact_icon.png")));
+           unselectedTabbarIconResources.Add(GetIconDrawable((FileImageSource)ImageSource.FromFile("menu_home.png")));
+           unselectedTabbarIconResources.Add(GetIconDrawable((FileImageSource)ImageSource.FromFile("menu_settings_icon.png")));
+           unselectedTabbarIconResources.Add(GetIconDrawable((FileImageSource)ImageSource.FromFile("menu_exit_icon.png")));
+
+           selectedTabbarIconResources.Add(GetIconDrawable((FileImageSource)ImageSource.FromFile("menu_profile_icon_selected.png")));
+           selectedTabbarIconResources.Add(GetIconDrawable((FileImageSource)ImageSource.FromFile("menu_contact_form_icon_selected.png")));
+           selectedTabbarIconResources.Add(GetIconDrawable((FileImageSource)ImageSource.FromFile("menu_home_selected.png")));
+           selectedTabbarIconResources.Add(GetIconDrawable((FileImageSource)ImageSource.FromFile("menu_settings_icon_selected.png")));
+           selectedTabbarIconResources.Add(GetIconDrawable((FileImageSource)ImageSource.FromFile("menu_exit_icon_selected.png")));
+
+            _instance = this;
+
+        }
+
+        protected override void OnLayout(bool changed, int l, int t, int r, int b)
+        {
+            base.OnLayout(changed, l, t, r, b);
+            // Reapplies icons on every layout pass, so selected-state drawables survive the bar
+            // re-creating or resetting its icons.
+            TabChanged(new object(), new EventArgs());
+        }
+
+        void TabChanged(object o, EventArgs args)
+        {
+            // IndexOf returns -1 when the current page is not a child, in which case every tab
+            // shows its unselected icon.
+            var tabIndex = tabbedPage.Children.IndexOf(tabbedPage.CurrentPage);
+            numTab = tabIndex;
+
+            // Assumes five collected tab icons; fewer image views in the bar would throw on
+            // tabbarIcons[j].
+            for (int j = 0; j < 5; j++)
+            {
+                if (j != numTab)
+                {
+                    tabbarIcons[j].SetImageDrawable(unselectedTabbarIconResources[j]);
+                }
+                else
+                {
+                    tabbarIcons[j].SetImageDrawable(selectedTabbarIconResources[j]);
+                }
+            }
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<TabbedPage> e)
+        {
+            base.OnElementChanged(e);
+
+            Element.BackgroundColor = Color.White;
+            Element.BarBackgroundColor = Color.White;
+
+            tabbedPage = e.NewElement;
+            var all = GetAllChildViews(ViewGroup);
+
+            float dpi = Resources.DisplayMetrics.Density;
+            // Top padding of 9 dp converted to pixels with rounding, e.g. density 2.75 gives
+            // (int)(24.75 + 0.5) = 25 px.
+            int A = 9;
+            int B = (int)(A * dpi + 0.5f);
+
+            (e.NewElement as TabbedPage).CurrentPageChanged += TabChanged;
+
+            // The flattened list is in depth-first order, so image views arrive in tab order and
+            // the counter i numbers them from 1.
+            foreach (var v in all)
+            {
+                if (v is BottomNavigationItemView)
+                {
+                    var bottomTab = v as BottomNavigationItemView;
+                    bottomTab.SetPadding(bottomTab.PaddingLeft, B, bottomTab.PaddingRight, bottomTab.PaddingBottom);
+                    bottomTab.ScrollBarSize = 0;
+                }
+                else if (v is TextView)
+                {
+                    var text = v as TextView;
+                    // Labels are hidden by making their text transparent, which keeps their layout
+                    // space.
+                    text.SetTextColor(Android.Graphics.Color.Transparent);
+                }
+                else if (v is ViewPager)
+                {
+                    viewPager = v as ViewPager;
+                }
+                else if (v is ImageView)
+                {
+                    var v2 = v as ImageView;
+
+                    // i is a field and is never reset, so a second OnElementChanged would keep
+                    // counting and miss the third and fourth icons.
+                    i += 1;
+
+                    tabbarIcons.Add((ImageView)v);
+
+                    // The third icon is the home button: drawn 1.5 times larger and given its own
+                    // click listener.
+                    if (i == 3)
+                    {
+                        v2.ScaleX += (float)0.5;
+                        v2.ScaleY += (float)0.5;
+                        v2.SetColorFilter(Android.Graphics.Color.Transparent, PorterDuff.Mode.Darken);
+
+                        v2.SetOnClickListener(new MyMenuItemOnClickListener());
+                    }
+                    else
+                    {
+                        v2.SetColorFilter(Android.Graphics.Color.Transparent);
+                    }
+
+                    // The fourth icon is enlarged by a tenth on top of the shared handling above.
+                    if (i == 4)
+                    {
+                        v2.ScaleX += (float)0.1;
+                        v2.ScaleY += (float)0.1;
+                    }
+                }
+            }
+        }
+
+        public void onTabSelected(TabLayout.Tab tabLayout)
+        {
+            numTab = tabLayout.Position;
+        }
+
+        /// <summary>
+        /// Returns every descendant in depth-first order with each child before its own subtree; a
+        /// non-group view yields a list holding only itself.
+        /// </summary>
+        public List<View> GetAllChildViews(View view)
+        {
+            var vg = view as ViewGroup;
+            if (vg == null) { var p = new List<View>(); p.Add(view); return p; }
+            var result = new List<View>();
+            for (int i = 0; i < vg.ChildCount; i++)
+            {
+                var child = vg.GetChildAt(i);
+
+                var list = new List<View>();
+                list.Add(child);
+                var listOfChildren = list;
+                listOfChildren.AddRange(GetAllChildViews(child));
+
+                result.AddRange(listOfChildren);
+            }
+            // Distinct keeps the first occurrence, so the order is preserved.
+            return result.Distinct().ToList();
+        }
+    }
+}
