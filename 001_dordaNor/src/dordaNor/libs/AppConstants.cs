@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DordaNor.Models;
-using DordaNor.libs.Helper.SQLite;
 namespace DordaNor.libs
 {
     public class AppConstants

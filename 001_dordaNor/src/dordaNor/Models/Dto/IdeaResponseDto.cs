@@ -1,5 +1,3 @@
-using static DordaNor.libs.MobileHelper.MHStartHelper;
-
 namespace DordaNor.Models.Dto
 {
     /// <summary>

@@ -8,7 +8,7 @@ using DordaNor.Models.Dto;
 using DordaNor.Models.Dto.UserDto;
 using Flurl;
 using Flurl.Http;
-using idea.Helper;
+using DordaNor.libs.Helper;
 using Newtonsoft.Json;
 using System.Net.Http;
 

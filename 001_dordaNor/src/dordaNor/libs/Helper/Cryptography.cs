@@ -97,8 +97,14 @@ namespace DordaNor.libs.Helper
                             {
                                 // Plaintext is never longer than the ciphertext, so this buffer is
                                 // always large enough. Only decryptedByteCount bytes are decoded.
+                                // A read may return less than is left, so read until the stream ends.
                                 var plainTextBytes = new byte[cipherTextBytes.Length];
-                                var decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+                                var decryptedByteCount = 0;
+                                int readCount;
+                                while ((readCount = cryptoStream.Read(plainTextBytes, decryptedByteCount, plainTextBytes.Length - decryptedByteCount)) > 0)
+                                {
+                                    decryptedByteCount += readCount;
+                                }
                                 memoryStream.Close();
                                 cryptoStream.Close();
                                 return Encoding.UTF8.GetString(plainTextBytes, 0, decryptedByteCount);
