@@ -1,7 +1,8 @@
 using DordaNor.libs;
-using DordaNor.libs.AppConstants;
+using static DordaNor.libs.AppConstants;
 using DordaNor.libs.AppInterface;
 using DordaNor.libs.EnvController;
+using DordaNor.libs.Extensions;
 using DordaNor.Localization;
 using DordaNor.Views;
 using System;

@@ -103,7 +103,7 @@ namespace DordaNor
 
         public void CloseApp()
         {
-            DependencyService.Get<AppInterface.IDevice>().CloseXamarinApp();
+            DependencyService.Get<libs.AppInterface.IDevice>().CloseXamarinApp();
         }
 
         private async void CheckTenantInf()
@@ -151,7 +151,7 @@ namespace DordaNor
 
             if (string.IsNullOrEmpty(_username) == true || string.IsNullOrEmpty(_password) == true)
             {
-                DependencyService.Get<AppInterface.IMessage>().ShortAlert(MobileResource.AlanlarBosGecilemez);
+                DependencyService.Get<libs.AppInterface.IMessage>().ShortAlert(MobileResource.AlanlarBosGecilemez);
                 return;
             }
 
@@ -271,7 +271,7 @@ namespace DordaNor
         {
             if (AppSettings.DEVICETYPE == "ios")
             {
-                Application.Current.MainPage = new ShowHtmlContentPage(isUrl: true, url: (AppSettings.TENANTAPIBASEURL + "Account/Register"), pageTitle: MobileResource.UyeOl);
+                Application.Current.MainPage = new ShowHtmlContentPage(EnvConsts.HtmlContentType.None, true, AppSettings.TENANTAPIBASEURL + "Account/Register", MobileResource.UyeOl);
             }
             else
             {

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using DordaNor.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

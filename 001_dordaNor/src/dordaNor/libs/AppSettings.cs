@@ -230,6 +230,11 @@ namespace DordaNor.libs
             }
         }
 
+        /// <summary>
+        /// Name of the query parameter that carries USERID on GET service calls.
+        /// </summary>
+        public const string USERID_Key = "input.UserId";
+
         public static string USERPROFILEIMAGEBASE64STRING
         {
             get

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using DordaNor.Models.Dto;
 using DordaNor.Models.Dto.AccountDto;
-using DordaNor.Models.EnvAccount;
 using DordaNor.libs.EnvController;
 using DordaNor.libs.Extensions;
 using Xamarin.Essentials;

@@ -214,6 +214,15 @@ namespace DordaNor.libs.EnvController
         }
 
         /// <summary>
+        /// Same call with the query given as name/value pairs, e.g. ("input.UserId", 5) gives
+        /// "?input.UserId=5".
+        /// </summary>
+        public static Task<IdeaResponseDto<T>> GetFromIdeaService<T>(string serviceEndPoint, bool forceToken, int tryCount, int maxTryCount, params KeyValuePair<string, long>[] queryParams)
+        {
+            return GetFromIdeaService<T>(serviceEndPoint, forceToken, tryCount, maxTryCount, (Object)queryParams);
+        }
+
+        /// <summary>
         /// If postContentType matches neither branch, no request is sent and the empty result is
         /// returned.
         /// </summary>

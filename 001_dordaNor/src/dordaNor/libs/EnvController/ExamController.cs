@@ -19,7 +19,7 @@ namespace DordaNor.libs.EnvController
         public static async Task<IdeaResponseDto<List<ExamDtoForListView>>> GetActiveExams()
         {
             var resultTaskDto = new IdeaResponseDto<List<ExamDtoForListView>>();
-            var response = await EnvControllerBase.GetFromIdeaService<List<ExamDtoForListView>>("exam/GetMyExams", querys: new { UserId = AppSettings.USERID });
+            var response = await EnvControllerBase.GetFromIdeaService<List<ExamDtoForListView>>("exam/GetMyExams", queryParams: new { UserId = AppSettings.USERID });
             if (response.success)
             {
                 resultTaskDto = new IdeaResponseDto<List<ExamDtoForListView>>
@@ -37,7 +37,7 @@ namespace DordaNor.libs.EnvController
         }
         public static async Task<IdeaResponseDto<ExamDetailDto>> GetExamDetail(long ExamId)
         {
-            var response =  await EnvControllerBase.GetFromIdeaService<ExamDetailDto>("exam/GetExam",querys: new { ExamId });
+            var response =  await EnvControllerBase.GetFromIdeaService<ExamDetailDto>("exam/GetExam",queryParams: new { ExamId });
             if (response.success && response.result.ExamType != default(ExamConsts.ExamType))
             {
          

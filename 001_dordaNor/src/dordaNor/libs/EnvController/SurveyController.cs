@@ -1,10 +1,9 @@
-using DordaNor.libs.EnvController.Base;
 using DordaNor.Models.Dto.SurveyDto;
 using DordaNor.Models.Surveys;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using static EnvConsts;
+using static DordaNor.libs.EnvController.EnvConsts;
 
 namespace DordaNor.libs.EnvController
 {
@@ -18,7 +17,7 @@ namespace DordaNor.libs.EnvController
             responseSurveys = await EnvControllerBase.GetFromIdeaService<List<SurveyDto>>(
                "survey/GetMySurveys", false, 1, 2,
                new KeyValuePair<string, long>(AppSettings.USERID_Key, AppSettings.USERID),
-               new KeyValuePair<string, int>("input.Status", (int)surveysListStatus));
+               new KeyValuePair<string, long>("input.Status", (int)surveysListStatus));
 
             if (responseSurveys.success)
             {

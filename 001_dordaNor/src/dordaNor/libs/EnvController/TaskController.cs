@@ -1,4 +1,3 @@
-using DordaNor.libs.EnvController.Base;
 using DordaNor.Models.Dto.TaskDto;
 using DordaNor.Models.Tasks;
 using System;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
-using DordaNor.libs.EnvController.Base;
 using DordaNor.Models.EnvUsers;
 using HtmlAgilityPack;
 using Xamarin.Essentials;

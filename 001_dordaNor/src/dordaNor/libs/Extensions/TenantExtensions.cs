@@ -1,18 +1,17 @@
 using DordaNor.Models.Dto.AccountDto;
-using DordaNor.Models.EnvAccount;
 using DordaNor.libs.EnvController;
 using System;
 using static DordaNor.libs.AppConstants;
 
 namespace DordaNor.libs.Extensions
 {
-	public class TenantExtensions
+	public static class TenantExtensions
 	{
 		/// <summary>
 		/// Stores the tenant's identity and module flags in app settings; TenantId must have a
 		/// value or reading it throws.
 		/// </summary>
-		public static void SetTenantAppSettings(string _TenancyName, IsTenantAvailableOutput output)
+		public static void SetTenantAppSettings(this string _TenancyName, IsTenantAvailableOutput output)
 		{
 			AppSettings.TENANTNAME = _TenancyName;
 			AppSettings.TENANTID = output.TenantId.Value;

@@ -1,0 +1,9 @@
+namespace DordaNor.libs.AppInterface
+{
+    public interface IMessage
+    {
+        void LongAlert(string message);
+
+        void ShortAlert(string message);
+    }
+}

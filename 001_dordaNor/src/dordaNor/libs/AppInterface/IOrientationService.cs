@@ -1,0 +1,9 @@
+namespace DordaNor.libs.AppInterface
+{
+    public interface IOrientationService
+    {
+        void Landscape();
+
+        void Portrait();
+    }
+}

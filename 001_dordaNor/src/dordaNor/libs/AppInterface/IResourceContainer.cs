@@ -1,0 +1,7 @@
+namespace DordaNor.libs.AppInterface
+{
+    public interface IResourceContainer
+    {
+        string GetString(string key);
+    }
+}
