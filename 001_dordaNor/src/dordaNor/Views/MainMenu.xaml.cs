@@ -1,5 +1,6 @@
 using DordaNor.libs;
 using DordaNor.libs.EnvController;
+using DordaNor.libs.Extensions;
 using DordaNor.Models;
 using DordaNor.Models.Dto;
 using Plugin.Settings;
@@ -99,7 +100,7 @@ namespace DordaNor.Views
                 labelEmailAddress.Text = AppSettings.USEREMAILADDRESS;
                 // The stored picture is a Base64 string. When it yields no image source, the
                 // bundled default photo is shown instead.
-                imageProfile.Source = AppSettings.ProfilePicture.GetImageSourceFromBase64String();
+                imageProfile.Source = AppSettings.USERPROFILEIMAGEBASE64STRING.GetImageSourceFromBase64String();
                 if (imageProfile.Source == null)
                 {
                     imageProfile.Source = "user_profile_2.png";

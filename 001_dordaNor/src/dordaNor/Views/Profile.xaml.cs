@@ -4,8 +4,6 @@ using System.Linq;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using IdeaHelper.Models;
-using IdeaHelper.JsonConverters;
 using DordaNor.Views.UserPages;
 using DordaNor.Localization;
 using DordaNor.libs;
@@ -49,7 +47,7 @@ namespace DordaNor.Views
             loadingIndicator1.ShowIndicator = true;
             // The request runs on a worker thread; after the await, labels are set again from
             // AppSettings only on success, so on failure the cached values stay.
-            var outputResult = await Task.Run(() => EnvController.UserController.GetUserSimpleProfile());
+            var outputResult = await Task.Run(() => libs.EnvController.UserController.GetUserSimpleProfile());
             if (outputResult.success == true)
             {
                 LoadProfileInf();

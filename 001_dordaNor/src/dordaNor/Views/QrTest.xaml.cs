@@ -1,5 +1,4 @@
 using DordaNor.libs.AppInterface;
-using DordaNor.libs.Services;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

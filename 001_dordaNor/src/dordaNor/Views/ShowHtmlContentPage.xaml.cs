@@ -5,21 +5,16 @@ using DordaNor.libs.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using static DordaNor.libs.EnvController.EnvConsts;
-using RG.Ninepatch;
 using Plugin.DeviceInfo;
 using Microsoft.AspNetCore.Http.Features;
 using Xamarin.Essentials;
 using DordaNor.libs.AppInterface;
-using DordaNor.libs.AppConstants;
-using Plugin.Media;
-using Plugin.Media.Abstractions;
-using DordaNor.Classes;
+using static DordaNor.libs.AppConstants;
 using DordaNor.Localization;
 using DordaNor.Controls;
 using Flurl;
 using System.Net.Http;
 using Flurl.Http;
-using XamarinMadness;
 
 namespace DordaNor.Views
 {

@@ -26,7 +26,7 @@ namespace DordaNor.libs.EnvController
                 }
                 AppSettings.ADD_DATA(AppConstants.SettingConstants.EnvSettingsCacheKey, response.result);
             }
-            return resultTaskDto;
+            return response;
         }
     }
 }

@@ -5,13 +5,13 @@ using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
 using DordaNor.Models.EnvUsers;
+using DordaNor.libs.Extensions;
 using HtmlAgilityPack;
 using Xamarin.Essentials;
 
 using Flurl;
 using Newtonsoft.Json;
 using static DordaNor.libs.Exceptions.ExceptionHelper;
-using static EnvConsts;
 
 namespace DordaNor.libs.EnvController
 {
@@ -187,10 +187,11 @@ namespace DordaNor.libs.EnvController
                     if (resultModel.result.Succeeded)
                     {
                         var tokenModel = await EnvControllerBase.GetIdealEnvironmentAuthToken(
-                            new SigninDto { password = newPassword, usernameOrEmailAddress = AppSettings.USERNAME }, false);
+                            new SigninDto { password = newPassword, usernameOrEmailAddress = AppSettings.USERNAME }, true);
 
                         if (tokenModel.success)
                         {
+                            AppSettings.USERPASSWORD = newPassword;
                             AppSettings.USERACCESSTOKEN = tokenModel.result.accessToken;
                             resultDto.success = true;
                             resultDto.result = true;
