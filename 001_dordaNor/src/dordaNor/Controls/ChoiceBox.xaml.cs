@@ -1,4 +1,5 @@
 using System;
+using DordaNor.libs.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -27,9 +27,9 @@ namespace DordaNor.Controls {
         /// TwoWay by default, so bindings on these properties also write changes back to their
         /// source.
         /// </summary>
-        public static readonly BindableProperty NameProperty = BindableProperty.Create("ExamName", typeof(string), typeof(IdeaLesson), default(string), BindingMode.TwoWay);
-        public static readonly BindableProperty CategoryProperty = BindableProperty.Create("Category", typeof(string), typeof(IdeaLesson), default(string), BindingMode.TwoWay);
-        public static readonly BindableProperty DateProperty = BindableProperty.Create("Date", typeof(string), typeof(IdeaLesson), default(string), BindingMode.TwoWay);
+        public static readonly BindableProperty NameProperty = BindableProperty.Create("ExamName", typeof(string), typeof(IdeaExam), default(string), BindingMode.TwoWay);
+        public static readonly BindableProperty CategoryProperty = BindableProperty.Create("Category", typeof(string), typeof(IdeaExam), default(string), BindingMode.TwoWay);
+        public static readonly BindableProperty DateProperty = BindableProperty.Create("Date", typeof(string), typeof(IdeaExam), default(string), BindingMode.TwoWay);
 
         /// <summary>
         /// Each bindable value is copied straight into its label, so the card shows what was set

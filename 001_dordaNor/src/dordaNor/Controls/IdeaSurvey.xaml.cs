@@ -8,11 +8,11 @@ namespace DordaNor.Controls
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class IdeaSurvey : ContentView
     {
-        public static readonly BindableProperty NameProperty = BindableProperty.Create("SurveyName", typeof(string), typeof(IdeaLesson));
+        public static readonly BindableProperty NameProperty = BindableProperty.Create("SurveyName", typeof(string), typeof(IdeaSurvey));
 
-        public static readonly BindableProperty CategoryProperty = BindableProperty.Create("Category", typeof(string), typeof(IdeaLesson));
+        public static readonly BindableProperty CategoryProperty = BindableProperty.Create("Category", typeof(string), typeof(IdeaSurvey));
 
-        public static readonly BindableProperty DateProperty = BindableProperty.Create("Date", typeof(string), typeof(IdeaLesson));
+        public static readonly BindableProperty DateProperty = BindableProperty.Create("Date", typeof(string), typeof(IdeaSurvey));
 
         public string SurveyName
         {

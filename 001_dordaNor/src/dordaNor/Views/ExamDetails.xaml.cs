@@ -4,10 +4,6 @@ using Xamarin.Forms.Xaml;
 using DordaNor.Controls;
 using System.Net.Http;
 using System.Runtime.CompilerServices;
-using DordaNor.ViewModels;
-using Microcharts.Forms;
-using Microcharts;
-using SkiaSharp;
 
 namespace DordaNor.Views
 {

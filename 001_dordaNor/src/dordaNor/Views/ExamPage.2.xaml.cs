@@ -5,8 +5,6 @@ using DordaNor.libs.EnvController;
 using DordaNor.libs.Extensions;
 using DordaNor.Localization;
 using DordaNor.Models.Exams;
-using DordaNor.Models.Inputes;
-using Microcharts;
 using Newtonsoft.Json;
 using System;
 using System.Linq;
@@ -59,7 +57,7 @@ namespace DordaNor.Views
                 VerticalOptions=LayoutOptions.End,
                 HorizontalOptions = LayoutOptions.Center,
                 Style = (Style)Application.Current.Resources["buttonStyle"],
-                BorderColor = Color.FromHex(Application.Current.Resources["AppBorderColorLight"].ToString()),
+                BorderColor = (Color)Application.Current.Resources["AppBorderColorLight"],
                 Margin= new Thickness(0,16,0,0),
                 Padding = new Thickness(0)
             };

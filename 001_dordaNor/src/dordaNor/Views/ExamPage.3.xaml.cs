@@ -1,14 +1,14 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using DordaNor.libs.NorbevoController;
+using DordaNor.libs.EnvController;
 using DordaNor.libs.Extensions;
 using DordaNor.Models.Exams;
 using DordaNor.Views.ItemPlayer;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using DordaNor.Models.Dto;
-using static DordaNor.libs.NorbevoController.NorbevoConsts;
+using static DordaNor.libs.EnvController.EnvConsts;
 using DordaNor.Localization;
 using Xamarin.Essentials;
 
@@ -164,14 +164,14 @@ namespace DordaNor.Views
             {
                 switch (Convert.ToInt32((sender1 as Button).CommandParameter))
                 {
-                    case (int)NorbevoConsts.DialogAndConfirmButtonType.ConfirmOK:
+                    case (int)EnvConsts.DialogAndConfirmButtonType.ConfirmOK:
                         {
                             dialog1.IsVisible = false;
                             FinishExam();
                             break;
                         }
 
-                    case (int)NorbevoConsts.DialogAndConfirmButtonType.ConfirmCancel:
+                    case (int)EnvConsts.DialogAndConfirmButtonType.ConfirmCancel:
                         {
                             dialog1.IsVisible = false;
                             break;

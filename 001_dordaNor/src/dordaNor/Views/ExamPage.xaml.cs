@@ -11,23 +11,9 @@ using DordaNor.libs.CustomControls;
 using DordaNor.libs.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DordaNor.Controls.DialogAndConfirm;
-using Microcharts;
-using SkiaSharp;
-using DordaNor.Views.ExamPartials;
-using DordaNor.Assets.Animations;
-using DordaNor.Models.Orders;
 using DordaNor.Models.Dto.ExamDto;
 using DordaNor.Localization;
-using DordaNor.Models.IdeaDto;
 using static DordaNor.libs.EnvController.EnvConsts;
-using DordaNor.Services.ExamService;
-using DordaNor.Controls.Tabs.PlayerComponents;
-using DordaNor.Models.ApiResult;
-using DordaNor.Models.Messages;
-using DordaNor.Viewmodels.TrainingItemPlayer;
-using DordaNor.Controls.Success;
-using DordaNor.Alerts;
 
 namespace DordaNor.Views
 {
@@ -310,7 +296,12 @@ namespace DordaNor.Views
         async void ButtonApprove_Clicked(object sender, EventArgs e)
         {
             loadingIndicator1.ShowIndicator = true;
-            await ExamController.StartExam(AssignmentId, ExamId);
+            // No entry was created (no attempts left, or the server failed): the intro stays.
+            if (!await ExamController.StartExam(AssignmentId, ExamId))
+            {
+                loadingIndicator1.ShowIndicator = false;
+                return;
+            }
             AppSettings.GET_DATA<OnExamDto>(AppConstants.MesConstants.ExamQuestionsCacheKey + AppSettings.USERID);
             // The indicator is hidden after StartExam has filled the page from the cached exam
             // data.
@@ -476,7 +467,7 @@ namespace DordaNor.Views
                         QuestionOptionView viewItem = new QuestionOptionView()
                         {
                             ParamOptionText = option.OptionText,
-                            ParamSelectCellType = option.OptionSelected ? ExamConsts.ExamQuestionOptionClickEventType.BUTTON_SELECTED : ExamConsts.ExamQuestionOptionClickEventType.BUTTON_NOT_SELECTED,
+                            ParamSelectCellType = option.OptionSelected ? ExamConsts.ExamQuestionOptionClickEventType.SelectAndTickCell : ExamConsts.ExamQuestionOptionClickEventType.Unselect,
                             ClassId = option.OptionId.ToString(),
                         };
                         viewItem.ButtonClick += OptionSelected_ButtonClick;
@@ -521,7 +512,7 @@ namespace DordaNor.Views
                         {
                             ClassId = question.OptionId.ToString(),
                             ParamOptionText = question.OptionText,
-                            ParamSelectCellType = string.IsNullOrEmpty(question.AnswerText) == false ? ExamConsts.ExamQuestionOptionClickEventType.BUTTON_MATCHING_ANSWERED_QUESTION : ExamConsts.ExamQuestionOptionClickEventType.BUTTON_NOT_SELECTED,
+                            ParamSelectCellType = string.IsNullOrEmpty(question.AnswerText) == false ? ExamConsts.ExamQuestionOptionClickEventType.SelectCell : ExamConsts.ExamQuestionOptionClickEventType.Unselect,
                             VerticalOptions = LayoutOptions.Center,
                             HorizontalOptions = LayoutOptions.FillAndExpand,
                         };

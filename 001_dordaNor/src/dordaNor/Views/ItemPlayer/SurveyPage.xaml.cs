@@ -81,7 +81,7 @@ namespace DordaNor.Views.ItemPlayer
             else
             {
                 // error            
-                ShowCustomDialog(dialog1, ehandler1,
+                XamExtensions.ShowCustomDialog(dialog1, ehandler1,
                                      MobileResource.Uyari,
                                      $"{MobileResource.VerilerYuklenirkenHataOlustu}{Response.error.message}",
                                      MobileResource.TekrarDene,
@@ -593,7 +593,7 @@ namespace DordaNor.Views.ItemPlayer
             {
                 // On failure, the retry button calls FinishSurvey again with the same answers, and
                 // the other button returns to the list.
-                ShowCustomDialog(dialog1, ehandler1,
+                XamExtensions.ShowCustomDialog(dialog1, ehandler1,
                                    MobileResource.Uyari,
                                    MobileResource.SonuclarinizGonderilirkenHataOlustu,
                                    MobileResource.TekrarDene,

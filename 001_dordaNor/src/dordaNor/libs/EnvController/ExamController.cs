@@ -4,7 +4,6 @@ using DordaNor.Models.Dto;
 using DordaNor.Models.Dto.ExamDto;
 using DordaNor.Models.Exams;
 using DordaNor.Models.Questions;
-using DordaNor.View;
 using System;
 using System.Collections.Generic;
 using System.Linq;

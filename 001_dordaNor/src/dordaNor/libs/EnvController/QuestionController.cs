@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using static DordaNor.Models.Exams.ExamConsts;
 using System;
 using Xamarin.Forms;
-using idea.Helper;
+using DordaNor.libs.Helper;
 
 namespace DordaNor.libs.EnvController
 {

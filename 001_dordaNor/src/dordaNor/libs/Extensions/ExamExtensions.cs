@@ -8,7 +8,7 @@ using static DordaNor.libs.EnvController.EnvConsts;
 
 namespace DordaNor.libs.Extensions
 {
-	public class ExamExtensions
+	public static class ExamExtensions
 	{
 		/// <summary>
 		/// Returns ListSize distinct values drawn from MinValue inclusive to MaxValue exclusive, in
@@ -41,7 +41,7 @@ namespace DordaNor.libs.Extensions
 		/// Encodes the correct answer in the same string form GetUserAnswerText builds for the
 		/// learner, so the two can be compared; unknown types give an empty string.
 		/// </summary>
-		public static string GetCorrectAnswerText(QQuestionModel question, EnvConsts.QuestionTypes questionType)
+		public static string GetCorrectAnswerText(this QQuestionModel question, EnvConsts.QuestionTypes questionType)
 		{
 			string returnText = "";
 
@@ -98,7 +98,7 @@ namespace DordaNor.libs.Extensions
 		/// Builds the learner's answer string for one question; an empty string means nothing was
 		/// selected or the type is not handled.
 		/// </summary>
-		public static string GetUserAnswerText(OnExamQuestionDto question)
+		public static string GetUserAnswerText(this OnExamQuestionDto question)
         {
 			string returnText = "";
 

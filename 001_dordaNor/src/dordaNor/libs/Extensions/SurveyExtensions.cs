@@ -7,13 +7,13 @@ using DordaNor.Models.Surveys;
 
 namespace DordaNor.libs.Extensions
 {
-	public class SurveyExtensions
+	public static class SurveyExtensions
 	{
 		/// <summary>
 		/// Encodes a survey answer; an "Other" option appends "#other#" and its typed text after
 		/// the option ids.
 		/// </summary>
-		public static string GetUserAnswerText(OnSurveyQuestionDto question)
+		public static string GetUserAnswerText(this OnSurveyQuestionDto question)
 		{
 			string returnText = "";
 			switch (question.QuestionType)
