@@ -2,6 +2,7 @@ using DordaNor.Controls;
 using DordaNor.libs;
 using DordaNor.libs.AppInterface;
 using DordaNor.libs.EnvController;
+using DordaNor.libs.Extensions;
 using DordaNor.Localization;
 using DordaNor.Models.MobileAppService;
 using DordaNor.Views.ItemPlayer;
@@ -214,17 +215,17 @@ namespace DordaNor.Views
 
                         case EnvConsts.TrainingItemType.Exam:
                             stackConfirmPopup.IsVisible = true;
-                            labelConfirmText.Text = MobileResource._isimliSinaviGoruntulemekIstediginizeEminmisiniz_.Replace("###itemname###", selectedTrainingItem.Title);
+                            labelConfirmText.Text = MobileResource._isimliSinaviGoruntulemekIstediginizeEminmisiniz_.Replace("{0}", selectedTrainingItem.Title);
                             break;
                         case EnvConsts.TrainingItemType.Survey:
 
                             stackConfirmPopup.IsVisible = true;
-                            labelConfirmText.Text = MobileResource._isimliAnketiGoruntulemekIstediginizeEminmisiniz_.Replace("###itemname###", selectedTrainingItem.Title);
+                            labelConfirmText.Text = MobileResource._isimliAnketiGoruntulemekIstediginizeEminmisiniz_.Replace("{0}", selectedTrainingItem.Title);
                             break;
 
                         case EnvConsts.TrainingItemType.Task:
                             stackConfirmPopup.IsVisible = true;
-                            labelConfirmText.Text = MobileResource._isimliGoreviGoruntulemekIstediginizeEminmisiniz_.Replace("###itemname###", selectedTrainingItem.Title);
+                            labelConfirmText.Text = MobileResource._isimliGoreviGoruntulemekIstediginizeEminmisiniz_.Replace("{0}", selectedTrainingItem.Title);
                             break;
                     }
                 }
@@ -357,7 +358,7 @@ namespace DordaNor.Views
             }
 
             MobileTrainingItemDto selectedTrainingItem = ItemsListView.SelectedItem as MobileTrainingItemDto;
-            stackConfirmPopup.IsVisible = false;
+            stackDeviceRotationPopup.IsVisible = false;
 
             loadingIndicator1.ShowIndicator = true;
 

@@ -2,28 +2,20 @@ using System;
 using System.Threading.Tasks;
 using DordaNor.libs;
 using DordaNor.libs.EnvController;
+using DordaNor.libs.Extensions;
 using DordaNor.Localization;
 using DordaNor.Models;
 using DordaNor.Models.Dto;
 
-using DordaNor.Models.MobileModels;
-using DordaNor.Models.Survey;
-using DordaNor.Models.Survey.Data;
-using DordaNor.Models.Survey.Response;
-
 using DordaNor.Models.Dto.VirtualClassDto;
-using DordaNor.Models.VirtualClass;
-using DordaNor.Services;
 using DordaNor.Views;
 using DordaNor.Views.ItemPlayer;
-using DordaNor.Views.Survey;
 using Newtonsoft.Json;
 using Plugin.Connectivity;
 using Plugin.Settings;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
-using static Xamarin.Essentials.Permissions;
 
 namespace DordaNor.Views
 {

@@ -2,11 +2,9 @@ using System;
 using DordaNor.libs;
 using DordaNor.libs.EnvController;
 using DordaNor.libs.Extensions;
-using DordaNor.libs.Helpers;
 using DordaNor.Models.Dto.TrainingDto;
 using DordaNor.Models.MobileAppService;
-using DordaNor.Models.MobileService;
-using idea.Helper;
+using DordaNor.libs.Helper;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

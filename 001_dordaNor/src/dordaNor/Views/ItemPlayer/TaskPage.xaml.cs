@@ -5,8 +5,6 @@ using DordaNor.libs.Extensions;
 using DordaNor.Localization;
 using DordaNor.Models.Dto;
 using DordaNor.Models.Dto.TaskDto;
-using DordaNor.Models.Tasks;
-using DordaNor.Views.TasksPages;
 using Flurl.Http;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
@@ -68,7 +66,7 @@ namespace DordaNor.Views.ItemPlayer
 
             if (_taskDetailResult.success)
             {
-                TaskAssignment taskDetailData = _taskDetailResult.result;
+                TaskAssignmentDto taskDetailData = _taskDetailResult.result;
 
                 // The server's assignment id replaces the one passed to the constructor, and both
                 // CompleteTask calls send this value. Completing the task before this load

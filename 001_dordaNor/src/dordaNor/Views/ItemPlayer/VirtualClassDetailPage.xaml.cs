@@ -1,5 +1,6 @@
 using DordaNor.libs.EnvController;
 using DordaNor.libs;
+using DordaNor.libs.Extensions;
 
 using DordaNor.Localization;
 using System;

@@ -1,5 +1,4 @@
 using DordaNor.Models.Dto.TaskDto;
-using DordaNor.Models.Tasks;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -55,11 +54,11 @@ namespace DordaNor.libs.EnvController
             return resultTaskDto;
         }
 
-        public async static Task<Models.Dto.IdeaResponseDto<TaskAssignment>> GetTaskDetail(long _taskId)
+        public async static Task<Models.Dto.IdeaResponseDto<TaskAssignmentDto>> GetTaskDetail(long _taskId)
         {
-            var responseModel = new Models.Dto.IdeaResponseDto<TaskAssignment>();
+            var responseModel = new Models.Dto.IdeaResponseDto<TaskAssignmentDto>();
 
-            responseModel = await EnvControllerBase.GetFromIdeaService<TaskAssignment>(
+            responseModel = await EnvControllerBase.GetFromIdeaService<TaskAssignmentDto>(
                "task/GetTaskAssignmentByUser", false, 1, 2,
                new KeyValuePair<string, long>(AppSettings.USERID_Key, AppSettings.USERID),
                new KeyValuePair<string, long>("input.TaskId", _taskId));

@@ -1,4 +1,3 @@
-using DordaNor.libs.EnvController.Base;
 using DordaNor.Models.Dto.TrainingDto;
 using DordaNor.Models.MobileAppService;
 using System;

@@ -1,0 +1,100 @@
+// Stand-in for Xam.Plugin.Media: the camera and the gallery give the device's picture, the file that DORDANOR_PICTURE names.
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using Plugin.Media.Abstractions;
+
+namespace Plugin.Media.Abstractions
+{
+    public interface IMedia
+    {
+        bool IsCameraAvailable { get; }
+        bool IsTakePhotoSupported { get; }
+        bool IsPickPhotoSupported { get; }
+        Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options);
+        Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null);
+    }
+
+    public class StoreCameraMediaOptions
+    {
+        public string Directory { get; set; }
+        public string Name { get; set; }
+        public bool AllowCropping { get; set; }
+    }
+
+    public enum PhotoSize
+    {
+        Medium
+    }
+
+    public class PickMediaOptions
+    {
+        public PhotoSize PhotoSize { get; set; }
+    }
+
+    public class MediaFile
+    {
+        public MediaFile(string path)
+        {
+            Path = path;
+        }
+
+        public string Path { get; }
+
+        public Stream GetStream()
+        {
+            return File.OpenRead(Path);
+        }
+    }
+}
+
+namespace Plugin.Media
+{
+    public static class CrossMedia
+    {
+        public static IMedia Current { get; } = new MediaImplementation();
+    }
+
+    class MediaImplementation : IMedia
+    {
+        public bool IsCameraAvailable => true;
+        public bool IsTakePhotoSupported => true;
+        public bool IsPickPhotoSupported => true;
+
+        /// <summary>
+        /// The photo is stored where the options name it, under the device's data folder
+        /// (DORDANOR_DATA, default ~/.dordanor). No picture: null, as when the user cancels.
+        /// </summary>
+        public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options)
+        {
+            var picture = DevicePicture();
+            if (picture == null)
+                return Task.FromResult<MediaFile>(null);
+
+            var folder = Environment.GetEnvironmentVariable("DORDANOR_DATA");
+            if (string.IsNullOrEmpty(folder))
+                folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".dordanor");
+            folder = Path.Combine(folder, options.Directory ?? "");
+            Directory.CreateDirectory(folder);
+
+            var path = Path.Combine(folder, string.IsNullOrEmpty(options.Name) ? Path.GetFileName(picture) : options.Name);
+            File.Copy(picture, path, true);
+            return Task.FromResult(new MediaFile(path));
+        }
+
+        /// <summary>
+        /// The gallery holds the one picture; no picture: null, as when the user cancels.
+        /// </summary>
+        public Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null)
+        {
+            var picture = DevicePicture();
+            return Task.FromResult(picture == null ? null : new MediaFile(picture));
+        }
+
+        static string DevicePicture()
+        {
+            var path = Environment.GetEnvironmentVariable("DORDANOR_PICTURE");
+            return !string.IsNullOrEmpty(path) && File.Exists(path) ? path : null;
+        }
+    }
+}
