@@ -20,6 +20,8 @@ using TabLayout = Google.Android.Material.Tabs.TabLayout;
 using View = Android.Views.View;
 using Color = Xamarin.Forms.Color;
 
+[assembly: ExportRenderer(typeof(DordaNor.libs.CustomControls.CustomTabbedPage), typeof(DordaNor.Droid.MLPTabbedPageRenderer))]
+
 namespace DordaNor.Droid
 {
     /// <summary>

@@ -18,7 +18,6 @@ using Xamarin.Forms;
 using Android.Graphics;
 using Xamarin.Essentials;
 using Google.Android.Material.Tabs;
-using Android.InputMethodServices;
 using Android.Graphics.Drawables;
 using DordaNor.Views;
 using Google.Android.Material.BottomNavigation;

@@ -3,6 +3,9 @@ using Google.Android.Material.BottomNavigation;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ResolutionGroupName("DordaNor")]
+[assembly: ExportEffect(typeof(DordaNor.Droid.NoShiftEffect), "NoShiftEffect")]
+
 namespace DordaNor.Droid
 {
 	public class NoShiftEffect : PlatformEffect

@@ -48,10 +48,5 @@ namespace DordaNor.Views.UserPages
                 XamExtensions.ShowCustomDialog(dialog1, ehandler1, MobileResource.Uyari, MobileResource.__IsmiyleTanimlanmisKurumBulunamadi.Replace("__", _tenancyName), MobileResource.Tamam);
             }
         }
-
-        private void ButtonBack_Clicked(object sender, EventArgs e)
-        {
-            Application.Current.MainPage = XamExtensions.GetLoginPage();
-        }
     }
 }
