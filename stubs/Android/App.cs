@@ -1,4 +1,4 @@
-// Stand-in for Android.App, Android.Content, Android.OS, Android.Net, Android.Runtime, Android.Util and Android.Provider of Mono.Android.
+// Stand-in for Android.App, Android.Content, Android.OS, Android.Net, Android.Runtime and Android.Util of Mono.Android.
 using System;
 using System.IO;
 using Android.Content;
@@ -48,23 +48,8 @@ namespace Android.App
 
         public void Finish() => IsFinishing = true;
 
-        /// <summary>The camera and the gallery answer with the device's picture, other requests are cancelled.</summary>
-        public void StartActivityForResult(Intent intent, int requestCode)
-        {
-            var picture = intent.Action == Android.Provider.MediaStore.ActionImageCapture || intent.Action == Intent.ActionGetContent ? Phone.Picture : null;
-            var answer = picture == null ? null : new Intent { Data = Android.Net.Uri.FromFile(new Java.IO.File(picture)) };
-            Phone.Post(() => OnActivityResult(requestCode, answer == null ? Result.Canceled : Result.Ok, answer));
-        }
-
-        /// <summary>The device grants every permission asked for.</summary>
-        public void RequestPermissions(string[] permissions, int requestCode)
-        {
-            Phone.Post(() => OnRequestPermissionsResult(requestCode, permissions, Array.ConvertAll(permissions, p => Permission.Granted)));
-        }
-
         internal void PerformCreate(Bundle bundle) => OnCreate(bundle);
         internal void PerformResume() => OnResume();
-        internal void PerformActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
     }
 }
 
@@ -77,7 +62,6 @@ namespace Android.Content
     {
         public Resources Resources => Resources.Device;
         public ContentResolver ContentResolver { get; } = new ContentResolver();
-        public string PackageName => "com.dordanor.droid";
 
         /// <summary>An ACTION_VIEW of an address opens it in the device app that handles it (browser, phone, mail).</summary>
         public virtual void StartActivity(Intent intent)
@@ -90,7 +74,6 @@ namespace Android.Content
     public class Intent : Java.Lang.Object
     {
         public const string ActionView = "android.intent.action.VIEW";
-        public const string ActionGetContent = "android.intent.action.GET_CONTENT";
 
         public Intent() { }
         public Intent(string action) { Action = action; }
@@ -99,11 +82,8 @@ namespace Android.Content
         public string Action { get; set; }
         public Android.Net.Uri Data { get; set; }
         public ActivityFlags Flags { get; private set; }
-        public string Type { get; private set; }
 
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
-        public Intent SetType(string type) { Type = type; return this; }
-        public static Intent CreateChooser(Intent target, string title) => target;
     }
 
     public class ContentResolver : Java.Lang.Object
@@ -161,18 +141,8 @@ namespace Android.Net
         Uri(string text) { this.text = text; }
 
         public static Uri Parse(string text) => new Uri(text);
-        public static Uri FromFile(Java.IO.File file) => new Uri(new System.Uri(file.Path).AbsoluteUri);
         public string Path => new System.Uri(text).LocalPath;
         public override string ToString() => text;
-    }
-}
-
-namespace Java.IO
-{
-    public class File : Java.Lang.Object
-    {
-        public File(string path) { Path = path; }
-        public string Path { get; }
     }
 }
 
@@ -180,12 +150,4 @@ namespace Android.Runtime
 {
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
     public sealed class GeneratedEnumAttribute : Attribute { }
-}
-
-namespace Android.Provider
-{
-    public static class MediaStore
-    {
-        public const string ActionImageCapture = "android.media.action.IMAGE_CAPTURE";
-    }
 }

@@ -49,16 +49,6 @@ namespace StandIn
 
         public static bool IsMainThread => Thread.CurrentThread == looper.Thread;
 
-        /// <summary>The picture the camera takes and the gallery offers (setting DORDANOR_PICTURE).</summary>
-        public static string Picture
-        {
-            get
-            {
-                var path = Environment.GetEnvironmentVariable("DORDANOR_PICTURE");
-                return string.IsNullOrEmpty(path) || !System.IO.File.Exists(path) ? null : path;
-            }
-        }
-
         /// <summary>Starts the activity as Android does (created, then resumed) and waits until the app is idle.</summary>
         public static Activity Launch(Type activityType)
         {
