@@ -81,9 +81,7 @@ namespace Android.Content
 
         public string Action { get; set; }
         public Android.Net.Uri Data { get; set; }
-        public ActivityFlags Flags { get; private set; }
-
-        public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
+        public Intent AddFlags(ActivityFlags flags) => this;
     }
 
     public class ContentResolver : Java.Lang.Object

@@ -77,11 +77,10 @@ namespace Android.Widget
         public ImageView(Context context) : base(context) { }
 
         public Drawable Drawable { get; private set; }
-        public Color? ColorFilter { get; private set; }
 
         public void SetImageDrawable(Drawable drawable) => Drawable = drawable;
-        public void SetColorFilter(Color color) => ColorFilter = color;
-        public void SetColorFilter(Color color, PorterDuff.Mode mode) => ColorFilter = color;
+        public void SetColorFilter(Color color) { }
+        public void SetColorFilter(Color color, PorterDuff.Mode mode) { }
     }
 
     public class TextView : View
