@@ -3,10 +3,12 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 port=${LMS_PORT:-5080}
+log="${TMPDIR:-/tmp}/lmsserver-$port.log"
+rm -f "$log"
 dotnet build stubs/LmsServer -v q -nologo > /dev/null
 dotnet build stubs/Device -v q -nologo > /dev/null
-dotnet run --no-build --project stubs/LmsServer -- --urls "http://127.0.0.1:$port" > "${TMPDIR:-/tmp}/lmsserver.log" &
+dotnet run --no-build --project stubs/LmsServer -- --urls "http://127.0.0.1:$port" > "$log" &
 server=$!
 trap 'kill $server' EXIT
-until grep -q listening "${TMPDIR:-/tmp}/lmsserver.log" 2>/dev/null; do sleep 0.2; done
+until grep -q listening "$log" 2>/dev/null; do sleep 0.2; done
 DORDANOR_SERVER="http://127.0.0.1:$port" dotnet run --no-build --project stubs/Device -- MainActivity
