@@ -74,6 +74,13 @@ namespace StandIn
             });
         }
 
+        /// <summary>Pulls the list with the x:Name down to refresh it, as a finger would: not when it takes no touches or has pull-to-refresh off.</summary>
+        public static void Refresh(string name)
+        {
+            var list = Phone.Read(() => Visible().OfType<ListView>().LastOrDefault(v => v.StyleId == name && v.IsPullToRefreshEnabled && !v.InputTransparent)) ?? throw new ArgumentException($"No list '{name}' on the screen to pull.");
+            Phone.Run(() => ((IListViewController)list).SendRefreshing());
+        }
+
         public static void Back() => Phone.Run(() => Phone.Activity.OnBackPressed());
 
         static IEnumerable<(string name, bool selected, Android.Views.View view, int index)> Tabs(TabbedPage tabs)
@@ -140,6 +147,9 @@ namespace StandIn
                             var gesture = v.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
                             if (gesture != null)
                                 return () => gesture.SendTapped(v);
+                            // a layout that lets touches through hands them to the button beneath it
+                            if (v.InputTransparent && v.Parent is Layout<View> layout && layout.Children.TakeWhile(c => c != v).OfType<Button>().LastOrDefault() is Button under && under.IsEnabled)
+                                return () => ((IButtonController)under).SendClicked();
                         }
                         break;
                 }

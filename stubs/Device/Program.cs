@@ -34,10 +34,11 @@ try
                 case "tap": Screen.Tap(line.Trim().Substring(4).Trim()); break;
                 case "type": Screen.Type(words[1], words.Length > 2 ? words[2] : ""); break;
                 case "pick": Screen.Pick(words[1], int.Parse(words[2])); break;
+                case "refresh": Screen.Refresh(words[1]); break;
                 case "back": Screen.Back(); break;
                 case "wait": Thread.Sleep(int.Parse(words[1])); Phone.RunUntilIdle(); break;
                 case "quit": return 0;
-                default: Console.WriteLine("commands: tap <text or name>, type <name> <text>, pick <name> <index>, back, wait <ms>, quit"); continue;
+                default: Console.WriteLine("commands: tap <text or name>, type <name> <text>, pick <name> <index>, refresh <name>, back, wait <ms>, quit"); continue;
             }
         }
         catch (ArgumentException e)
