@@ -48,6 +48,12 @@ namespace Android.App
 
         public void Finish() => IsFinishing = true;
 
+        /// <summary>The device grants every permission asked for.</summary>
+        public void RequestPermissions(string[] permissions, int requestCode)
+        {
+            Phone.Post(() => OnRequestPermissionsResult(requestCode, permissions, Array.ConvertAll(permissions, p => Permission.Granted)));
+        }
+
         internal void PerformCreate(Bundle bundle) => OnCreate(bundle);
         internal void PerformResume() => OnResume();
     }

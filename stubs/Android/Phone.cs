@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using Android.App;
 using Flurl.Http;
 using Flurl.Http.Configuration;
+using Plugin.CurrentActivity;
 using Xamarin.Forms;
 using Application = Xamarin.Forms.Application;
 using Xamarin.Forms.Internals;
@@ -130,7 +131,7 @@ namespace StandIn
         internal static void ShowToast(string text) { lock (toasts) toasts.Add(text); }
         internal static void Open(string address) { lock (toasts) opened.Add(address); }
 
-        /// <summary>Called once by Forms.Init: alerts, action sheets, and the network for the app's tenant hosts.</summary>
+        /// <summary>Called once by Forms.Init: alerts, action sheets, permission prompts, and the network for the app's tenant hosts.</summary>
         internal static void Install()
         {
             MessagingCenter.Subscribe<Page, AlertArguments>(looper, Page.AlertSignalName, (page, args) => ShowAlert(new Alert(args.Title, args.Message,
@@ -138,6 +139,7 @@ namespace StandIn
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(looper, Page.ActionSheetSignalName, (page, args) => ShowAlert(new Alert(args.Title, null,
                 (args.Buttons ?? Enumerable.Empty<string>()).Concat(new[] { args.Destruction, args.Cancel }), button => args.SetResult(button))));
             FlurlHttp.Configure(settings => settings.HttpClientFactory = new PhoneHttpClientFactory());
+            Plugin.Permissions.PermissionsImplementation.RequestOnActivity = (permissions, requestCode) => CrossCurrentActivity.Current.Activity.RequestPermissions(permissions, requestCode);
         }
 
         static void ShowAlert(Alert alert) { lock (toasts) alerts.Add(alert); }

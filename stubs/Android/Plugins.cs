@@ -1,18 +1,6 @@
-// Stand-in for the Android parts of ZXing.Net.Mobile, Plugin.CurrentActivity and Plugin.Permissions (none is served here).
-using System.Collections.Generic;
+// Stand-in for Plugin.CurrentActivity (not served here); Plugin.Permissions and ZXing.Net.Mobile have their own stand-ins beside this one.
 using Android.App;
-using Android.Content.PM;
 using Android.OS;
-
-namespace ZXing.Mobile
-{
-    public class MobileBarcodeScanner
-    {
-        internal static Application Application { get; private set; }
-
-        public static void Initialize(Application application) => Application = application;
-    }
-}
 
 namespace Plugin.CurrentActivity
 {
@@ -23,22 +11,5 @@ namespace Plugin.CurrentActivity
         public Activity Activity { get; private set; }
 
         public void Init(Activity activity, Bundle bundle) => Activity = activity;
-    }
-}
-
-namespace Plugin.Permissions
-{
-    public class PermissionsImplementation
-    {
-        public static PermissionsImplementation Current { get; } = new PermissionsImplementation();
-
-        /// <summary>The last answer the device gave for each permission.</summary>
-        internal Dictionary<string, Permission> Answers { get; } = new Dictionary<string, Permission>();
-
-        public void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)
-        {
-            for (int i = 0; i < permissions.Length && i < grantResults.Length; i++)
-                Answers[permissions[i]] = grantResults[i];
-        }
     }
 }

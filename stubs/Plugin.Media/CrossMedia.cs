@@ -11,6 +11,7 @@ namespace Plugin.Media.Abstractions
         bool IsCameraAvailable { get; }
         bool IsTakePhotoSupported { get; }
         bool IsPickPhotoSupported { get; }
+        Task<bool> Initialize();
         Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options);
         Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null);
     }
@@ -20,6 +21,9 @@ namespace Plugin.Media.Abstractions
         public string Directory { get; set; }
         public string Name { get; set; }
         public bool AllowCropping { get; set; }
+        public int CompressionQuality { get; set; }
+        public PhotoSize PhotoSize { get; set; }
+        public bool SaveMetaData { get; set; }
     }
 
     public enum PhotoSize
@@ -61,9 +65,13 @@ namespace Plugin.Media
         public bool IsTakePhotoSupported => true;
         public bool IsPickPhotoSupported => true;
 
+        /// <summary>The camera and the gallery are ready at once.</summary>
+        public Task<bool> Initialize() => Task.FromResult(true);
+
         /// <summary>
         /// The photo is stored where the options name it, under the device's data folder
-        /// (DORDANOR_DATA, default ~/.dordanor). No picture: null, as when the user cancels.
+        /// (DORDANOR_DATA, default ~/.dordanor), as the camera gave it (size, quality and metadata are kept).
+        /// No picture: null, as when the user cancels.
         /// </summary>
         public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options)
         {
