@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using ZXing;
 using ZXing.Common;
-using ZXing.Mobile;
 using ZXing.QrCode;
 
 namespace dordaNor.Helpers

@@ -6,10 +6,10 @@ namespace dordaNor.Model
     /// </summary>
     public enum MenuItemType
     {
-        Synchronize,
-        LogOut,
+        Synchro,
+        Disconnect,
         MyAccount,
-        About,
+        Help,
         Home
     }
 }

@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 
 using dordaNor.ViewModels;
+using dordaNor.Helpers;
 
 
 namespace dordaNor.Views

@@ -4,7 +4,6 @@ using System.Reflection;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using dordaNor.ViewModels;
-using dordaNor.Managers.Settings;
 
 namespace dordaNor.Views
 {

@@ -3,6 +3,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Collections.Generic;
 using dordaNor.Helpers;
+using dordaNor.Model;
 using System.Linq;
 using System.Threading.Tasks;
 using Plugin.Settings;
@@ -15,7 +16,6 @@ using System.ComponentModel;
 namespace dordaNor.Views
 {
     [DesignTimeVisible(false)]
-    [XamlFilePath("Views\\MainPage.xaml")]
     public partial class MainPage : MasterDetailPage
     {
         Dictionary<int, NavigationPage> MenuPages = new Dictionary<int, NavigationPage>();

@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using dordaNor.Model;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace dordaNor.Views
+{
+    /// <summary>
+    /// The master page of MainPage: each entry is handed to MainPage.NavigateFromMenu.
+    /// </summary>
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    [DesignTimeVisible(false)]
+    public partial class MenuPage : ContentPage
+    {
+        MainPage RootPage { get => Application.Current.MainPage as MainPage; }
+
+        public MenuPage()
+        {
+            InitializeComponent();
+
+            ListViewMenu.ItemsSource = new List<HomeMenuItem>
+            {
+                new HomeMenuItem { Id = MenuItemType.Home, Title = "Home" },
+                new HomeMenuItem { Id = MenuItemType.MyAccount, Title = "My account" },
+                new HomeMenuItem { Id = MenuItemType.Synchro, Title = "Synchronize" },
+                new HomeMenuItem { Id = MenuItemType.Disconnect, Title = "Disconnect" },
+                new HomeMenuItem { Id = MenuItemType.Help, Title = "Help" }
+            };
+
+            ListViewMenu.ItemSelected += async (sender, e) =>
+            {
+                if (e.SelectedItem == null)
+                    return;
+
+                await RootPage.NavigateFromMenu((int)((HomeMenuItem)e.SelectedItem).Id);
+            };
+        }
+    }
+}
