@@ -12,7 +12,6 @@ using dordaNor.Views;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using Telerik.Windows.Documents.Fixed.Model.Common;
 using Newtonsoft.Json;
 
 namespace dordaNor.ViewModels
