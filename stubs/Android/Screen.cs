@@ -140,6 +140,9 @@ namespace StandIn
                             var gesture = v.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
                             if (gesture != null)
                                 return () => gesture.SendTapped(v);
+                            // a layout that lets touches through: the button under it in the same grid cell gets the tap
+                            if (v.InputTransparent && v.Parent is Grid grid && grid.Children.OfType<Button>().FirstOrDefault(b => b.IsEnabled && Grid.GetRow(b) == Grid.GetRow(v) && Grid.GetColumn(b) == Grid.GetColumn(v)) is Button under)
+                                return () => ((IButtonController)under).SendClicked();
                         }
                         break;
                 }

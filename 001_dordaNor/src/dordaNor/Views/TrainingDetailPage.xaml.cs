@@ -173,6 +173,7 @@ namespace DordaNor.Views
             // check. Items with no content detail skip this check.
             if (selectedTrainingItem.TrainingItemContentDetail != null && !selectedTrainingItem.TrainingItemContentDetail.IsCompatibleWithMobile)
             {
+                ItemsListView.SelectedItem = null;
                 XamExtensions.ShowCustomDialog(dialog1, ehandler1, MobileResource.Uyari, MobileResource.IcerikMobilCihazIcinUyumluDegil, MobileResource.Kapat, "");
             }
             else
