@@ -87,12 +87,12 @@ namespace LmsServer
                 {
                     var participant = State.TrainingParticipants.FirstOrDefault(p => barcode != null && p.Documents.Any(d => d.Barcode == barcode));
                     if (participant == null)
-                        return Results.Content("<html><body><h3>Certificate not found</h3></body></html>", "text/html", null, 404);
+                        return Results.Content("<html><body><h3>Certificate not found</h3></body></html>", "text/html; charset=utf-8", null, 404);
                     var user = State.Users.First(u => u.Id == participant.UserId);
                     var training = State.Trainings.First(t => t.Id == participant.TrainingId);
                     var document = participant.Documents.First(d => d.Barcode == barcode);
                     return Results.Content($"<html><body><h3>{WebUtility.HtmlEncode(document.Name)}</h3><p>{WebUtility.HtmlEncode(user.Name + " " + user.Surname)}</p>" +
-                        $"<p>{WebUtility.HtmlEncode(training.Title)}</p><p>{document.CreationTime:dd.MM.yyyy}</p><p>{barcode}</p></body></html>", "text/html");
+                        $"<p>{WebUtility.HtmlEncode(training.Title)}</p><p>{document.CreationTime:dd.MM.yyyy}</p><p>{barcode}</p></body></html>", "text/html; charset=utf-8");
                 }
             });
         }
