@@ -40,6 +40,7 @@ namespace LmsServer
         {
             MapAccount();
             MapVirtualClass();
+            MapTraining();
         }
 
         public void Dispose() => App.StopAsync().GetAwaiter().GetResult();
