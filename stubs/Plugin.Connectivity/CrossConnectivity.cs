@@ -1,4 +1,5 @@
-// Stand-in for Xam.Plugin.Connectivity: the device is online when this machine has a network interface up.
+// Stand-in for Xam.Plugin.Connectivity: the device is online when this machine has a network interface up and DORDANOR_OFFLINE is not 1.
+using System;
 using System.Net.NetworkInformation;
 using Plugin.Connectivity.Abstractions;
 
@@ -19,6 +20,6 @@ namespace Plugin.Connectivity
 
     class ConnectivityImplementation : IConnectivity
     {
-        public bool IsConnected => NetworkInterface.GetIsNetworkAvailable();
+        public bool IsConnected => Environment.GetEnvironmentVariable("DORDANOR_OFFLINE") != "1" && NetworkInterface.GetIsNetworkAvailable();
     }
 }

@@ -186,6 +186,7 @@ namespace DordaNor
                         AppSettings.USERNAME = _response.result.UserName;
                         AppSettings.FULLNAME = _response.result.FullName;
                         AppSettings.USERPASSWORD = _password;
+                        AppSettings.APPVERSION = XamExtensions.GetAppVersion();
 
                         if (string.IsNullOrEmpty(_response.result.EnvSetting.FileRootPath) || (_response.result.EnvSetting.FileRootPath == "/") || (_response.result.EnvSetting.FileRootPath == "\\"))
                         {

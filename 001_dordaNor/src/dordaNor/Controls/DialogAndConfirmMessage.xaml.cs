@@ -128,8 +128,8 @@ namespace DordaNor.Controls
         }
 
         /// <summary>
-        /// Each part is shown only when its text becomes non-empty. Setting a value back to null or
-        /// empty never hides the part or clears its text, so the earlier text stays on screen.
+        /// Each part is shown only when its text is non-empty; setting a value back to null or empty
+        /// hides the part, so nothing of an earlier dialog stays on screen.
         /// </summary>
         protected override void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
@@ -147,6 +147,8 @@ namespace DordaNor.Controls
                     this.labelPopupTitle.IsVisible = true;
                     this.labelPopupTitle.Text = tempString;
                 }
+                else
+                    this.labelPopupTitle.IsVisible = false;
             }
 
             // The check uses the registered property name,
@@ -173,6 +175,8 @@ namespace DordaNor.Controls
                     this.labelPopupText.IsVisible = true;
                     this.labelPopupText.Text = tempString;
                 }
+                else
+                    this.labelPopupText.IsVisible = false;
             }
 
             if (propertyName == ParamConfirmOKButtonTextProperty.PropertyName)
@@ -184,6 +188,8 @@ namespace DordaNor.Controls
                     this.buttonConfirmOK.IsVisible = true;
                     this.buttonConfirmOK.Text = tempString;
                 }
+                else
+                    this.buttonConfirmOK.IsVisible = false;
             }
 
             if (propertyName == ParamConfirmCancelButtonTextProperty.PropertyName)
@@ -195,6 +201,8 @@ namespace DordaNor.Controls
                     this.buttonConfirmCancel.IsVisible = true;
                     this.buttonConfirmCancel.Text = tempString;
                 }
+                else
+                    this.buttonConfirmCancel.IsVisible = false;
             }
 
             if (propertyName == ParamDialogOKButtonTextProperty.PropertyName)
@@ -206,6 +214,8 @@ namespace DordaNor.Controls
                     this.buttonDialogOK.IsVisible = true;
                     this.buttonDialogOK.Text = tempString;
                 }
+                else
+                    this.buttonDialogOK.IsVisible = false;
             }
         }
 

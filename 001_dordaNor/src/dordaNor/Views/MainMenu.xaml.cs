@@ -139,6 +139,7 @@ namespace DordaNor.Views
                     this.loadingIndicator1.ShowIndicator = false;
                     // A failed renewal replaces the whole main page with sign-in rather than
                     // pushing it. The menu cannot be reached by going back.
+                    XamExtensions.ClearUserInformationsForLogout();
                     Xamarin.Forms.Application.Current.MainPage = new Login();
                 }
             }

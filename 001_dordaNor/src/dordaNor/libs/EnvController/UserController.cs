@@ -54,7 +54,7 @@ namespace DordaNor.libs.EnvController
 
             try
             {
-                var _token = await EnvControllerBase.GetIdealEnvironmentAuthToken(SigninDto, false);
+                var _token = await EnvControllerBase.GetIdealEnvironmentAuthToken(SigninDto, true);
 
                 if (_token.success)
                 {
