@@ -115,7 +115,10 @@ namespace LmsServer
                     ? new[] { new IdentityError { Code = "PasswordMismatch", Description = "Incorrect password." } }.ToList()
                     : PasswordErrors(input.NewPassword ?? "");
                 if (errors.Count == 0)
+                {
                     user.Password = input.NewPassword;
+                    Console.WriteLine($"LmsServer: password of {user.UserName} changed");
+                }
                 return new IdentityResult { Succeeded = errors.Count == 0, Errors = errors };
             });
 

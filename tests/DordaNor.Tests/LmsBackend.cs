@@ -15,6 +15,7 @@ namespace DordaNor.Tests
         {
             Environment.SetEnvironmentVariable("DORDANOR_DATA", Path.Combine(Path.GetTempPath(), "dordanor-" + Guid.NewGuid()));
             Environment.SetEnvironmentVariable("LANG", "tr_TR.UTF-8");
+            Environment.SetEnvironmentVariable("DORDANOR_OFFLINE", null);
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
