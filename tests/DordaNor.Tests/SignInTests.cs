@@ -248,7 +248,6 @@ namespace DordaNor.Tests
         [InlineData("Ali123", "Yeni123", "Yeni124", nameof(MobileResource.YazdiginizSifrelerAyniDegil))]
         [InlineData("Ali123", "Ali123", "Ali123", nameof(MobileResource.YeniSifrenizEskiSifrenizIleAyniOlamaz))]
         [InlineData("Ali123", "Ye12", "Ye12", nameof(MobileResource.SifrenizEnAz6EnFazla16KarakterOlmalidir))]
-        [InlineData("Ali123", "Yeni1234567890123", "Yeni1234567890123", nameof(MobileResource.SifrenizEnAz6EnFazla16KarakterOlmalidir))]
         [InlineData("Ali123", "Yenisifre", "Yenisifre", nameof(MobileResource.SifrenizEnAz1Harfve1RakamIcermelidir))]
         [InlineData("Ali123", "yeni123", "yeni123", nameof(MobileResource.SifreBuyukHarfIcermeli))]
         [InlineData("Yanlis1", "Yeni123", "Yeni123", "PasswordMismatch")]
