@@ -116,7 +116,7 @@ namespace StandIn
             {
                 switch (element)
                 {
-                    case Button button when button.IsEnabled && (button.Text == target || button.StyleId == target):
+                    case Button button when button.IsEnabled && (button.Text == target || button.StyleId == target || string.IsNullOrEmpty(button.Text) && FileName(button.ImageSource) == target):
                         return () => ((IButtonController)button).SendClicked();
                     case ImageButton imageButton when imageButton.IsEnabled && (imageButton.StyleId == target || FileName(imageButton.Source) == target):
                         return () => ((IButtonController)imageButton).SendClicked();
@@ -140,6 +140,9 @@ namespace StandIn
                             var gesture = v.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
                             if (gesture != null)
                                 return () => gesture.SendTapped(v);
+                            // An input-transparent view lets the tap through to the button beneath it.
+                            if (v.InputTransparent && v.Parent is Layout<View> layout && layout.Children.Take(layout.Children.IndexOf(v)).LastOrDefault() is Button under && under.IsEnabled)
+                                return () => ((IButtonController)under).SendClicked();
                         }
                         break;
                 }
@@ -183,6 +186,9 @@ namespace StandIn
                         break;
                     case Button button when !string.IsNullOrEmpty(button.Text):
                         yield return $"[{button.Text}]";
+                        break;
+                    case Button button when button.ImageSource != null:
+                        yield return $"[{FileName(button.ImageSource)}]";
                         break;
                     case ImageButton imageButton:
                         yield return $"[{FileName(imageButton.Source)}]";

@@ -22,10 +22,10 @@ namespace DordaNor.Views
             Title = MobileResource.Gorevlerim;
         }
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
-            LoadListItemsAsync();
+            await LoadListItemsAsync();
         }
 
         async Task LoadListItemsAsync()
