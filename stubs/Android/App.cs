@@ -1,4 +1,4 @@
-// Stand-in for Android.App, Android.Content, Android.OS, Android.Net, Android.Runtime and Android.Util of Mono.Android.
+// Stand-in for Android.App, Android.Content, Android.OS, Android.Net, Android.Runtime, Android.Util and Android.Provider of Mono.Android.
 using System;
 using System.IO;
 using Android.Content;
@@ -48,6 +48,14 @@ namespace Android.App
 
         public void Finish() => IsFinishing = true;
 
+        /// <summary>The camera and the gallery answer with the device's picture (DORDANOR_PICTURE); without one the user has cancelled.</summary>
+        public void StartActivityForResult(Intent intent, int requestCode)
+        {
+            var picture = Environment.GetEnvironmentVariable("DORDANOR_PICTURE");
+            var answer = string.IsNullOrEmpty(picture) || !File.Exists(picture) ? null : new Intent { Data = Android.Net.Uri.Parse(new System.Uri(Path.GetFullPath(picture)).AbsoluteUri) };
+            Phone.Post(() => OnActivityResult(requestCode, answer == null ? Result.Canceled : Result.Ok, answer));
+        }
+
         internal void PerformCreate(Bundle bundle) => OnCreate(bundle);
         internal void PerformResume() => OnResume();
     }
@@ -74,6 +82,7 @@ namespace Android.Content
     public class Intent : Java.Lang.Object
     {
         public const string ActionView = "android.intent.action.VIEW";
+        public const string ActionGetContent = "android.intent.action.GET_CONTENT";
 
         public Intent() { }
         public Intent(string action) { Action = action; }
@@ -81,7 +90,11 @@ namespace Android.Content
 
         public string Action { get; set; }
         public Android.Net.Uri Data { get; set; }
+        public string Type { get; private set; }
         public Intent AddFlags(ActivityFlags flags) => this;
+        public Intent SetType(string type) { Type = type; return this; }
+        public Intent SetAction(string action) { Action = action; return this; }
+        public static Intent CreateChooser(Intent target, string title) => target;
     }
 
     public class ContentResolver : Java.Lang.Object
@@ -148,4 +161,12 @@ namespace Android.Runtime
 {
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
     public sealed class GeneratedEnumAttribute : Attribute { }
+}
+
+namespace Android.Provider
+{
+    public static class MediaStore
+    {
+        public const string ActionImageCapture = "android.media.action.IMAGE_CAPTURE";
+    }
 }
