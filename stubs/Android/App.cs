@@ -56,6 +56,12 @@ namespace Android.App
             Phone.Post(() => OnActivityResult(requestCode, answer == null ? Result.Canceled : Result.Ok, answer));
         }
 
+        /// <summary>The device grants every permission asked for.</summary>
+        public void RequestPermissions(string[] permissions, int requestCode)
+        {
+            Phone.Post(() => OnRequestPermissionsResult(requestCode, permissions, Array.ConvertAll(permissions, p => Permission.Granted)));
+        }
+
         internal void PerformCreate(Bundle bundle) => OnCreate(bundle);
         internal void PerformResume() => OnResume();
     }
