@@ -41,6 +41,7 @@ namespace LmsServer
             MapAccount();
             MapVirtualClass();
             MapTask();
+            MapTraining();
         }
 
         public void Dispose() => App.StopAsync().GetAwaiter().GetResult();
