@@ -56,6 +56,10 @@ namespace LmsServer
             });
         }
 
+        /// <summary>Whether the user has completed the task (a training's task item is done with it).</summary>
+        bool IsTaskCompleted(long userId, long taskId) =>
+            State.TaskAssignments.Any(a => a.UserId == userId && a.TaskId == taskId && a.CompletionStatus == EnvConsts.CompletionStatus.Completed);
+
         TaskObj TaskOf(TaskUserAssignment assignment) => State.Tasks.First(t => t.Id == assignment.TaskId);
 
         /// <summary>The session user's assignment with that id, or null.</summary>

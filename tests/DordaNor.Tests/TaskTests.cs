@@ -35,12 +35,17 @@ namespace DordaNor.Tests
             Dispose();
         }
 
-        static void OpenTask(string title)
+        static void SignIn()
         {
             Phone.Launch(typeof(MainActivity));
             Screen.Type("entryUsername", "ali");
             Screen.Type("entryPassword", "Ali123");
             Screen.Tap("Giriş Yap");
+        }
+
+        static void OpenTask(string title)
+        {
+            SignIn();
             Screen.Tap("Görevlerim");
             Screen.Tap(title);
         }
@@ -80,6 +85,23 @@ namespace DordaNor.Tests
             Assert.Equal(2, input.Files.Count);
             Assert.All(input.Files, f => Assert.Equal(Jpeg, Convert.FromBase64String(f.Base64String)));
             Assert.Equal(Path.GetFileNameWithoutExtension(photo), input.Files[1].FileNameWithoutExtension);
+        }
+
+        [Fact]
+        public void ATaskOpenedFromATrainingRecordsTheTrainingsChangeSet()
+        {
+            SignIn();
+            Screen.Tap("Eğitimlerim");
+            Screen.Tap("İş Güvenliği Temel Eğitimi");
+            Screen.Tap("Saha Denetimi Görevi");
+            Screen.Tap("Evet");
+            Screen.Tap("Görevi Tamamla");
+            Screen.Tap("Evet");
+
+            Assert.Contains("[Eğitim Listesine Geri Dön]", Screen.Render());
+            Assert.NotNull(Assignment(101).CompletionTime);
+            lock (Server.State)
+                Assert.Equal(EnvConsts.CompletionStatus.Completed, Server.State.TrainingParticipants.Single(p => p.UserId == 42 && p.TrainingId == 1).Items.Single(i => i.TrainingItemId == 15).CompletionStatus);
         }
 
         [Theory]
