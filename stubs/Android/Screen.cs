@@ -123,7 +123,7 @@ namespace StandIn
             {
                 switch (element)
                 {
-                    case Button button when button.IsEnabled && (button.Text == target || button.StyleId == target):
+                    case Button button when button.IsEnabled && (button.Text == target || button.StyleId == target || string.IsNullOrEmpty(button.Text) && FileName(button.ImageSource) == target):
                         return () => ((IButtonController)button).SendClicked();
                     case ImageButton imageButton when imageButton.IsEnabled && (imageButton.StyleId == target || FileName(imageButton.Source) == target):
                         return () => ((IButtonController)imageButton).SendClicked();
@@ -193,6 +193,9 @@ namespace StandIn
                         break;
                     case Button button when !string.IsNullOrEmpty(button.Text):
                         yield return $"[{button.Text}]";
+                        break;
+                    case Button button when button.ImageSource != null:
+                        yield return $"[{FileName(button.ImageSource)}]";
                         break;
                     case ImageButton imageButton:
                         yield return $"[{FileName(imageButton.Source)}]";

@@ -40,6 +40,7 @@ namespace LmsServer
         {
             MapAccount();
             MapVirtualClass();
+            MapTask();
             MapTraining();
         }
 
