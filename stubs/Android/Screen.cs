@@ -140,6 +140,9 @@ namespace StandIn
                             var gesture = v.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
                             if (gesture != null)
                                 return () => gesture.SendTapped(v);
+                            // a touch passes through an input-transparent layer to the button laid under it
+                            if (v.InputTransparent && v.Parent is Layout<View> layer && layer.Children.TakeWhile(c => c != v).OfType<Button>().LastOrDefault() is Button under)
+                                return () => ((IButtonController)under).SendClicked();
                         }
                         break;
                 }
