@@ -39,6 +39,7 @@ namespace LmsServer
         void Map()
         {
             MapAccount();
+            MapSurvey();
         }
 
         public void Dispose() => App.StopAsync().GetAwaiter().GetResult();
