@@ -149,6 +149,7 @@ namespace DordaNor.Views.ItemPlayer
                 }
             }
 
+            loadingIndicator1.ShowIndicator = false;
             return true;
         }
 
@@ -156,6 +157,9 @@ namespace DordaNor.Views.ItemPlayer
         {
             if(isFirstLoad)
                 AnswerChanged = false;
+            // A survey without questions has no question to keep or show.
+            if (onSurveyDto.Questions.Count == 0)
+                return;
 
             // Before switching questions, the editor text is saved into the question being left.
             // This uses the old questionIndex, so it must run before questionIndex is reassigned
@@ -627,7 +631,9 @@ namespace DordaNor.Views.ItemPlayer
         void ButtonFinishSurvey_Clicked(object sender, EventArgs e)
         {
             // The exit button sends the answers directly, without the confirmation shown after the
-            // last question.
+            // last question. The text typed on the current question is kept first: an index below
+            // zero saves it and stays.
+            LoadQuestion(-1);
             FinishSurvey();
         }
 
