@@ -140,8 +140,8 @@ namespace StandIn
                             var gesture = v.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
                             if (gesture != null)
                                 return () => gesture.SendTapped(v);
-                            // a touch passes through an input-transparent layer to the button laid under it
-                            if (v.InputTransparent && v.Parent is Layout<View> layer && layer.Children.TakeWhile(c => c != v).OfType<Button>().LastOrDefault() is Button under)
+                            // a layout that lets touches through: the button under it in the same grid cell gets the tap
+                            if (v.InputTransparent && v.Parent is Grid grid && grid.Children.OfType<Button>().FirstOrDefault(b => b.IsEnabled && Grid.GetRow(b) == Grid.GetRow(v) && Grid.GetColumn(b) == Grid.GetColumn(v)) is Button under)
                                 return () => ((IButtonController)under).SendClicked();
                         }
                         break;

@@ -40,6 +40,7 @@ namespace LmsServer
         {
             MapAccount();
             MapSurvey();
+            MapTraining();
         }
 
         public void Dispose() => App.StopAsync().GetAwaiter().GetResult();
