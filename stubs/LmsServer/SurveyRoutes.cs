@@ -77,10 +77,13 @@ namespace LmsServer
 
         SeedSurvey SurveyOf(Session session, long surveyId) => State.Surveys.FirstOrDefault(s => s.Id == surveyId && s.TenantId == session.Tenant.Id);
 
+        /// <summary>Whether the user has sent answers for the survey assignment (a training's survey item is then completed).</summary>
+        bool SurveyAnswered(long assignmentId, long userId) => State.SurveyEntries.Any(e => e.SurveyAssignmentId == assignmentId && e.UserId == userId);
+
         /// <summary>Completed once the user has sent answers or the assignment has ended; upcoming before its start; active between.</summary>
         EnvConsts.EventListStatus SurveyStatus(SurveyAssignment assignment, long userId)
         {
-            if (DateTime.Now > assignment.EndDate || State.SurveyEntries.Any(e => e.SurveyAssignmentId == assignment.Id && e.UserId == userId))
+            if (DateTime.Now > assignment.EndDate || SurveyAnswered(assignment.Id, userId))
                 return EnvConsts.EventListStatus.ComletedEvents;
             return DateTime.Now < assignment.StartDate ? EnvConsts.EventListStatus.UpcomingEvents : EnvConsts.EventListStatus.ActiveEvents;
         }

@@ -15,12 +15,17 @@ namespace DordaNor.Tests
     /// <summary>Job L15 from the start: MainActivity on the stand-in phone, the learning platform's replacement in-process.</summary>
     public class SurveyTests : LmsBackend
     {
-        void OpenActiveSurvey(string name = "Eğitim Değerlendirme Anketi")
+        void SignIn()
         {
             Phone.Launch(typeof(MainActivity));
             Screen.Type("entryUsername", "ali");
             Screen.Type("entryPassword", "Ali123");
             Screen.Tap("Giriş Yap");
+        }
+
+        void OpenActiveSurvey(string name = "Eğitim Değerlendirme Anketi")
+        {
+            SignIn();
             Screen.Tap("Anketlerim");
             Screen.Tap(name);
             Screen.Tap("Başla");
@@ -54,6 +59,23 @@ namespace DordaNor.Tests
             Assert.DoesNotContain("Eğitim Değerlendirme Anketi", Screen.Render());
             Screen.Tap("Tamamlanmiş Anketler");
             Assert.Contains("- Eğitim Değerlendirme Anketi | Aralık dönemi değerlendirmesi | 1.09.2026 00:00-31.12.2031 23:59 | 1/1", Screen.Render());
+        }
+
+        [Fact]
+        public void ASurveyOpenedFromATrainingRecordsTheTrainingsChangeSet()
+        {
+            SignIn();
+            Screen.Tap("Eğitimlerim");
+            Screen.Tap("İş Güvenliği Temel Eğitimi");
+            Screen.Tap("Eğitim Değerlendirme Anketi");
+            Screen.Tap("Evet");
+            Screen.Tap("Başla");
+            Screen.Tap("Tamamen");
+            Screen.Tap("exit_icon.png");
+
+            Assert.Equal("1001", SentAnswers()[101]);
+            Assert.Equal(EnvConsts.CompletionStatus.Completed, Server.State.TrainingParticipants.Single(p => p.UserId == 42 && p.TrainingId == 1).Items.Single(i => i.TrainingItemId == 14).CompletionStatus);
+            Assert.Contains("[Eğitim Listesine Geri Dön]", Screen.Render());
         }
 
         [Fact]
