@@ -41,6 +41,7 @@ namespace LmsServer
             MapAccount();
             MapVirtualClass();
             MapTask();
+            MapSurvey();
             MapTraining();
         }
 
