@@ -141,6 +141,13 @@ namespace Xamarin.Forms.Platform.Android
         protected void LoadApplication(Application application)
         {
             Xamarin.Forms.Application.Current = application;
+            // as Android's platform does, a new main page starts with no modal pages above it
+            application.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(application.MainPage))
+                    while (application.MainPage?.Navigation.ModalStack.Count > 0)
+                        application.MainPage.Navigation.PopModalAsync(false);
+            };
             application.SendStart();
             Phone.Load(this);
         }

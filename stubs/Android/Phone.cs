@@ -152,7 +152,7 @@ namespace StandIn
 
         /// <summary>
         /// The pages on the screen: the top modal page or the main page, then the current page of each
-        /// navigation page, tabbed page and the detail of a master/detail page.
+        /// navigation page, tabbed page and the detail of a master/detail page, then its master when presented.
         /// </summary>
         public static IReadOnlyList<Page> VisiblePages()
         {
@@ -162,6 +162,7 @@ namespace StandIn
                 return list;
             var modals = main.Navigation.ModalStack;
             var page = modals.Count > 0 ? modals[modals.Count - 1] : main;
+            FlyoutPage presented = null;
             while (page != null)
             {
                 list.Add(page);
@@ -170,10 +171,13 @@ namespace StandIn
                     case NavigationPage navigation: page = navigation.CurrentPage; break;
                     case TabbedPage tabs: page = tabs.CurrentPage; break;
                     case CarouselPage carousel: page = carousel.CurrentPage; break;
-                    case FlyoutPage flyout: if (flyout.IsPresented) list.Add(flyout.Flyout); page = flyout.Detail; break;
+                    case FlyoutPage flyout: if (flyout.IsPresented) presented = flyout; page = flyout.Detail; break;
                     default: page = null; break;
                 }
             }
+            // a presented master (menu) page slides over the detail: it is on top
+            if (presented != null)
+                list.Add(presented.Flyout);
             return list;
         }
 

@@ -54,24 +54,37 @@ namespace StandIn
             Phone.Run(tap);
         }
 
-        /// <summary>Types the text into the entry or editor with the x:Name; an entry then gets Completed.</summary>
+        /// <summary>Types the text into the entry or editor with the x:Name, or "#n" (the n-th unnamed one, as the screen numbers it); an entry then gets Completed.</summary>
         public static void Type(string name, string text)
         {
+            var view = Phone.Read(() => Find(Visible().Where(v => v is Entry || v is Editor).Cast<InputView>(), name)) ?? throw new ArgumentException($"No entry '{name}' on the screen.");
             Phone.Run(() =>
             {
-                var view = Visible().OfType<InputView>().LastOrDefault(v => v.StyleId == name) ?? throw new ArgumentException($"No entry '{name}' on the screen.");
                 view.Text = text;
                 (view as Entry)?.SendCompleted();
             });
         }
 
+        /// <summary>Selects the item at index in the picker with the x:Name, or "#n" (the n-th unnamed one, as the screen numbers it).</summary>
         public static void Pick(string name, int index)
         {
-            Phone.Run(() =>
-            {
-                var picker = Visible().OfType<Picker>().LastOrDefault(v => v.StyleId == name) ?? throw new ArgumentException($"No picker '{name}' on the screen.");
-                picker.SelectedIndex = index;
-            });
+            var picker = Phone.Read(() => Find(Visible().OfType<Picker>(), name)) ?? throw new ArgumentException($"No picker '{name}' on the screen.");
+            Phone.Run(() => picker.SelectedIndex = index);
+        }
+
+        static T Find<T>(IEnumerable<T> views, string name) where T : View
+        {
+            var all = views.ToList();
+            var unnamed = all.Where(v => string.IsNullOrEmpty(v.StyleId)).ToList();
+            return all.LastOrDefault(v => v.StyleId == name)
+                ?? (name.StartsWith("#") && int.TryParse(name.Substring(1), out var n) && n >= 1 && n <= unnamed.Count ? unnamed[n - 1] : null);
+        }
+
+        /// <summary>Taps the hamburger: the master (menu) page of the master/detail page on the screen slides in.</summary>
+        public static void Menu()
+        {
+            var flyout = Phone.Read(() => Phone.VisiblePages().OfType<FlyoutPage>().LastOrDefault()) ?? throw new ArgumentException("No menu on the screen.");
+            Phone.Run(() => flyout.IsPresented = true);
         }
 
         /// <summary>Pulls the list with the x:Name down to refresh it, as a finger would: not when it takes no touches or has pull-to-refresh off.</summary>
@@ -184,6 +197,7 @@ namespace StandIn
 
         static IEnumerable<string> Lines(Page page)
         {
+            int inputs = 0, pickers = 0;
             foreach (var element in Walk(page))
             {
                 switch (element)
@@ -198,16 +212,16 @@ namespace StandIn
                         yield return $"[{FileName(imageButton.Source)}]";
                         break;
                     case Entry entry:
-                        yield return $"{entry.StyleId}: {(string.IsNullOrEmpty(entry.Text) ? $"({entry.Placeholder})" : entry.IsPassword ? new string('•', entry.Text.Length) : entry.Text)}";
+                        yield return $"{InputName(entry, ref inputs)}: {(string.IsNullOrEmpty(entry.Text) ? $"({entry.Placeholder})" : entry.IsPassword ? new string('•', entry.Text.Length) : entry.Text)}";
                         break;
                     case Editor editor:
-                        yield return $"{editor.StyleId}: {(string.IsNullOrEmpty(editor.Text) ? $"({editor.Placeholder})" : editor.Text)}";
+                        yield return $"{InputName(editor, ref inputs)}: {(string.IsNullOrEmpty(editor.Text) ? $"({editor.Placeholder})" : editor.Text)}";
                         break;
                     case Image image when image.Source != null:
                         yield return $"({FileName(image.Source)})";
                         break;
                     case Picker picker:
-                        yield return $"{picker.StyleId}: " + string.Join(" | ", picker.Items.Select((item, i) => i == picker.SelectedIndex ? $"*{item}*" : item));
+                        yield return $"{InputName(picker, ref pickers)}: " + string.Join(" | ", picker.Items.Select((item, i) => i == picker.SelectedIndex ? $"*{item}*" : item));
                         break;
                     case ActivityIndicator indicator when indicator.IsRunning:
                         yield return "(loading)";
@@ -228,6 +242,9 @@ namespace StandIn
                 }
             }
         }
+
+        /// <summary>An input's x:Name, or "#n" for the n-th one without a name.</summary>
+        static string InputName(View view, ref int unnamed) => string.IsNullOrEmpty(view.StyleId) ? "#" + ++unnamed : view.StyleId;
 
         static IEnumerable<Cell> Rows(ListView list)
         {

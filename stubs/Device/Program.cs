@@ -1,4 +1,4 @@
-// The stand-in phone's console: launches an activity of the head, then reads commands (tap, type, pick, back, wait, quit) and prints the screen after each.
+// The stand-in phone's console: launches an activity of the head, then reads commands (tap, type, pick, menu, back, wait, quit) and prints the screen after each.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -35,10 +35,11 @@ try
                 case "type": Screen.Type(words[1], words.Length > 2 ? words[2] : ""); break;
                 case "pick": Screen.Pick(words[1], int.Parse(words[2])); break;
                 case "refresh": Screen.Refresh(words[1]); break;
+                case "menu": Screen.Menu(); break;
                 case "back": Screen.Back(); break;
                 case "wait": Thread.Sleep(int.Parse(words[1])); Phone.RunUntilIdle(); break;
                 case "quit": return 0;
-                default: Console.WriteLine("commands: tap <text or name>, type <name> <text>, pick <name> <index>, refresh <name>, back, wait <ms>, quit"); continue;
+                default: Console.WriteLine("commands: tap <text or name>, type <name> <text>, pick <name> <index>, refresh <name>, menu, back, wait <ms>, quit"); continue;
             }
         }
         catch (ArgumentException e)
