@@ -28,12 +28,10 @@ namespace dordaNor.Views
                 new HomeMenuItem { Id = MenuItemType.Help, Title = "Help" }
             };
 
-            ListViewMenu.ItemSelected += async (sender, e) =>
+            // every tap counts, also on the entry chosen last (Help twice, Synchronize again)
+            ListViewMenu.ItemTapped += async (sender, e) =>
             {
-                if (e.SelectedItem == null)
-                    return;
-
-                await RootPage.NavigateFromMenu((int)((HomeMenuItem)e.SelectedItem).Id);
+                await RootPage.NavigateFromMenu((int)((HomeMenuItem)e.Item).Id);
             };
         }
     }

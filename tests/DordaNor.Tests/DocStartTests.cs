@@ -1,0 +1,124 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.Json;
+using dordaNor;
+using DordaNor.Droid;
+using Portal;
+using StandIn;
+using Xunit;
+
+namespace DordaNor.Tests
+{
+    /// <summary>Jobs D1-D3 from the start: DocCaptureActivity on the stand-in phone, the portal's replacement in-process.</summary>
+    public class DocStartTests : IDisposable
+    {
+        readonly PortalServer portal;
+
+        public DocStartTests()
+        {
+            var data = Path.Combine(Path.GetTempPath(), "dordanor-" + Guid.NewGuid());
+            Environment.SetEnvironmentVariable("DORDANOR_DATA", data);
+            portal = PortalServer.Start("http://127.0.0.1:0", Path.Combine(data, "portal"));
+        }
+
+        public void Dispose() => portal.Dispose();
+
+        void SignIn(string password = "jan123", string address = null)
+        {
+            Screen.Type("#1", "jan");
+            Screen.Type("#2", password);
+            Screen.Type("#3", address ?? portal.Url);
+            Screen.Tap("LOGIN");
+        }
+
+        void Choose(string entry)
+        {
+            Screen.Menu();
+            Screen.Tap(entry);
+        }
+
+        [Fact]
+        public void StartLoadsTheEmbeddedConfigurationAndShowsMyAccountWhenSignedOut()
+        {
+            Phone.Launch(typeof(DocCaptureActivity));
+
+            Assert.Equal("1.0", DordaNorApp.FieldsConfig.Version);
+            var screen = Screen.Render();
+            Assert.StartsWith("== MyAccountPage: My account ==", screen);
+            Assert.DoesNotContain("[toolbar: HOME]", screen);
+        }
+
+        [Fact]
+        public void MyAccountSignsInInTheChosenLanguageAndAWrongPasswordOrDeadPortalIsAlerted()
+        {
+            var dead = new TcpListener(IPAddress.Loopback, 0);
+            dead.Start();
+            var deadAddress = "http://127.0.0.1:" + ((IPEndPoint)dead.LocalEndpoint).Port;
+            dead.Stop();
+            Phone.Launch(typeof(DocCaptureActivity));
+            Screen.Pick("#1", 0);
+            SignIn(address: deadAddress);
+            Assert.Equal("Your portal is not available.", Phone.Alert.Message);
+            Screen.Tap("OK");
+
+            SignIn();
+            var home = Screen.Render();
+            Assert.StartsWith("== HomePage", home);
+            Assert.Contains("ZRÓB ZDJĘCIE DOKUMENTU", home);
+            Assert.Equal(("jan", 7, 0), (Settings.UserN, Settings.UserID, Settings.LangId));
+
+            Choose("My account");
+            SignIn("wrong");
+            Assert.Equal("User name or password you entered are not valid.", Phone.Alert.Message);
+            Screen.Tap("OK");
+            Assert.Equal(("", "", ""), (Settings.UserN, Settings.UserP, Settings.PortalUrl));
+            Assert.Equal(new[] { new SignIn("jan", true), new SignIn("jan", false) }, portal.State.SignIns);
+        }
+
+        [Fact]
+        public void MenuSynchronizesTheNewerSettingsKeptAfterARestartHelpsAndDisconnects()
+        {
+            Phone.Launch(typeof(DocCaptureActivity));
+            SignIn();
+            Choose("Synchronize");
+            Assert.Equal("Synchronization complete.", Phone.Alert.Message);
+            Screen.Tap("OK");
+            Assert.Equal(new[] { "jan" }, portal.State.Downloads);
+
+            Phone.Launch(typeof(DocCaptureActivity));
+            Assert.Equal(new[] { "Invoice", "Receipt" }, DordaNorApp.FieldsConfig.Forms.Select(f => f.Name));
+            Choose("Help");
+            Screen.Tap("OK");
+            Choose("Help");
+            Assert.Equal("Settings version 1.1\nZallaria\nEmail: support-service@zallaria.com", Phone.Alert.Message);
+            Screen.Tap("OK");
+            Choose("My account");
+            Assert.StartsWith("== MyAccountPage", Screen.Render());
+            Choose("Home");
+            Assert.StartsWith("== HomePage", Screen.Render());
+
+            Choose("Disconnect");
+            Assert.StartsWith("== MyAccountPage", Screen.Render());
+            Assert.Equal("", Settings.UserN);
+        }
+
+        [Fact]
+        public void SyncKeepsTheLocalConfigurationWhenThePortalOneIsOlder()
+        {
+            var jan = portal.State.Find("jan");
+            jan.Settings = JsonDocument.Parse(jan.Settings.GetRawText().Replace("\"1.1\"", "\"0.9\"")).RootElement;
+            Phone.Launch(typeof(DocCaptureActivity));
+            SignIn();
+
+            Choose("Synchronize");
+            Screen.Tap("OK");
+
+            Assert.Equal(new[] { "jan" }, portal.State.Downloads);
+            Assert.Equal("1.0", DordaNorApp.FieldsConfig.Version);
+            Assert.Equal("", Settings.FieldsConfiguration);
+        }
+    }
+}
