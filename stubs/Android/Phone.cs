@@ -217,6 +217,7 @@ namespace StandIn
                 if (renderers.TryGetValue(page, out var renderer))
                     ((IPageRenderer)renderer).Layout();
                 WebViews.Load(page);
+                ScrollViews.Attach(page);
             }
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for the phone's screen: what a user sees, as text, and the user's input (tap, type, pick, back); nothing is laid out or drawn.
+// Stand-in for the phone's screen: what a user sees, as text, and the user's input (tap, type, pick, drag, back); nothing is drawn, and only a drag lays the page out.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -54,12 +54,14 @@ namespace StandIn
             Phone.Run(tap);
         }
 
-        /// <summary>Types the text into the entry or editor with the x:Name; an entry then gets Completed.</summary>
+        /// <summary>Types the text into the entry or editor with the x:Name (name#2: the second of that name); an entry then gets Completed.</summary>
         public static void Type(string name, string text)
         {
             Phone.Run(() =>
             {
-                var view = Visible().OfType<InputView>().LastOrDefault(v => v.StyleId == name) ?? throw new ArgumentException($"No entry '{name}' on the screen.");
+                var parts = name.Split('#');
+                var named = Visible().OfType<InputView>().Where(v => v.StyleId == parts[0]).ToList();
+                var view = (parts.Length > 1 ? named.ElementAtOrDefault(int.Parse(parts[1]) - 1) : named.LastOrDefault()) ?? throw new ArgumentException($"No entry '{name}' on the screen.");
                 view.Text = text;
                 (view as Entry)?.SendCompleted();
             });
@@ -71,6 +73,30 @@ namespace StandIn
             {
                 var picker = Visible().OfType<Picker>().LastOrDefault(v => v.StyleId == name) ?? throw new ArgumentException($"No picker '{name}' on the screen.");
                 picker.SelectedIndex = index;
+            });
+        }
+
+        /// <summary>Drags what shows the text or has the x:Name dy units down (up if negative): the pan gesture's start, move and end, on the laid-out page.</summary>
+        public static void Drag(string target, double dy)
+        {
+            Phone.Run(() =>
+            {
+                var top = Phone.VisiblePages().Last();
+                foreach (var element in WebViews.Descendants(top).OfType<VisualElement>())
+                    ((IVisualElementController)element).IsPlatformEnabled = true;
+                top.Layout(new Rectangle(0, 0, Device.Info.ScaledScreenSize.Width, Device.Info.ScaledScreenSize.Height));
+                foreach (var layout in WebViews.Descendants(top).OfType<Layout>())
+                    layout.ForceLayout();
+                var view = Visible().OfType<View>().LastOrDefault(v => v.StyleId == target || Text(v) == target) ?? throw new ArgumentException($"Nothing on the screen to drag as '{target}'.");
+                for (; view != null; view = view.Parent as View)
+                    if (view.GestureRecognizers.OfType<PanGestureRecognizer>().FirstOrDefault() is IPanGestureController pan)
+                    {
+                        pan.SendPanStarted(view, 1);
+                        pan.SendPan(view, 0, dy, 1);
+                        pan.SendPanCompleted(view, 1);
+                        return;
+                    }
+                throw new ArgumentException($"'{target}' can't be dragged.");
             });
         }
 
@@ -116,7 +142,7 @@ namespace StandIn
             {
                 switch (element)
                 {
-                    case Button button when button.IsEnabled && (button.Text == target || button.StyleId == target):
+                    case Button button when button.IsEnabled && (button.Text == target || button.StyleId == target || string.IsNullOrEmpty(button.Text) && FileName(button.ImageSource) == target):
                         return () => ((IButtonController)button).SendClicked();
                     case ImageButton imageButton when imageButton.IsEnabled && (imageButton.StyleId == target || FileName(imageButton.Source) == target):
                         return () => ((IButtonController)imageButton).SendClicked();
@@ -140,6 +166,10 @@ namespace StandIn
                             var gesture = v.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
                             if (gesture != null)
                                 return () => gesture.SendTapped(v);
+                            // An input-transparent layer lets the tap through to the button under it.
+                            var below = v.InputTransparent && v.Parent is Layout<View> layer ? layer.Children.TakeWhile(c => c != v).OfType<Button>().LastOrDefault() : null;
+                            if (below != null)
+                                return () => ((IButtonController)below).SendClicked();
                         }
                         break;
                 }
@@ -183,6 +213,9 @@ namespace StandIn
                         break;
                     case Button button when !string.IsNullOrEmpty(button.Text):
                         yield return $"[{button.Text}]";
+                        break;
+                    case Button button when button.ImageSource != null:
+                        yield return $"[{FileName(button.ImageSource)}]";
                         break;
                     case ImageButton imageButton:
                         yield return $"[{FileName(imageButton.Source)}]";
@@ -314,12 +347,34 @@ namespace StandIn
             web.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, web.Source, url, WebNavigationResult.Success));
         }
 
-        static IEnumerable<Element> Descendants(Element element)
+        internal static IEnumerable<Element> Descendants(Element element)
         {
             yield return element;
             foreach (var child in ((IElementController)element).LogicalChildren)
                 foreach (var e in Descendants(child))
                     yield return e;
+        }
+    }
+
+    /// <summary>The phone's scroll views: a requested scroll goes at once to the asked position (nothing is laid out), reporting Scrolled and its end before the request returns.</summary>
+    static class ScrollViews
+    {
+        static readonly ConditionalWeakTable<ScrollView, object> attached = new ConditionalWeakTable<ScrollView, object>();
+
+        internal static void Attach(Page page)
+        {
+            foreach (var scroll in WebViews.Descendants(page).OfType<ScrollView>())
+                if (!attached.TryGetValue(scroll, out _))
+                {
+                    attached.Add(scroll, null);
+                    ((IScrollViewController)scroll).ScrollToRequested += (sender, e) =>
+                    {
+                        var controller = (IScrollViewController)scroll;
+                        var position = e.Mode == ScrollToMode.Element ? controller.GetScrollPositionForElement((VisualElement)e.Element, e.Position) : new Point(e.ScrollX, e.ScrollY);
+                        controller.SetScrolledPosition(position.X, position.Y);
+                        controller.SendScrollFinished();
+                    };
+                }
         }
     }
 }

@@ -1,4 +1,4 @@
-// The stand-in phone's console: launches an activity of the head, then reads commands (tap, type, pick, back, wait, quit) and prints the screen after each.
+// The stand-in phone's console: launches an activity of the head, then reads commands (tap, type, pick, drag, back, wait, quit) and prints the screen after each.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -34,10 +34,14 @@ try
                 case "tap": Screen.Tap(line.Trim().Substring(4).Trim()); break;
                 case "type": Screen.Type(words[1], words.Length > 2 ? words[2] : ""); break;
                 case "pick": Screen.Pick(words[1], int.Parse(words[2])); break;
+                case "drag":
+                    var dragged = line.Trim().Substring(5);
+                    Screen.Drag(dragged.Remove(dragged.LastIndexOf(' ')).Trim(), double.Parse(dragged.Substring(dragged.LastIndexOf(' ') + 1), System.Globalization.CultureInfo.InvariantCulture));
+                    break;
                 case "back": Screen.Back(); break;
                 case "wait": Thread.Sleep(int.Parse(words[1])); Phone.RunUntilIdle(); break;
                 case "quit": return 0;
-                default: Console.WriteLine("commands: tap <text or name>, type <name> <text>, pick <name> <index>, back, wait <ms>, quit"); continue;
+                default: Console.WriteLine("commands: tap <text or name>, type <name> <text>, pick <name> <index>, drag <text or name> <dy>, back, wait <ms>, quit"); continue;
             }
         }
         catch (ArgumentException e)

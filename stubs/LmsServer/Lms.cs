@@ -39,6 +39,7 @@ namespace LmsServer
         void Map()
         {
             MapAccount();
+            MapExam();
         }
 
         public void Dispose() => App.StopAsync().GetAwaiter().GetResult();

@@ -1050,6 +1050,15 @@ namespace DordaNor.Localization {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Sınava başlanamadı. Bu sınav için giriş hakkınız kalmamış olabilir..
+        /// </summary>
+        public static string SinavaBaslanamadi {
+            get {
+                return ResourceManager.GetString("SinavaBaslanamadi", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Sınava Dön.
         /// </summary>
         public static string SinavaDon {

@@ -100,6 +100,7 @@ namespace DordaNor.Views
         private async void FinishExam()
         {
             loadingIndicator1.ShowIndicator = true;
+            TakeFillBlankAnswers();
 
             // SaveAnswer runs off the UI thread. If it returns false, nothing is scored or
             // submitted and only the indicator is hidden.
@@ -110,8 +111,8 @@ namespace DordaNor.Views
                 // the division throws.
                 examDto.ExamAssignmentTakerEntry.Score = (float)(100 * examDto.Questions.Where(a => a.UserAnswerIsCorrect == true).Count() / examDto.Questions.Count);
                 examDto.ExamAssignmentTakerEntry.ExamState = ExamConsts.ExamState.Completed;
-                // FinishDate is recorded in device local time.
-                examDto.ExamAssignmentTakerEntry.FinishDate = new DateTime(DateTime.Now.Ticks);
+                // FinishDate is recorded in UTC, as the entry's StartDate.
+                examDto.ExamAssignmentTakerEntry.FinishDate = DateTime.UtcNow;
 
                 var response = await ExamController.FinishExam(examDto.ExamAssignmentTakerEntry);
                 loadingIndicator1.ShowIndicator = false;

@@ -213,6 +213,9 @@ namespace DordaNor.Views
             // Fires once per second. Each tick first counts one second, then shows the time left.
             Device.StartTimer(new TimeSpan(0, 0, 1), () =>
             {
+                // The countdown ends with the exam: once finished, the questions are no longer shown.
+                if (!stackExamQuestion.IsVisible)
+                    return false;
                 SecondsElapsed++;
                 long secondLeft = ExamDurationSecond - SecondsElapsed;
                 TimeSpan t = TimeSpan.FromSeconds(secondLeft);
@@ -296,10 +299,11 @@ namespace DordaNor.Views
         async void ButtonApprove_Clicked(object sender, EventArgs e)
         {
             loadingIndicator1.ShowIndicator = true;
-            // No entry was created (no attempts left, or the server failed): the intro stays.
+            // No entry was created (no attempts left, or the server failed): the intro stays, with a message.
             if (!await ExamController.StartExam(AssignmentId, ExamId))
             {
                 loadingIndicator1.ShowIndicator = false;
+                XamExtensions.ShowCustomDialog(dialog1, ehandler1, MobileResource.SinavHakkinda, MobileResource.SinavaBaslanamadi, MobileResource.Tamam);
                 return;
             }
             AppSettings.GET_DATA<OnExamDto>(AppConstants.MesConstants.ExamQuestionsCacheKey + AppSettings.USERID);
@@ -356,33 +360,7 @@ namespace DordaNor.Views
         async void LoadQuestion(int newQuestionIndex, bool isFirstLoad = false)
         {
             long SecondsElapsedOnProcessStarted = SecondsElapsed;
-            // Reads questionIndex rather than newQuestionIndex on purpose: at this point the
-            // fill-blank views on screen still belong to the question being left, so any typed
-            // answers are copied into that question before stackOptions is cleared further down.
-            SelectedQuestion = examDto.Questions[questionIndex];
-            if (SelectedQuestion.QuestionType == QuestionTypes.AdaptiveFillBlanks || SelectedQuestion.QuestionType == QuestionTypes.FillBlanks)
-            {
-                for (int i = 0; i < stackOptions.Children.Count; i++)
-                {
-                    if (stackOptions.Children[i] is QuestionOptionFillBlankView)
-                    {
-                        // ParamOptionOrder is set 1-based when the views are built, so order 1
-                        // maps to Options[0].
-                        int optionOrder = Convert.ToInt32((stackOptions.Children[i] as QuestionOptionFillBlankView).ParamOptionOrder);
-                        CustomEntry answerText = (stackOptions.Children[i] as QuestionOptionFillBlankView).FindByName<CustomEntry>("entryUserAnswer");
-                        if (answerText != null)
-                        {
-                            // Only a real difference marks the answer as changed. This stops a
-                            // save when the user just moves between questions without editing.
-                            if (answerText.Text != SelectedQuestion.Options[optionOrder - 1].AnswerText)
-                            {
-                                AnswerChanged = true;
-                                SelectedQuestion.Options[optionOrder - 1].AnswerText = answerText.Text;
-                            }
-                        }
-                    }
-                }
-            }
+            TakeFillBlankAnswers();
             // On the first load nothing has been answered yet, so any change flag picked up above
             // is dropped and no save is sent.
             if (isFirstLoad)
@@ -402,9 +380,9 @@ namespace DordaNor.Views
             // question shown.
             if (newQuestionIndex > examDto.Questions.Count - 1 || newQuestionIndex < 0)
             {
+                loadingIndicator1.ShowIndicator = false;
                 if (newQuestionIndex > examDto.Questions.Count - 1)//çıkmak isteyen kullanıcı için
                 {
-                    loadingIndicator1.ShowIndicator = false;
                     dialog1.ParamConfirmCancelButtonText = MobileResource.Iptal;
                     dialog1.ParamConfirmOKButtonText = MobileResource.SinaviBitir;
                     dialog1.ParamPopupMessage = MobileResource.SonSorudasiniz_SinaviBitirmekIstermisiniz_;
@@ -570,6 +548,40 @@ namespace DordaNor.Views
             if (isFirstLoad)
             {
                 StartTimer();
+            }
+        }
+
+        /// <summary>
+        /// Copies the texts typed into the blanks on the screen into the current question's options.
+        /// </summary>
+        void TakeFillBlankAnswers()
+        {
+            // Reads questionIndex rather than newQuestionIndex on purpose: at this point the
+            // fill-blank views on screen still belong to the question being left, so any typed
+            // answers are copied into that question before stackOptions is cleared further down.
+            SelectedQuestion = examDto.Questions[questionIndex];
+            if (SelectedQuestion.QuestionType == QuestionTypes.AdaptiveFillBlanks || SelectedQuestion.QuestionType == QuestionTypes.FillBlanks)
+            {
+                for (int i = 0; i < stackOptions.Children.Count; i++)
+                {
+                    if (stackOptions.Children[i] is QuestionOptionFillBlankView)
+                    {
+                        // ParamOptionOrder is set 1-based when the views are built, so order 1
+                        // maps to Options[0].
+                        int optionOrder = Convert.ToInt32((stackOptions.Children[i] as QuestionOptionFillBlankView).ParamOptionOrder);
+                        CustomEntry answerText = (stackOptions.Children[i] as QuestionOptionFillBlankView).FindByName<CustomEntry>("entryUserAnswer");
+                        if (answerText != null)
+                        {
+                            // Only a real difference marks the answer as changed. This stops a
+                            // save when the user just moves between questions without editing.
+                            if (answerText.Text != SelectedQuestion.Options[optionOrder - 1].AnswerText)
+                            {
+                                AnswerChanged = true;
+                                SelectedQuestion.Options[optionOrder - 1].AnswerText = answerText.Text;
+                            }
+                        }
+                    }
+                }
             }
         }
 

@@ -1,0 +1,184 @@
+// Stand-in for the learning platform's backend: exams (the user's assignments, the exam, its prepared questions, entries, answers and scores).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DordaNor.libs;
+using DordaNor.libs.EnvController;
+using DordaNor.libs.Helper;
+using DordaNor.Models.Dto.ExamDto;
+using DordaNor.Models.Exams;
+using DordaNor.Models.Questions;
+using Newtonsoft.Json;
+
+namespace LmsServer
+{
+    public partial class Lms
+    {
+        static readonly Random shuffler = new Random();
+
+        void MapExam()
+        {
+            Get("exam/GetMyExams", (session, query) => State.ExamAssignments
+                .Where(a => a.TenantId == session.Tenant.Id && a.ExamAssignmentTakers.Any(t => t.UserId == session.User.Id))
+                .Select(a => new ExamDtoForListView
+                {
+                    Id = a.Id,
+                    ExamAssignmentName = a.ExamAssignmentName,
+                    ExamId = a.ExamId,
+                    StartDate = a.StartDate.UtcDateTime,
+                    EndDate = a.EndDate.UtcDateTime,
+                    StartDateLocalTime = a.StartDate.LocalDateTime,
+                    EndDateLocalTime = a.EndDate.LocalDateTime,
+                    Duration = a.Duration,
+                    MaxTakeCount = (int)a.MaxTakeCount,
+                    PassingGrade = a.PassingGrade,
+                    ExamName = ExamOf(a.ExamId).Name,
+                    ExamType = ExamOf(a.ExamId).ExamType,
+                    ExamState = a.EndDate < DateTimeOffset.Now ? ExamConsts.State.Expired : ExamConsts.State.Active,
+                    EntryCount = a.ExamAssignmentTakers.First(t => t.UserId == session.User.Id).Entries.Count
+                }).ToList());
+
+            Get("exam/GetExam", (session, query) =>
+            {
+                var exam = ExamOf(long.Parse(query["ExamId"]));
+                return new ExamDetailDto
+                {
+                    Id = exam.Id,
+                    Name = exam.Name,
+                    ExamType = exam.ExamType,
+                    InformationText = exam.InformationText,
+                    ExamCategories = new List<ExamCategory>(),
+                    QuestionsCount = exam.Questions.Count,
+                    ExpireDate = exam.ExpireDate,
+                    ExpiredDateUserTime = exam.ExpireDate.ToLocalTime(),
+                    QuestionOrders = exam.Questions.Select((q, i) => new QuestionOrder
+                    {
+                        Id = q.Id,
+                        ExamId = exam.Id,
+                        QuestionId = q.Id,
+                        Order = i + 1,
+                        Question = new Question { Id = q.Id, Text = q.Text, QuestionType = new QuestionType { Id = (long)q.Type, Name = q.Type.ToString() } }
+                    }).ToList()
+                };
+            });
+
+            // The assignment with the user's own taker and entries only.
+            Encrypted<GetExamAssignmentWithStringInputDto>("mobile/MESGetExamAssignment", (session, input) =>
+            {
+                var assignment = State.ExamAssignments.FirstOrDefault(a => a.Id == input.ExamAssignmentId && a.TenantId == session.Tenant.Id)
+                    ?? throw new LmsError("There is no exam assignment " + input.ExamAssignmentId);
+                var copy = JsonConvert.DeserializeObject<ExamAssignment>(JsonConvert.SerializeObject(assignment));
+                copy.ExamAssignmentTakers = copy.ExamAssignmentTakers.Where(t => t.UserId == session.User.Id).ToList();
+                if (copy.ExamAssignmentTakers.Count == 0)
+                    throw new LmsError("You are not assigned to this exam.");
+                return copy;
+            });
+
+            // The answer key travels encrypted with PassPhrase; items to sort always come shuffled, the rest as the complexity asks.
+            Encrypted<GetPreparedQuestionsByExamIdInputDto>("mobile/QUESTIONGetPreparedQuestionsByExamId", (session, input) =>
+            {
+                var shuffleQuestions = input.ExamComplexity == ExamConsts.ExamComplexity.QuestionsShuffle || input.ExamComplexity == ExamConsts.ExamComplexity.QuestionsAndAnswersShuffle;
+                var shuffleAnswers = input.ExamComplexity == ExamConsts.ExamComplexity.AnswersShuffle || input.ExamComplexity == ExamConsts.ExamComplexity.QuestionsAndAnswersShuffle;
+                var questions = ExamOf(input.ExamId).Questions;
+                return (shuffleQuestions ? Shuffled(questions) : questions).Select(q => new QQuestionModel
+                {
+                    QuestionOptions = (q.Type == EnvConsts.QuestionTypes.Sorting ? Shuffled(q.Options, o => o.Order)
+                        : shuffleAnswers ? Shuffled(q.Options) : q.Options).Select(o => new QQuestionOption
+                    {
+                        Id = o.Id,
+                        QuestionId = q.Id,
+                        OptionText = o.Text,
+                        EncryptedIsCorrect = Cryptography.Encrypt(o.IsCorrect ? "true" : "false", AppConstants.PassPhrase),
+                        EncryptedMatchingText = o.MatchingText == null ? null : Cryptography.Encrypt(o.MatchingText, AppConstants.PassPhrase),
+                        EncryptedOrder = o.Order == null ? null : Cryptography.Encrypt(o.Order.ToString(), AppConstants.PassPhrase)
+                    }).ToList()
+                }).ToList();
+            });
+
+            Encrypted<GetExamAssignmentTakerEntryInputDto>("mobile/MESExamAssignmentTakerAddEntry", (session, input) =>
+            {
+                var (assignment, taker) = TakerOf(session, input.ExamAssignmentTakerId);
+                if (assignment.MaxTakeCount > 0 && taker.Entries.Count >= assignment.MaxTakeCount)
+                    throw new LmsError("You have no attempts left for this exam.");
+                var entry = new ExamAssignmentTakerEntry
+                {
+                    Id = State.ExamAssignments.SelectMany(a => a.ExamAssignmentTakers).SelectMany(t => t.Entries).Select(e => e.Id).DefaultIfEmpty().Max() + 1,
+                    ExamAssignmentTakerId = taker.Id,
+                    StartDate = input.StartDate,
+                    ExamState = input.ExamState,
+                    Score = input.Score
+                };
+                taker.Entries.Add(entry);
+                Console.WriteLine("LmsServer: exam entry added " + JsonConvert.SerializeObject(entry));
+                return entry.Id;
+            });
+
+            Encrypted<ExamAssignmentTakerEntryGivenAnswerInput>("mobile/MESExamAssignmentTakerEntryAddAnswer", (session, input) =>
+            {
+                EntryOf(session, input.ExamAssignmentTakerEntryId);
+                if (AnswerOf(input) != null)
+                    throw new LmsError("This question is already answered in this entry.");
+                var answer = new ExamAssignmentTakerEntryGivenAnswerDto { Id = State.ExamAnswers.Select(a => a.Id).DefaultIfEmpty().Max() + 1, ExamAssignmentTakerEntryId = input.ExamAssignmentTakerEntryId, QuestionId = input.QuestionId };
+                State.ExamAnswers.Add(answer);
+                return SetAnswer(answer, input);
+            });
+
+            // The client always sends Id 0: the answer is the one of the entry and question.
+            Encrypted<ExamAssignmentTakerEntryGivenAnswerInput>("mobile/MESExamAssignmentTakerEntryUpdateAnswer", (session, input) =>
+            {
+                EntryOf(session, input.ExamAssignmentTakerEntryId);
+                return SetAnswer(AnswerOf(input) ?? throw new LmsError("This question has no answer in this entry yet."), input);
+            });
+
+            Encrypted<ExamAssignmentTakerEntry>("mobile/MESExamAssignmentTakerUpdateEntry", (session, input) =>
+            {
+                var entry = EntryOf(session, input.Id);
+                entry.FinishDate = input.FinishDate;
+                entry.ExamState = input.ExamState;
+                entry.Score = input.Score;
+                Console.WriteLine("LmsServer: exam entry updated " + JsonConvert.SerializeObject(entry));
+                return true;
+            });
+        }
+
+        SeedExam ExamOf(long examId) => State.Exams.FirstOrDefault(e => e.Id == examId) ?? throw new LmsError("There is no exam " + examId);
+
+        /// <summary>The session user's taker with that id and its assignment.</summary>
+        (ExamAssignment, ExamAssignmentTaker) TakerOf(Session session, long takerId)
+        {
+            foreach (var assignment in State.ExamAssignments.Where(a => a.TenantId == session.Tenant.Id))
+                foreach (var taker in assignment.ExamAssignmentTakers.Where(t => t.Id == takerId && t.UserId == session.User.Id))
+                    return (assignment, taker);
+            throw new LmsError("There is no exam taker " + takerId);
+        }
+
+        ExamAssignmentTakerEntry EntryOf(Session session, long entryId)
+        {
+            var entry = State.ExamAssignments.Where(a => a.TenantId == session.Tenant.Id).SelectMany(a => a.ExamAssignmentTakers)
+                .Where(t => t.UserId == session.User.Id).SelectMany(t => t.Entries).FirstOrDefault(e => e.Id == entryId);
+            return entry ?? throw new LmsError("There is no exam entry " + entryId);
+        }
+
+        ExamAssignmentTakerEntryGivenAnswerDto AnswerOf(ExamAssignmentTakerEntryGivenAnswerInput input) =>
+            State.ExamAnswers.FirstOrDefault(a => a.ExamAssignmentTakerEntryId == input.ExamAssignmentTakerEntryId && a.QuestionId == input.QuestionId);
+
+        static bool SetAnswer(ExamAssignmentTakerEntryGivenAnswerDto answer, ExamAssignmentTakerEntryGivenAnswerInput input)
+        {
+            answer.Answer = input.Answer;
+            answer.IsCorrect = input.IsCorrect;
+            answer.IsEmpty = input.IsEmpty;
+            Console.WriteLine("LmsServer: exam answer " + JsonConvert.SerializeObject(answer));
+            return true;
+        }
+
+        /// <summary>The items in a random order; with a key, never in the order of the key (the right order).</summary>
+        static List<T> Shuffled<T>(List<T> items, Func<T, int?> key = null)
+        {
+            List<T> shuffled;
+            do
+                shuffled = items.OrderBy(i => shuffler.Next()).ToList();
+            while (key != null && items.Count > 1 && shuffled.Select(key).SequenceEqual(items.Select(key).OrderBy(k => k)));
+            return shuffled;
+        }
+    }
+}
