@@ -166,10 +166,9 @@ namespace StandIn
                             var gesture = v.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
                             if (gesture != null)
                                 return () => gesture.SendTapped(v);
-                            // An input-transparent layer lets the tap through to the button under it.
-                            var below = v.InputTransparent && v.Parent is Layout<View> layer ? layer.Children.TakeWhile(c => c != v).OfType<Button>().LastOrDefault() : null;
-                            if (below != null)
-                                return () => ((IButtonController)below).SendClicked();
+                            // a layout that lets touches through: the button under it in the same grid cell gets the tap
+                            if (v.InputTransparent && v.Parent is Grid grid && grid.Children.OfType<Button>().FirstOrDefault(b => b.IsEnabled && Grid.GetRow(b) == Grid.GetRow(v) && Grid.GetColumn(b) == Grid.GetColumn(v)) is Button under)
+                                return () => ((IButtonController)under).SendClicked();
                         }
                         break;
                 }

@@ -40,6 +40,7 @@ namespace LmsServer
         {
             MapAccount();
             MapExam();
+            MapTraining();
         }
 
         public void Dispose() => App.StopAsync().GetAwaiter().GetResult();
