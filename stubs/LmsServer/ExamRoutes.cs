@@ -141,6 +141,16 @@ namespace LmsServer
             });
         }
 
+        /// <summary>What an exam assignment makes of the user's training item: passed when their best finished entry reaches the passing grade; null before any.</summary>
+        EnvConsts.CompletionStatus? ExamStatusOf(long userId, long assignmentId)
+        {
+            var assignment = State.ExamAssignments.FirstOrDefault(a => a.Id == assignmentId);
+            var scores = assignment?.ExamAssignmentTakers.Where(t => t.UserId == userId).SelectMany(t => t.Entries).Where(e => e.ExamState == ExamConsts.ExamState.Completed).Select(e => e.Score ?? 0).ToList();
+            if (scores == null || scores.Count == 0)
+                return null;
+            return scores.Max() >= assignment.PassingGrade ? EnvConsts.CompletionStatus.Passed : EnvConsts.CompletionStatus.Failed;
+        }
+
         SeedExam ExamOf(long examId) => State.Exams.FirstOrDefault(e => e.Id == examId) ?? throw new LmsError("There is no exam " + examId);
 
         /// <summary>The session user's taker with that id and its assignment.</summary>

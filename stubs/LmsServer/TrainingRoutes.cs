@@ -65,6 +65,8 @@ namespace LmsServer
                     // Other content is done once it has been opened.
                     (entry.CompletionStatus, entry.ProgressMeasure) = (EnvConsts.CompletionStatus.Completed, 1);
                 }
+                else if (item.Type == EnvConsts.TrainingItemType.Exam && ExamStatusOf(user.Id, item.ObjectAssignmentId) is EnvConsts.CompletionStatus examStatus)
+                    (entry.CompletionStatus, entry.ProgressMeasure) = (examStatus, 1);
                 participant.CompletionPercentage = CompletionPercentage(training, participant);
                 Console.WriteLine(FormattableString.Invariant($"LmsServer: user {user.Id} training {training.Id} item {item.Id} {entry.CompletionStatus} {entry.ProgressMeasure * 100:0}%, training {participant.CompletionPercentage:0.#}%"));
                 return true;

@@ -17,12 +17,17 @@ namespace DordaNor.Tests
     {
         static readonly string[] FireSteps = { "Alarmı çalıştır", "Binayı boşalt", "Toplanma alanına git" };
 
-        static void ShowExams()
+        static void SignIn()
         {
             Phone.Launch(typeof(MainActivity));
             Screen.Type("entryUsername", "ali");
             Screen.Type("entryPassword", "Ali123");
             Screen.Tap("Giriş Yap");
+        }
+
+        static void ShowExams()
+        {
+            SignIn();
             Screen.Tap("Sınavlarım");
         }
 
@@ -81,6 +86,23 @@ namespace DordaNor.Tests
             Assert.All(answers, a => Assert.True(a.IsCorrect, a.Answer));
             Screen.Tap("Sınav Listesine Geri Dön");
             Assert.Contains("| 1/3", Screen.Render());
+        }
+
+        [Fact]
+        public void AnExamOpenedFromATrainingRecordsTheTrainingsChangeSetWhenFinished()
+        {
+            SignIn();
+            Screen.Tap("Eğitimlerim");
+            Screen.Tap("İş Güvenliği Temel Eğitimi");
+            Screen.Tap("İş Güvenliği Sınavı");
+            Screen.Tap("Evet");
+            Screen.Tap("Başla");
+            Screen.Tap("Kırmızı");
+            Finish();
+
+            Assert.Contains("[Eğitim Listesine Geri Dön]", Screen.Render());
+            var item = Server.State.TrainingParticipants.Single(p => p.UserId == 42 && p.TrainingId == 1).Items.Single(i => i.TrainingItemId == 13);
+            Assert.Equal(CompletionStatus.Failed, item.CompletionStatus);
         }
 
         static string[] ShownSteps()
