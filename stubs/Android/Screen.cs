@@ -1,4 +1,4 @@
-// Stand-in for the phone's screen: what a user sees, as text, and the user's input (tap, type, pick, back); nothing is laid out or drawn.
+// Stand-in for the phone's screen: what a user sees, as text, and the user's input (tap, type, pick, drag, back); nothing is drawn, and only a drag lays the page out.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -54,7 +54,7 @@ namespace StandIn
             Phone.Run(tap);
         }
 
-        /// <summary>Types the text into the entry or editor with the x:Name, or "#n" (the n-th unnamed one, as the screen numbers it); an entry then gets Completed.</summary>
+        /// <summary>Types the text into the entry or editor with the x:Name (name#2: the second of that name), or "#n" (the n-th unnamed one, as the screen numbers it); an entry then gets Completed.</summary>
         public static void Type(string name, string text)
         {
             var view = Phone.Read(() => Find(Visible().Where(v => v is Entry || v is Editor).Cast<InputView>(), name)) ?? throw new ArgumentException($"No entry '{name}' on the screen.");
@@ -75,9 +75,11 @@ namespace StandIn
         static T Find<T>(IEnumerable<T> views, string name) where T : View
         {
             var all = views.ToList();
-            var unnamed = all.Where(v => string.IsNullOrEmpty(v.StyleId)).ToList();
-            return all.LastOrDefault(v => v.StyleId == name)
-                ?? (name.StartsWith("#") && int.TryParse(name.Substring(1), out var n) && n >= 1 && n <= unnamed.Count ? unnamed[n - 1] : null);
+            var parts = name.Split('#');
+            var named = all.Where(v => (v.StyleId ?? "") == parts[0]).ToList();
+            if (parts.Length == 1)
+                return named.LastOrDefault();
+            return int.TryParse(parts[1], out var n) && n >= 1 && n <= named.Count ? named[n - 1] : null;
         }
 
         /// <summary>Taps the hamburger: the master (menu) page of the master/detail page on the screen slides in.</summary>
@@ -92,6 +94,30 @@ namespace StandIn
         {
             var list = Phone.Read(() => Visible().OfType<ListView>().LastOrDefault(v => v.StyleId == name && v.IsPullToRefreshEnabled && !v.InputTransparent)) ?? throw new ArgumentException($"No list '{name}' on the screen to pull.");
             Phone.Run(() => ((IListViewController)list).SendRefreshing());
+        }
+
+        /// <summary>Drags what shows the text or has the x:Name dy units down (up if negative): the pan gesture's start, move and end, on the laid-out page.</summary>
+        public static void Drag(string target, double dy)
+        {
+            Phone.Run(() =>
+            {
+                var top = Phone.VisiblePages().Last();
+                foreach (var element in WebViews.Descendants(top).OfType<VisualElement>())
+                    ((IVisualElementController)element).IsPlatformEnabled = true;
+                top.Layout(new Rectangle(0, 0, Device.Info.ScaledScreenSize.Width, Device.Info.ScaledScreenSize.Height));
+                foreach (var layout in WebViews.Descendants(top).OfType<Layout>())
+                    layout.ForceLayout();
+                var view = Visible().OfType<View>().LastOrDefault(v => v.StyleId == target || Text(v) == target) ?? throw new ArgumentException($"Nothing on the screen to drag as '{target}'.");
+                for (; view != null; view = view.Parent as View)
+                    if (view.GestureRecognizers.OfType<PanGestureRecognizer>().FirstOrDefault() is IPanGestureController pan)
+                    {
+                        pan.SendPanStarted(view, 1);
+                        pan.SendPan(view, 0, dy, 1);
+                        pan.SendPanCompleted(view, 1);
+                        return;
+                    }
+                throw new ArgumentException($"'{target}' can't be dragged.");
+            });
         }
 
         public static void Back() => Phone.Run(() => Phone.Activity.OnBackPressed());
@@ -344,12 +370,34 @@ namespace StandIn
             web.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, web.Source, url, WebNavigationResult.Success));
         }
 
-        static IEnumerable<Element> Descendants(Element element)
+        internal static IEnumerable<Element> Descendants(Element element)
         {
             yield return element;
             foreach (var child in ((IElementController)element).LogicalChildren)
                 foreach (var e in Descendants(child))
                     yield return e;
+        }
+    }
+
+    /// <summary>The phone's scroll views: a requested scroll goes at once to the asked position (nothing is laid out), reporting Scrolled and its end before the request returns.</summary>
+    static class ScrollViews
+    {
+        static readonly ConditionalWeakTable<ScrollView, object> attached = new ConditionalWeakTable<ScrollView, object>();
+
+        internal static void Attach(Page page)
+        {
+            foreach (var scroll in WebViews.Descendants(page).OfType<ScrollView>())
+                if (!attached.TryGetValue(scroll, out _))
+                {
+                    attached.Add(scroll, null);
+                    ((IScrollViewController)scroll).ScrollToRequested += (sender, e) =>
+                    {
+                        var controller = (IScrollViewController)scroll;
+                        var position = e.Mode == ScrollToMode.Element ? controller.GetScrollPositionForElement((VisualElement)e.Element, e.Position) : new Point(e.ScrollX, e.ScrollY);
+                        controller.SetScrolledPosition(position.X, position.Y);
+                        controller.SendScrollFinished();
+                    };
+                }
         }
     }
 }

@@ -1,4 +1,4 @@
-// The stand-in phone's console: launches an activity of the head, then reads commands (tap, type, pick, menu, back, wait, quit) and prints the screen after each.
+// The stand-in phone's console: launches an activity of the head, then reads commands (tap, type, pick, drag, refresh, menu, back, wait, quit) and prints the screen after each.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -36,10 +36,14 @@ try
                 case "pick": Screen.Pick(words[1], int.Parse(words[2])); break;
                 case "refresh": Screen.Refresh(words[1]); break;
                 case "menu": Screen.Menu(); break;
+                case "drag":
+                    var dragged = line.Trim().Substring(5);
+                    Screen.Drag(dragged.Remove(dragged.LastIndexOf(' ')).Trim(), double.Parse(dragged.Substring(dragged.LastIndexOf(' ') + 1), System.Globalization.CultureInfo.InvariantCulture));
+                    break;
                 case "back": Screen.Back(); break;
                 case "wait": Thread.Sleep(int.Parse(words[1])); Phone.RunUntilIdle(); break;
                 case "quit": return 0;
-                default: Console.WriteLine("commands: tap <text or name>, type <name> <text>, pick <name> <index>, refresh <name>, menu, back, wait <ms>, quit"); continue;
+                default: Console.WriteLine("commands: tap <text or name>, type <name> <text>, pick <name> <index>, drag <text or name> <dy>, refresh <name>, menu, back, wait <ms>, quit"); continue;
             }
         }
         catch (ArgumentException e)

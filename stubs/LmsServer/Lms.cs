@@ -42,6 +42,7 @@ namespace LmsServer
             MapVirtualClass();
             MapTask();
             MapSurvey();
+            MapExam();
             MapTraining();
         }
 
