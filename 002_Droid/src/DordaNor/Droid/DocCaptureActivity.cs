@@ -4,6 +4,7 @@ using Android.OS;
 using Android.Runtime;
 using Plugin.CurrentActivity;
 using Plugin.Permissions;
+using ZXing.Mobile;
 
 namespace DordaNor.Droid
 {
@@ -21,6 +22,7 @@ namespace DordaNor.Droid
 
             base.OnCreate(savedInstanceState);
             Xamarin.Forms.Forms.Init(this, savedInstanceState);
+            MobileBarcodeScanner.Initialize(Application);
             CrossCurrentActivity.Current.Init(this, savedInstanceState);
 
             LoadApplication(new dordaNor.DordaNorApp());
