@@ -69,7 +69,7 @@ namespace Plugin.Media
         public Task<bool> Initialize() => Task.FromResult(true);
 
         /// <summary>
-        /// The photo is stored where the options name it, under the device's data folder
+        /// The photo is stored where the options name it (numbered when the name is taken), under the device's data folder
         /// (DORDANOR_DATA, default ~/.dordanor), as the camera gave it (size, quality and metadata are kept).
         /// No picture: null, as when the user cancels.
         /// </summary>
@@ -85,8 +85,12 @@ namespace Plugin.Media
             folder = Path.Combine(folder, options.Directory ?? "");
             Directory.CreateDirectory(folder);
 
-            var path = Path.Combine(folder, string.IsNullOrEmpty(options.Name) ? Path.GetFileName(picture) : options.Name);
-            File.Copy(picture, path, true);
+            var name = string.IsNullOrEmpty(options.Name) ? Path.GetFileName(picture) : options.Name;
+            var path = Path.Combine(folder, name);
+            // A photo already taken under that name is kept: the new one gets a number.
+            for (int i = 1; File.Exists(path); i++)
+                path = Path.Combine(folder, $"{Path.GetFileNameWithoutExtension(name)}_{i}{Path.GetExtension(name)}");
+            File.Copy(picture, path);
             return Task.FromResult(new MediaFile(path));
         }
 

@@ -5,11 +5,16 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 using dordaNor;
 using dordaNor.Helpers;
 using dordaNor.ViewModels;
+using dordaNor.Views;
+using DordaNor.Droid;
+using StandIn;
 using SixLabors.ImageSharp;
 using SixLabors.ImageSharp.PixelFormats;
+using Xamarin.Forms;
 using Xunit;
 
 namespace DordaNor.Tests
@@ -101,6 +106,66 @@ namespace DordaNor.Tests
             Assert.Equal(new[] { "b" }, SettingHelper.GetPropertyList(true));
             var a = SettingHelper.GetProperties("a").Result;
             Assert.Equal(("Number", TypeEnum.Text, "FV/1"), (a.Fields[0].Name, a.Fields[0].Type, a.Fields[0].Value));
+        }
+
+        [Fact]
+        public void TheFormXmlHoldsTheTypeTheFieldsInOrderAndTheBarcodeEscaped()
+        {
+            Settings.UserN = "jan";
+            Settings.FieldsConfiguration = "{'version':'1.0','langs':[{'desc':'Polski','translations':{}},{'desc':'English','translations':{}}],'forms':[{'id':4,'name':'Order & Co','fields':["
+                + "{'name':'Number','desc':'Number','type':'text','required':true},{'name':'Amount','desc':'Amount','type':'sum'},"
+                + "{'name':'Kind','desc':'Kind','type':'select','selectoptions':[{'desc':'Sale'}]}]}]}";
+            Phone.Launch(typeof(DocCaptureActivity));
+            var doc = new ScannedDoc { DocName = "d", BarCode = "A&B" };
+            Phone.Run(() => ((MasterDetailPage)Xamarin.Forms.Application.Current.MainPage).Detail.Navigation.PushAsync(new DocView(doc, true)));
+
+            Screen.Pick("DocTypes", 0);
+            Screen.Type("entNumber", "R&D <1>");
+            Screen.Tap("SAVE");
+
+            var form = XElement.Parse(Phone.Read(() => ((DocViewModel)Phone.VisiblePages().Last().BindingContext).docXml));
+            Assert.Equal(("Order & Co", "jan", doc.DocGuid.ToString()), ((string)form.Attribute("FormType"), (string)form.Attribute("UserName"), (string)form.Attribute("DocGuid")));
+            Assert.Equal(new[] { ("Number", "R&D <1>"), ("Amount", ""), ("Kind", ""), ("Barcode", "A&B") }, form.Elements().Select(e => (e.Name.LocalName, e.Value)));
+            Assert.Equal(new[] { "Order & Co", "R&D <1>", null, "" }, SettingHelper.GetProperties("d").Result.Fields.Select(f => f.Value));
+        }
+
+        [Fact]
+        public void TheBarcodeIsReadFromThePictureOnlyWhenTheSettingsAskForIt()
+        {
+            Phone.Launch(typeof(DocCaptureActivity));
+            string Read(string scanBarCode, string barcode)
+            {
+                Environment.SetEnvironmentVariable("DORDANOR_PICTURE", Path.Combine(Environment.GetEnvironmentVariable("DORDANOR_DATA"), Guid.NewGuid() + ".jpg"));
+                DocScanTests.Camera(800, 600, barcode);
+                DordaNorApp.FieldsConfig.ScanBarcode = scanBarCode;
+                var scan = Phone.Read(() => new CropImageViewModel(null));
+                DordaNorApp.FilePath = Environment.GetEnvironmentVariable("DORDANOR_PICTURE");
+                DordaNorApp.ImgStream.Add(new MemoryStream());
+                string code = "not read";
+                Phone.Run(async () => code = await scan.FindBarCode());
+                return code;
+            }
+
+            Assert.Null(Read("false", "FV/2024/117"));
+            Assert.Null(Phone.Alert);
+            Assert.Equal("", Read("true", null));
+            Assert.Equal("FV/2024/117", Read("true", "FV/2024/117"));
+            Assert.Equal("FV/2024/117", Phone.Alert.Message);
+            Screen.Tap("OK");
+        }
+
+        [Fact]
+        public void TheListsShowTheSentOrTheUnsentDocumentsOnceEach()
+        {
+            SettingHelper.SetProperties(new ScannedDoc { DocName = "saved" });
+            SettingHelper.SetProperties(new ScannedDoc { DocName = "sent", State = true });
+            foreach (var (state, title, name) in new[] { (true, "SENT", "sent"), (false, "TEMPORARY", "saved") })
+            {
+                var list = new DocsListViewModel { State = state };
+                list.LoadItemsCommand.Execute(null);
+                list.LoadItemsCommand.Execute(null);
+                Assert.Equal((title, name), (list.Title, Assert.Single(list.Items).DocName));
+            }
         }
 
         [Fact]
