@@ -150,7 +150,8 @@ namespace DordaNor.Tests
             Screen.Tap("SENT");
             Screen.Tap(name);
             screen = Screen.Render();
-            Assert.Contains("INVOICE NUMBER\nFV/8\n", screen);
+            Assert.Contains("\nFV/8\n", screen);
+            Assert.DoesNotContain("entNumber", screen);
             Assert.DoesNotContain("SAVE", screen);
             Screen.Tap("Show document");
             Assert.Contains("1 pages, page 1", Screen.Render());
