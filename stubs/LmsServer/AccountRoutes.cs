@@ -1,6 +1,5 @@
 // Stand-in for the learning platform's backend: sign-in, tenants, profiles and passwords.
 using System;
-using System.IO;
 using System.Linq;
 using DordaNor.libs;
 using DordaNor.libs.EnvController;
@@ -23,14 +22,13 @@ namespace LmsServer
         {
             App.MapPost("/api/TokenAuth/AuthenticateWithEncData", async (HttpRequest request) =>
             {
-                var body = JObject.Parse(await new StreamReader(request.Body).ReadToEndAsync());
-                var credentials = JObject.Parse(Cryptography.Decrypt((string)body.GetValue("Data", StringComparison.OrdinalIgnoreCase), AppConstants.PassPhrase));
+                var credentials = JObject.Parse(await DataOf(request, AppConstants.PassPhrase));
                 var name = (string)(credentials.GetValue("usernameOrEmailAddress", StringComparison.OrdinalIgnoreCase) ?? credentials.GetValue("username", StringComparison.OrdinalIgnoreCase));
                 var password = (string)credentials.GetValue("password", StringComparison.OrdinalIgnoreCase);
                 int.TryParse(request.Headers["Abp.TenantId"], out var tenantId);
                 return Reply(() => Locked(() =>
                 {
-                    var tenant = State.Tenants.FirstOrDefault(t => t.Id == tenantId && t.IsActive) ?? throw new LmsError("Login failed!", "There is no tenant " + tenantId);
+                    var tenant = State.Tenants.FirstOrDefault(t => t.Id == tenantId && t.State == EnvConsts.TenantAvailabilityState.Available) ?? throw new LmsError("Login failed!", "There is no tenant " + tenantId);
                     var user = State.Users.FirstOrDefault(u => u.TenantId == tenant.Id && (string.Equals(u.UserName, name, StringComparison.OrdinalIgnoreCase) || string.Equals(u.EmailAddress, name, StringComparison.OrdinalIgnoreCase)));
                     if (user == null || user.Password != password)
                         throw new LmsError("Login failed!", "Invalid user name or password");
@@ -46,27 +44,8 @@ namespace LmsServer
 
             Encrypted<IsTenantAvailableInput>("mobile/TENANTIsTenantAvailable", (session, input) =>
             {
-                var tenant = State.Tenants.FirstOrDefault(t => string.Equals(t.TenancyName, input.TenancyName, StringComparison.OrdinalIgnoreCase));
-                if (tenant == null)
-                    return new IsTenantAvailableOutput { State = EnvConsts.TenantAvailabilityState.NotFound };
-                if (!tenant.IsActive)
-                    return new IsTenantAvailableOutput { State = EnvConsts.TenantAvailabilityState.InActive };
-                return new IsTenantAvailableOutput
-                {
-                    State = EnvConsts.TenantAvailabilityState.Available,
-                    TenantId = tenant.Id,
-                    TenantLogoPath = tenant.LogoPath,
-                    About = tenant.About,
-                    Contact = tenant.Contact,
-                    HasLms = tenant.HasLms,
-                    HasVirtualClasses = tenant.HasVirtualClasses,
-                    HasMes = tenant.HasMes,
-                    HasSurvey = tenant.HasSurvey,
-                    HasTask = tenant.HasTask,
-                    HasGift = tenant.HasGift,
-                    HasApplicationModule = tenant.HasApplicationModule,
-                    HasRegisterForm = tenant.HasRegisterForm
-                };
+                return State.Tenants.FirstOrDefault(t => string.Equals(t.TenancyName, input.TenancyName, StringComparison.OrdinalIgnoreCase))
+                    ?? new IsTenantAvailableOutput { State = EnvConsts.TenantAvailabilityState.NotFound };
             }, anonymous: true);
 
             Encrypted<long>("mobile/USERGetUserSimpleProfile", (session, userId) =>

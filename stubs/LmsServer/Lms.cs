@@ -66,9 +66,7 @@ namespace LmsServer
                 var session = SessionOf(request);
                 if (session == null && !anonymous)
                     return Results.StatusCode(401);
-                var body = JObject.Parse(await new StreamReader(request.Body).ReadToEndAsync());
-                var data = (string)body.GetValue("Data", StringComparison.OrdinalIgnoreCase);
-                var input = JsonConvert.DeserializeObject<TInput>(Cryptography.Decrypt(data, AppConstants.MobilePassPhrase));
+                var input = JsonConvert.DeserializeObject<TInput>(await DataOf(request, AppConstants.MobilePassPhrase));
                 return Reply(() => new RequestModel { Data = Cryptography.Encrypt(JsonConvert.SerializeObject(Locked(() => handle(session, input))), AppConstants.MobilePassPhrase) });
             });
         }
@@ -91,6 +89,13 @@ namespace LmsServer
                 var session = SessionOf(request);
                 return session == null ? Results.StatusCode(401) : Reply(() => Locked(() => handle(session, request)));
             });
+        }
+
+        /// <summary>The request body's Data, decrypted.</summary>
+        static async Task<string> DataOf(HttpRequest request, string passPhrase)
+        {
+            var body = JObject.Parse(await new StreamReader(request.Body).ReadToEndAsync());
+            return Cryptography.Decrypt((string)body.GetValue("Data", StringComparison.OrdinalIgnoreCase), passPhrase);
         }
 
         object Locked(Func<object> handle) { lock (State) return handle(); }

@@ -1,6 +1,7 @@
 // Stand-in for the learning platform's backend: its state, held in memory and seeded from seed.json.
 using System;
 using System.Collections.Generic;
+using DordaNor.Models.Dto.AccountDto;
 using Newtonsoft.Json;
 
 namespace LmsServer
@@ -15,22 +16,11 @@ namespace LmsServer
         [JsonIgnore] public Dictionary<string, Session> Sessions { get; } = new Dictionary<string, Session>();
     }
 
-    public class Tenant
+    /// <summary>A tenant: what the tenant check answers about it, and its file roots.</summary>
+    public class Tenant : IsTenantAvailableOutput
     {
-        public int Id { get; set; }
+        [JsonIgnore] public int Id => TenantId.Value;
         public string TenancyName { get; set; }
-        public bool IsActive { get; set; } = true;
-        public string LogoPath { get; set; }
-        public string About { get; set; }
-        public string Contact { get; set; }
-        public bool HasLms { get; set; }
-        public bool HasVirtualClasses { get; set; }
-        public bool HasMes { get; set; }
-        public bool HasSurvey { get; set; }
-        public bool HasTask { get; set; }
-        public bool HasGift { get; set; }
-        public bool HasApplicationModule { get; set; }
-        public bool HasRegisterForm { get; set; }
         public string FileRootPath { get; set; }
         public string ScormRootPath { get; set; }
     }
