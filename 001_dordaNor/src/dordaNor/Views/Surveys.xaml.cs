@@ -110,27 +110,15 @@ namespace DordaNor.Views
             loadingIndicator1.ShowIndicator = false;
         }
 
+        // Only the active list can be pulled: the other two ignore touches once filled.
         private void ActiveItemsListView_Refreshing(object sender, EventArgs e)
         {
             ActiveItemsListView.IsRefreshing = false;
             LoadListItemsAsync(EnvConsts.EventListStatus.ActiveEvents);
         }
 
-        private void CompletedItemsListView_Refreshing(object sender, EventArgs e)
-        {
-            CompletedItemsListView.IsRefreshing = false;
-            LoadListItemsAsync(EnvConsts.EventListStatus.ComletedEvents);
-        }
-
-        private void UpcomingItemsListView_Refreshing(object sender, EventArgs e)
-        {
-            UpcomingItemsListView.IsRefreshing = false;
-            LoadListItemsAsync(EnvConsts.EventListStatus.UpcomingEvents);
-        }
-
         public async void DialogSurveyDataConfirmButton_Click()
         {
-            loadingIndicator1.ShowIndicator = true;
             await LoadListItemsAsync(_EventListStatus);
         }
 
@@ -151,43 +139,35 @@ namespace DordaNor.Views
             Application.Current.MainPage = new SurveyPage(selectedItem.Id, selectedItem.SurveyId, selectedItem.SurveyName, EnvConsts.AppPage.SurveyList);
         }
 
-        private void activeListButton_Clicked(object sender, EventArgs e)
+        /// <summary>
+        /// A section's header collapses it when it is open, and loads and opens it otherwise.
+        /// </summary>
+        void ToggleSection(View itemsStack, Image hideshowimage, EnvConsts.EventListStatus eventListStatus)
         {
-            if (ActiveItemsStack.IsVisible)
+            if (itemsStack.IsVisible)
             {
-                ActiveItemsStack.IsVisible = false;
-                hideshowimage1.Source = plusicon;
+                itemsStack.IsVisible = false;
+                hideshowimage.Source = plusicon;
             }
             else
             {
-                LoadListItemsAsync(EnvConsts.EventListStatus.ActiveEvents);
+                LoadListItemsAsync(eventListStatus);
             }
+        }
+
+        private void activeListButton_Clicked(object sender, EventArgs e)
+        {
+            ToggleSection(ActiveItemsStack, hideshowimage1, EnvConsts.EventListStatus.ActiveEvents);
         }
 
         private void completedListButton_Clicked(object sender, EventArgs e)
         {
-            if (CompletedItemsStack.IsVisible)
-            {
-                CompletedItemsStack.IsVisible = false;
-                hideshowimage2.Source = plusicon;
-            }
-            else
-            {
-                LoadListItemsAsync(EnvConsts.EventListStatus.ComletedEvents);
-            }
+            ToggleSection(CompletedItemsStack, hideshowimage2, EnvConsts.EventListStatus.ComletedEvents);
         }
 
         private void upcomingListButton_Clicked(object sender, EventArgs e)
         {
-            if (UpcomingItemsStack.IsVisible)
-            {
-                UpcomingItemsStack.IsVisible = false;
-                hideshowimage3.Source = plusicon;
-            }
-            else
-            {
-                LoadListItemsAsync(EnvConsts.EventListStatus.UpcomingEvents);
-            }
+            ToggleSection(UpcomingItemsStack, hideshowimage3, EnvConsts.EventListStatus.UpcomingEvents);
         }
     }
 }
