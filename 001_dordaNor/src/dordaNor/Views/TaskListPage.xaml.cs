@@ -60,7 +60,6 @@ namespace DordaNor.Views
 
         public async void DialogTaskDataConfirmButton_Click()
         {
-            loadingIndicator1.ShowIndicator = true;
             await LoadListItemsAsync();
         }
 

@@ -70,7 +70,6 @@ namespace DordaNor.Views
 
         public async void DialogTrainingDataConfirmButton_Click()
         {
-            loadingIndicator1.ShowIndicator = true;
             await LoadListItemsAsync();
         }
 
