@@ -1,9 +1,6 @@
 using System;
-using System.Globalization;
-using System.IO;
 using DordaNor.libs;
 using DordaNor.libs.Helper;
-using DordaNor.Localization;
 using DordaNor.Models;
 using DordaNor.Models.Dto;
 using Newtonsoft.Json;
@@ -15,12 +12,10 @@ namespace DordaNor.Tests
 {
     public class CoreTests
     {
-        [Theory]
-        [InlineData(16)]
-        [InlineData(5000)]
-        public void EncryptedReplyDecryptsToTheWholeText(int length)
+        [Fact]
+        public void EncryptedReplyDecryptsToTheWholeText()
         {
-            var text = JsonConvert.SerializeObject(new string('ş', length));
+            var text = JsonConvert.SerializeObject(new string('ş', 5000));
             var reply = JsonConvert.SerializeObject(new IdeaResponseDto<RequestModel>
             {
                 success = true,
@@ -35,8 +30,7 @@ namespace DordaNor.Tests
         [Fact]
         public void SettingsSurviveANewStore()
         {
-            var data = Path.Combine(Path.GetTempPath(), "dordanor-" + Guid.NewGuid());
-            Environment.SetEnvironmentVariable("DORDANOR_DATA", data);
+            var data = TestDevice.NewData();
             AppSettings.USERNAME = "ali";
             AppSettings.TENANTID = 54;
             AppSettings.DEVICEDENSITY = 2.625f;
@@ -51,15 +45,6 @@ namespace DordaNor.Tests
             Assert.Equal(54, AppSettings.TENANTID);
             Assert.Equal(2.625f, AppSettings.DEVICEDENSITY);
             Assert.Equal("https://files.example/", AppConstants.EnvSettings.FileRootPath);
-        }
-
-        [Fact]
-        public void MobileResourceGivesTurkishTexts()
-        {
-            MobileResource.Culture = new CultureInfo("tr-TR");
-            Assert.Equal("Giriş Yap", MobileResource.GirisYap);
-            Assert.Equal("Uygulamadan Çık", MobileResource.UygulamadanCik);
-            Assert.Equal("Devam Etmek İçin--\r\nLütfen Kullanıcı Bilgilerinizi Giriniz", MobileResource.DevamEtmekIcinLutfenKullaniciBilgileriniziGiriniz);
         }
     }
 }

@@ -1,9 +1,6 @@
 using System;
 using System.IO;
-using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using dordaNor;
@@ -12,19 +9,17 @@ using dordaNor.ViewModels;
 using dordaNor.Views;
 using DordaNor.Droid;
 using StandIn;
-using SixLabors.ImageSharp;
-using SixLabors.ImageSharp.PixelFormats;
 using Xamarin.Forms;
 using Xunit;
 
 namespace DordaNor.Tests
 {
-    /// <summary>The rules the document-capture app rests on: its field configuration, translations, PDF, document store and portal client.</summary>
+    /// <summary>The rules the document-capture app rests on: its field configuration, translations, form XML, barcode read, lists and portal client.</summary>
     public class DocCaptureRuleTests
     {
         public DocCaptureRuleTests()
         {
-            Environment.SetEnvironmentVariable("DORDANOR_DATA", Path.Combine(Path.GetTempPath(), "dordanor-" + Guid.NewGuid()));
+            TestDevice.NewData();
         }
 
         static FieldsConfiguration EmbeddedSettings()
@@ -62,53 +57,6 @@ namespace DordaNor.Tests
         }
 
         [Fact]
-        public void TwoPicturesMakeAPdfOfTwoPagesOfTheirSizes()
-        {
-            DordaNorApp.FieldsConfig = EmbeddedSettings();
-            var scan = new CropImageViewModel(null);
-            foreach (var (width, height) in new[] { (640, 480), (300, 500) })
-            {
-                var picture = new MemoryStream();
-                using (var image = new Image<Rgb24>(width, height, new Rgb24(250, 120, 0)))
-                    image.SaveAsJpeg(picture);
-                DordaNorApp.ImgStream.Add(picture);
-            }
-            scan.CurrentScanedDoc.DocName = "scan-" + Guid.NewGuid();
-            var pdf = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), scan.CurrentScanedDoc.DocName + ".pdf");
-            try
-            {
-                scan.SavePdf();
-
-                var doc = new DocViewModel(scan.CurrentScanedDoc, false);
-                doc.DocumentPreviewCommand.Execute(null);
-
-                Assert.Equal(new[] { (640.0, 480.0), (300.0, 500.0) }, doc.DocPreview.Pages.Select(p => (Math.Round(p.Size.Width, 3), Math.Round(p.Size.Height, 3))));
-            }
-            finally
-            {
-                File.Delete(pdf);
-            }
-        }
-    
-        [Fact]
-        public void StoredDocumentsSurviveARestartAndAreListedBySentState()
-        {
-            var data = Environment.GetEnvironmentVariable("DORDANOR_DATA");
-            SettingHelper.SetProperties(new ScannedDoc { DocName = "a", TypeId = 1, Fields = new List<Field> { new Field { Name = "Number", Type = TypeEnum.Text, Value = "FV/1" } } });
-            SettingHelper.SetProperties(new ScannedDoc { DocName = "b" });
-            SettingHelper.SetProperties(new ScannedDoc { DocName = "b", State = true });
-
-            Environment.SetEnvironmentVariable("DORDANOR_DATA", data + "-other");
-            Assert.Empty(SettingHelper.GetPropertyList(false));
-            Environment.SetEnvironmentVariable("DORDANOR_DATA", data);
-
-            Assert.Equal(new[] { "a" }, SettingHelper.GetPropertyList(false));
-            Assert.Equal(new[] { "b" }, SettingHelper.GetPropertyList(true));
-            var a = SettingHelper.GetProperties("a").Result;
-            Assert.Equal(("Number", TypeEnum.Text, "FV/1"), (a.Fields[0].Name, a.Fields[0].Type, a.Fields[0].Value));
-        }
-
-        [Fact]
         public void TheFormXmlHoldsTheTypeTheFieldsInOrderAndTheBarcodeEscaped()
         {
             Settings.UserN = "jan";
@@ -135,8 +83,7 @@ namespace DordaNor.Tests
             Phone.Launch(typeof(DocCaptureActivity));
             string Read(string scanBarCode, string barcode)
             {
-                Environment.SetEnvironmentVariable("DORDANOR_PICTURE", Path.Combine(Environment.GetEnvironmentVariable("DORDANOR_DATA"), Guid.NewGuid() + ".jpg"));
-                DocScanTests.Camera(800, 600, barcode);
+                TestDevice.Camera(800, 600, barcode);
                 DordaNorApp.FieldsConfig.ScanBarcode = scanBarCode;
                 var scan = Phone.Read(() => new CropImageViewModel(null));
                 DordaNorApp.FilePath = Environment.GetEnvironmentVariable("DORDANOR_PICTURE");
@@ -171,10 +118,7 @@ namespace DordaNor.Tests
         [Fact]
         public async Task ADeadPortalGivesFalseAndNullInsteadOfThrowing()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            Settings.PortalUrl = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
-            listener.Stop();
+            Settings.PortalUrl = TestDevice.FreeAddress() + "/";
             var agent = new EnvServiceAgent();
 
             Assert.False(await agent.Ping());

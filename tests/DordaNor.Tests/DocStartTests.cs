@@ -1,8 +1,4 @@
-using System;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.Json;
 using dordaNor;
 using DordaNor.Droid;
@@ -13,27 +9,8 @@ using Xunit;
 namespace DordaNor.Tests
 {
     /// <summary>Jobs D1-D3 from the start: DocCaptureActivity on the stand-in phone, the portal's replacement in-process.</summary>
-    public class DocStartTests : IDisposable
+    public class DocStartTests : PortalBackend
     {
-        readonly PortalServer portal;
-
-        public DocStartTests()
-        {
-            var data = Path.Combine(Path.GetTempPath(), "dordanor-" + Guid.NewGuid());
-            Environment.SetEnvironmentVariable("DORDANOR_DATA", data);
-            portal = PortalServer.Start("http://127.0.0.1:0", Path.Combine(data, "portal"));
-        }
-
-        public void Dispose() => portal.Dispose();
-
-        void SignIn(string password = "jan123", string address = null)
-        {
-            Screen.Type("#1", "jan");
-            Screen.Type("#2", password);
-            Screen.Type("#3", address ?? portal.Url);
-            Screen.Tap("LOGIN");
-        }
-
         void Choose(string entry)
         {
             Screen.Menu();
@@ -54,13 +31,9 @@ namespace DordaNor.Tests
         [Fact]
         public void MyAccountSignsInInTheChosenLanguageAndAWrongPasswordOrDeadPortalIsAlerted()
         {
-            var dead = new TcpListener(IPAddress.Loopback, 0);
-            dead.Start();
-            var deadAddress = "http://127.0.0.1:" + ((IPEndPoint)dead.LocalEndpoint).Port;
-            dead.Stop();
             Phone.Launch(typeof(DocCaptureActivity));
             Screen.Pick("#1", 0);
-            SignIn(address: deadAddress);
+            SignIn(address: TestDevice.FreeAddress());
             Assert.Equal("Your portal is not available.", Phone.Alert.Message);
             Screen.Tap("OK");
 
@@ -71,11 +44,11 @@ namespace DordaNor.Tests
             Assert.Equal(("jan", 7, 0), (Settings.UserN, Settings.UserID, Settings.LangId));
 
             Choose("My account");
-            SignIn("wrong");
+            SignIn(password: "wrong");
             Assert.Equal("User name or password you entered are not valid.", Phone.Alert.Message);
             Screen.Tap("OK");
             Assert.Equal(("", "", ""), (Settings.UserN, Settings.UserP, Settings.PortalUrl));
-            Assert.Equal(new[] { new SignIn("jan", true), new SignIn("jan", false) }, portal.State.SignIns);
+            Assert.Equal(new[] { new SignIn("jan", true), new SignIn("jan", false) }, Server.State.SignIns);
         }
 
         [Fact]
@@ -86,7 +59,7 @@ namespace DordaNor.Tests
             Choose("Synchronize");
             Assert.Equal("Synchronization complete.", Phone.Alert.Message);
             Screen.Tap("OK");
-            Assert.Equal(new[] { "jan" }, portal.State.Downloads);
+            Assert.Equal(new[] { "jan" }, Server.State.Downloads);
 
             Phone.Launch(typeof(DocCaptureActivity));
             Assert.Equal(new[] { "Invoice", "Receipt" }, DordaNorApp.FieldsConfig.Forms.Select(f => f.Name));
@@ -108,7 +81,7 @@ namespace DordaNor.Tests
         [Fact]
         public void SyncKeepsTheLocalConfigurationWhenThePortalOneIsOlder()
         {
-            var jan = portal.State.Find("jan");
+            var jan = Server.State.Find("jan");
             jan.Settings = JsonDocument.Parse(jan.Settings.GetRawText().Replace("\"1.1\"", "\"0.9\"")).RootElement;
             Phone.Launch(typeof(DocCaptureActivity));
             SignIn();
@@ -116,7 +89,7 @@ namespace DordaNor.Tests
             Choose("Synchronize");
             Screen.Tap("OK");
 
-            Assert.Equal(new[] { "jan" }, portal.State.Downloads);
+            Assert.Equal(new[] { "jan" }, Server.State.Downloads);
             Assert.Equal("1.0", DordaNorApp.FieldsConfig.Version);
             Assert.Equal("", Settings.FieldsConfiguration);
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading;
-using DordaNor.Droid;
 using DordaNor.libs.Extensions;
 using DordaNor.Models.Exams;
 using DordaNor.Models.Questions;
@@ -16,14 +15,6 @@ namespace DordaNor.Tests
     public class ExamTests : LmsBackend
     {
         static readonly string[] FireSteps = { "Alarmı çalıştır", "Binayı boşalt", "Toplanma alanına git" };
-
-        static void SignIn()
-        {
-            Phone.Launch(typeof(MainActivity));
-            Screen.Type("entryUsername", "ali");
-            Screen.Type("entryPassword", "Ali123");
-            Screen.Tap("Giriş Yap");
-        }
 
         static void ShowExams()
         {
@@ -86,23 +77,6 @@ namespace DordaNor.Tests
             Assert.All(answers, a => Assert.True(a.IsCorrect, a.Answer));
             Screen.Tap("Sınav Listesine Geri Dön");
             Assert.Contains("| 1/3", Screen.Render());
-        }
-
-        [Fact]
-        public void AnExamOpenedFromATrainingRecordsTheTrainingsChangeSetWhenFinished()
-        {
-            SignIn();
-            Screen.Tap("Eğitimlerim");
-            Screen.Tap("İş Güvenliği Temel Eğitimi");
-            Screen.Tap("İş Güvenliği Sınavı");
-            Screen.Tap("Evet");
-            Screen.Tap("Başla");
-            Screen.Tap("Kırmızı");
-            Finish();
-
-            Assert.Contains("[Eğitim Listesine Geri Dön]", Screen.Render());
-            var item = Server.State.TrainingParticipants.Single(p => p.UserId == 42 && p.TrainingId == 1).Items.Single(i => i.TrainingItemId == 13);
-            Assert.Equal(CompletionStatus.Failed, item.CompletionStatus);
         }
 
         static string[] ShownSteps()

@@ -1,8 +1,8 @@
 using System;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
+using System.Linq;
+using DordaNor.Droid;
 using LmsServer;
+using StandIn;
 
 namespace DordaNor.Tests
 {
@@ -13,17 +13,22 @@ namespace DordaNor.Tests
 
         protected LmsBackend()
         {
-            Environment.SetEnvironmentVariable("DORDANOR_DATA", Path.Combine(Path.GetTempPath(), "dordanor-" + Guid.NewGuid()));
+            TestDevice.NewData();
             Environment.SetEnvironmentVariable("LANG", "tr_TR.UTF-8");
             Environment.SetEnvironmentVariable("DORDANOR_OFFLINE", null);
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            Server = Lms.Start(url);
-            Environment.SetEnvironmentVariable("DORDANOR_SERVER", url);
+            Server = Lms.Start("http://127.0.0.1:0");
+            Environment.SetEnvironmentVariable("DORDANOR_SERVER", Server.App.Urls.First());
         }
 
         public void Dispose() => Server.Dispose();
+
+        /// <summary>Launches MainActivity and signs in as ali on Login.</summary>
+        protected static void SignIn(string password = "Ali123")
+        {
+            Phone.Launch(typeof(MainActivity));
+            Screen.Type("entryUsername", "ali");
+            Screen.Type("entryPassword", password);
+            Screen.Tap("Giriş Yap");
+        }
     }
 }

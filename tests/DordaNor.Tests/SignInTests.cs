@@ -16,21 +16,10 @@ namespace DordaNor.Tests
     {
         LmsServer.User Ali => Server.State.Users.First(u => u.Id == 42);
 
-        void SignIn(string user = "ali", string password = "Ali123")
-        {
-            Phone.Launch(typeof(MainActivity));
-            Screen.Type("entryUsername", user);
-            Screen.Type("entryPassword", password);
-            Screen.Tap("Giriş Yap");
-        }
-
         [Fact]
         public void WrongPasswordIsRefusedAndTheRightOneOpensTheTabs()
         {
-            Phone.Launch(typeof(MainActivity));
-            Screen.Type("entryUsername", "ali");
-            Screen.Type("entryPassword", "wrong");
-            Screen.Tap("Giriş Yap");
+            SignIn("wrong");
             Assert.Contains("Kullanıcı Adınız Veya Şifrenizi Yanlış girdiniz", Screen.Render());
             Screen.Tap("Tamam");
 
@@ -235,14 +224,6 @@ namespace DordaNor.Tests
     public class SignInRuleTests : LmsBackend
     {
         int SessionCount { get { lock (Server.State) return Server.State.Sessions.Count; } }
-
-        void SignIn()
-        {
-            Phone.Launch(typeof(MainActivity));
-            Screen.Type("entryUsername", "ali");
-            Screen.Type("entryPassword", "Ali123");
-            Screen.Tap("Giriş Yap");
-        }
 
         [Theory]
         [InlineData("Ali123", "Yeni123", "Yeni124", nameof(MobileResource.YazdiginizSifrelerAyniDegil))]

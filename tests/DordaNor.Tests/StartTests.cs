@@ -1,8 +1,5 @@
 using System;
 using System.Globalization;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using DordaNor.Droid;
 using DordaNor.libs;
 using StandIn;
@@ -15,17 +12,8 @@ namespace DordaNor.Tests
     {
         public StartTests()
         {
-            Environment.SetEnvironmentVariable("DORDANOR_DATA", Path.Combine(Path.GetTempPath(), "dordanor-" + Guid.NewGuid()));
-            Environment.SetEnvironmentVariable("DORDANOR_SERVER", "http://127.0.0.1:" + ClosedPort());
-        }
-
-        static int ClosedPort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
+            TestDevice.NewData();
+            Environment.SetEnvironmentVariable("DORDANOR_SERVER", TestDevice.FreeAddress());
         }
 
         [Theory]
@@ -45,6 +33,7 @@ namespace DordaNor.Tests
             Assert.Equal(54, AppSettings.TENANTID);
             var screen = Screen.Render();
             Assert.StartsWith("== Login ==", screen);
+            Assert.Contains("Devam Etmek İçin-- Lütfen Kullanıcı Bilgilerinizi Giriniz", screen);
             Assert.Contains("[Giriş Yap]", screen);
         }
 

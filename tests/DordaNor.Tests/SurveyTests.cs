@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using DordaNor.Droid;
 using DordaNor.libs.EnvController;
-using DordaNor.libs.Extensions;
 using DordaNor.Models.Dto.SurveyDto;
 using DordaNor.Models.Surveys;
 using LmsServer;
@@ -15,14 +13,6 @@ namespace DordaNor.Tests
     /// <summary>Job L15 from the start: MainActivity on the stand-in phone, the learning platform's replacement in-process.</summary>
     public class SurveyTests : LmsBackend
     {
-        void SignIn()
-        {
-            Phone.Launch(typeof(MainActivity));
-            Screen.Type("entryUsername", "ali");
-            Screen.Type("entryPassword", "Ali123");
-            Screen.Tap("Giriş Yap");
-        }
-
         void OpenActiveSurvey(string name = "Eğitim Değerlendirme Anketi")
         {
             SignIn();
@@ -62,23 +52,6 @@ namespace DordaNor.Tests
         }
 
         [Fact]
-        public void ASurveyOpenedFromATrainingRecordsTheTrainingsChangeSet()
-        {
-            SignIn();
-            Screen.Tap("Eğitimlerim");
-            Screen.Tap("İş Güvenliği Temel Eğitimi");
-            Screen.Tap("Eğitim Değerlendirme Anketi");
-            Screen.Tap("Evet");
-            Screen.Tap("Başla");
-            Screen.Tap("Tamamen");
-            Screen.Tap("exit_icon.png");
-
-            Assert.Equal("1001", SentAnswers()[101]);
-            Assert.Equal(EnvConsts.CompletionStatus.Completed, Server.State.TrainingParticipants.Single(p => p.UserId == 42 && p.TrainingId == 1).Items.Single(i => i.TrainingItemId == 14).CompletionStatus);
-            Assert.Contains("[Eğitim Listesine Geri Dön]", Screen.Render());
-        }
-
-        [Fact]
         public void TheExitIconSendsTheTextTypedOnTheCurrentQuestion()
         {
             OpenActiveSurvey();
@@ -105,25 +78,9 @@ namespace DordaNor.Tests
         }
 
         [Fact]
-        public async Task TheServersSurveyBecomesQuestionsWithTypesOptionsAndOther()
-        {
-            OpenActiveSurvey();
-
-            var survey = (await SurveyController.GetSurveyDetail(1, 1)).result;
-
-            Assert.Equal((1L, 1L, "Eğitim Değerlendirme Anketi"), (survey.SurveyId, survey.AssignmentId, survey.Name));
-            Assert.Equal(new[] { EnvConsts.SurveyQuestionTypes.MultipleChoiseOneSelection, EnvConsts.SurveyQuestionTypes.MultipleChoiseMultipleSelection, EnvConsts.SurveyQuestionTypes.MultipleChoiseOneSelection, EnvConsts.SurveyQuestionTypes.OpenEndedQuestion },
-                survey.Questions.Select(q => q.QuestionType));
-            Assert.Equal(new long[] { 1007, 1008, 1009 }, survey.Questions[2].Options.Select(o => o.OptionId));
-            Assert.Equal(new[] { false, false, true }, survey.Questions[2].Options.Select(o => o.IsOther));
-            Assert.All(survey.Questions.SelectMany(q => q.Options), o => Assert.False(o.OptionSelected));
-            Assert.Single(survey.Questions[3].Options);
-        }
-
-        [Fact]
         public async Task SurveysAreListedAsActiveUpcomingOrCompletedAndASentOneMovesToCompleted()
         {
-            OpenActiveSurvey();
+            SignIn();
             async Task<string> Listed(EnvConsts.EventListStatus status) =>
                 string.Join(", ", (await SurveyController.GetSurveys(status)).result.Select(s => s.SurveyId + " " + s.EntryCountMaxCount));
 

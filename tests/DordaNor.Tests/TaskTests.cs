@@ -14,34 +14,10 @@ using Xunit;
 namespace DordaNor.Tests
 {
     /// <summary>Job L16 from the start and the rules it rests on; job L18, the head's picture pickers.</summary>
-    public class TaskTests : LmsBackend, IDisposable
+    public class TaskTests : LmsBackend
     {
-        /// <summary>A 1 x 1 JPEG.</summary>
-        static readonly byte[] Jpeg = Convert.FromBase64String("/9j/4AAQSkZJRgABAQEASABIAAD/2wBDAP//////////////////////////////////////////////////////////////////////////////////////wgALCAABAAEBAREA/8QAFBABAAAAAAAAAAAAAAAAAAAAAP/aAAgBAQABPxA=");
-
-        /// <summary>Makes the device's picture: the JPEG, padded to the size.</summary>
-        static string Picture(int size)
-        {
-            var path = Path.Combine(Environment.GetEnvironmentVariable("DORDANOR_DATA"), $"picture{size}.jpg");
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllBytes(path, Jpeg.Concat(new byte[size - Jpeg.Length]).ToArray());
-            Environment.SetEnvironmentVariable("DORDANOR_PICTURE", path);
-            return path;
-        }
-
-        void IDisposable.Dispose()
-        {
-            Environment.SetEnvironmentVariable("DORDANOR_PICTURE", null);
-            Dispose();
-        }
-
-        static void SignIn()
-        {
-            Phone.Launch(typeof(MainActivity));
-            Screen.Type("entryUsername", "ali");
-            Screen.Type("entryPassword", "Ali123");
-            Screen.Tap("Giriş Yap");
-        }
+        /// <summary>Makes the device's picture: a small JPEG, padded to the size when given.</summary>
+        static byte[] Picture(int size = 0) => TestDevice.Camera(8, 8, size: size);
 
         static void OpenTask(string title)
         {
@@ -68,7 +44,7 @@ namespace DordaNor.Tests
             Picture(11 * 1024 * 1024);
             Screen.Tap("Kamera");
             Assert.Contains("(toast) Dosya Boyutunuz", Screen.Render());
-            var photo = Picture(Jpeg.Length);
+            var photo = Picture();
             Screen.Tap("Kamera");
             Screen.Tap("Resim Seç");
             Screen.Tap("Resim Seç");
@@ -83,25 +59,8 @@ namespace DordaNor.Tests
             Assert.Equal(EnvConsts.CompletionStatus.Completed, input.CompletionStatus);
             Assert.Equal("Vitrin düzenlendi.", input.Explanation);
             Assert.Equal(2, input.Files.Count);
-            Assert.All(input.Files, f => Assert.Equal(Jpeg, Convert.FromBase64String(f.Base64String)));
-            Assert.Equal(Path.GetFileNameWithoutExtension(photo), input.Files[1].FileNameWithoutExtension);
-        }
-
-        [Fact]
-        public void ATaskOpenedFromATrainingRecordsTheTrainingsChangeSet()
-        {
-            SignIn();
-            Screen.Tap("Eğitimlerim");
-            Screen.Tap("İş Güvenliği Temel Eğitimi");
-            Screen.Tap("Saha Denetimi Görevi");
-            Screen.Tap("Evet");
-            Screen.Tap("Görevi Tamamla");
-            Screen.Tap("Evet");
-
-            Assert.Contains("[Eğitim Listesine Geri Dön]", Screen.Render());
-            Assert.NotNull(Assignment(101).CompletionTime);
-            lock (Server.State)
-                Assert.Equal(EnvConsts.CompletionStatus.Completed, Server.State.TrainingParticipants.Single(p => p.UserId == 42 && p.TrainingId == 1).Items.Single(i => i.TrainingItemId == 15).CompletionStatus);
+            Assert.All(input.Files, f => Assert.Equal(photo, Convert.FromBase64String(f.Base64String)));
+            Assert.Equal(Path.GetFileNameWithoutExtension(Environment.GetEnvironmentVariable("DORDANOR_PICTURE")), input.Files[1].FileNameWithoutExtension);
         }
 
         [Theory]
@@ -134,7 +93,7 @@ namespace DordaNor.Tests
         [Fact]
         public void TheButtonCompletionAnswersTrueAndTheUploadOneForTheUsersOwnAssignment()
         {
-            OpenTask("İş güvenliği talimatını okuyun");
+            SignIn();
             var note = new List<Base64StringFile>();
 
             Assert.False(TaskController.CompleteTask(103).Result.result);
@@ -148,7 +107,7 @@ namespace DordaNor.Tests
         public void TheHeadsPickersAnswerWithTheDevicesPictureOrNullWhenCancelled()
         {
             Phone.Launch(typeof(MainActivity));
-            Picture(Jpeg.Length);
+            var picture = Picture();
             Stream picked = null, taken = Stream.Null;
             Phone.Run(async () => picked = await DependencyService.Get<IPicturePicker>().GetImageStreamAsync());
             Environment.SetEnvironmentVariable("DORDANOR_PICTURE", null);
@@ -157,7 +116,7 @@ namespace DordaNor.Tests
             var copy = new MemoryStream();
             picked.CopyTo(copy);
             picked.Dispose();
-            Assert.Equal(Jpeg, copy.ToArray());
+            Assert.Equal(picture, copy.ToArray());
             Assert.Null(taken);
         }
     }

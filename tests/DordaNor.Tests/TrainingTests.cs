@@ -1,17 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using System.Web;
 using Android.Content.PM;
-using DordaNor.Droid;
 using DordaNor.libs;
 using DordaNor.libs.EnvController;
 using DordaNor.libs.Helper;
 using DordaNor.Models.Dto.TrainingDto;
 using DordaNor.Models.MobileAppService;
 using DordaNor.Views;
-using Flurl.Http;
 using LmsServer;
 using Microcharts;
 using Microcharts.Forms;
@@ -25,14 +22,6 @@ namespace DordaNor.Tests
     /// <summary>Job L13 from the start, and the rules the training detail rests on: MainActivity on the stand-in phone, the learning platform's replacement in-process.</summary>
     public class TrainingTests : LmsBackend
     {
-        void SignIn()
-        {
-            Phone.Launch(typeof(MainActivity));
-            Screen.Type("entryUsername", "ali");
-            Screen.Type("entryPassword", "Ali123");
-            Screen.Tap("Giriş Yap");
-        }
-
         void OpenFirstTraining()
         {
             SignIn();
@@ -49,13 +38,6 @@ namespace DordaNor.Tests
         TrainingParticipant Participant(long trainingId) => Server.State.TrainingParticipants.Single(p => p.UserId == 42 && p.TrainingId == trainingId);
 
         TrainingParticipantItem Entry(long itemId) => Participant(1).Items.FirstOrDefault(i => i.TrainingItemId == itemId);
-
-        /// <summary>The exam, survey and task pages load their data from routes of other areas; while the server lacks them, the 404 stops the app once the page is open.</summary>
-        static void TapAllowingMissingRoute(string text)
-        {
-            try { Screen.Tap(text); }
-            catch (InvalidOperationException e) when ((e.InnerException as FlurlHttpException)?.Call?.HttpStatus == HttpStatusCode.NotFound) { Phone.RunUntilIdle(); }
-        }
 
         [Fact]
         public void TrainingIsFollowedFromTheHomeMenu()
@@ -108,10 +90,10 @@ namespace DordaNor.Tests
         }
 
         [Theory]
-        [InlineData("İş Güvenliği Sınavı", 13, "ExamPage")]
-        [InlineData("Eğitim Değerlendirme Anketi", 14, "SurveyPage")]
-        [InlineData("Saha Denetimi Görevi", 15, "TaskPage")]
-        public void ExamSurveyAndTaskItemsAskThenRecordTheEntryAndOpenTheirPage(string title, long itemId, string page)
+        [InlineData("İş Güvenliği Sınavı", 13, "ExamPage", "Başla|Kırmızı|Bitir|Sınavı Bitir", EnvConsts.CompletionStatus.Failed)]
+        [InlineData("Eğitim Değerlendirme Anketi", 14, "SurveyPage", "Başla|Tamamen|exit_icon.png", EnvConsts.CompletionStatus.Completed)]
+        [InlineData("Saha Denetimi Görevi", 15, "TaskPage", "Görevi Tamamla|Evet", EnvConsts.CompletionStatus.Completed)]
+        public void ExamSurveyAndTaskItemsAskThenRecordTheEntryOpenTheirPageAndTheirResult(string title, long itemId, string page, string taps, EnvConsts.CompletionStatus result)
         {
             OpenFirstTraining();
             Screen.Tap(title);
@@ -120,9 +102,15 @@ namespace DordaNor.Tests
             Assert.Null(Entry(itemId));
 
             Screen.Tap(title);
-            TapAllowingMissingRoute("Evet");
+            Screen.Tap("Evet");
             Assert.StartsWith("== " + page, Screen.Render());
             Assert.Equal(1, Entry(itemId).Entrance);
+
+            foreach (var tap in taps.Split('|'))
+                Screen.Tap(tap);
+            Assert.Contains("[Eğitim Listesine Geri Dön]", Screen.Render());
+            lock (Server.State)
+                Assert.Equal(result, Entry(itemId).CompletionStatus);
         }
 
         [Fact]

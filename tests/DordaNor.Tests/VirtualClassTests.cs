@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using DordaNor.Droid;
 using LmsServer;
 using StandIn;
 using Xunit;
@@ -12,10 +11,7 @@ namespace DordaNor.Tests
     {
         void OpenVirtualClasses()
         {
-            Phone.Launch(typeof(MainActivity));
-            Screen.Type("entryUsername", "ali");
-            Screen.Type("entryPassword", "Ali123");
-            Screen.Tap("Giriş Yap");
+            SignIn();
             Screen.Tap("Sanal Sınıflarım");
         }
 
