@@ -10,13 +10,12 @@ using System.Xml.Linq;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Configuration;
-using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
 namespace Portal
 {
-    public record LoginRequest(string Login, string Pass, int UserId);
+    public record LoginRequest(string Login, string Pass);
     public record FormRequest(string FileName, string XmlData);
 
     public sealed class PortalServer : IDisposable
@@ -30,7 +29,6 @@ namespace Portal
         {
             var builder = WebApplication.CreateBuilder(args);
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
-            builder.Services.ConfigureHttpJsonOptions(o => o.SerializerOptions.PropertyNamingPolicy = null);
             App = builder.Build();
             State = PortalState.Load(Path.Combine(AppContext.BaseDirectory, "PortalServer.seed.json"), builder.Configuration["folder"] ?? "received");
 
@@ -46,7 +44,6 @@ namespace Portal
             App.MapPost("/LoginUser", (LoginRequest request) => LoginUser(request));
             App.MapPost("/SendForm", (FormRequest request) => SendForm(request));
             App.MapPost("/SendDoc", (HttpRequest request) => SendDoc(request));
-            App.MapPost("/UploadFile", (HttpRequest request) => UploadFile(request));
             App.MapGet("/DownloadSettingsFileForUser/{file}", (string file) => DownloadSettings(file));
         }
 
@@ -113,17 +110,6 @@ namespace Portal
             }
             var path = State.Write(Path.Combine(user.Login, guid + ".pdf"), file.CopyTo);
             Console.WriteLine($"SendDoc from {user.Login}: {file.Length} bytes written to {path}");
-            return true;
-        }
-
-        async Task<bool> UploadFile(HttpRequest request)
-        {
-            var form = request.HasFormContentType ? await request.ReadFormAsync() : FormCollection.Empty;
-            var file = form.Files["file"];
-            if (file == null || !Guid.TryParse(form["guid"], out var guid))
-                return false;
-            var path = State.Write($"{guid}-{form["fileName"]}", file.CopyTo);
-            Console.WriteLine($"UploadFile: {file.Length} bytes written to {path}");
             return true;
         }
 
