@@ -14,28 +14,19 @@ namespace LmsServer
 {
     public partial class Lms
     {
-        static readonly Random shuffler = new Random();
-
         void MapExam()
         {
-            Get("exam/GetMyExams", (session, query) => State.ExamAssignments
-                .Where(a => a.TenantId == session.Tenant.Id && a.ExamAssignmentTakers.Any(t => t.UserId == session.User.Id))
-                .Select(a => new ExamDtoForListView
+            Get("exam/GetMyExams", (session, query) => TakersOf(session)
+                .Select(x => new ExamDtoForListView
                 {
-                    Id = a.Id,
-                    ExamAssignmentName = a.ExamAssignmentName,
-                    ExamId = a.ExamId,
-                    StartDate = a.StartDate.UtcDateTime,
-                    EndDate = a.EndDate.UtcDateTime,
-                    StartDateLocalTime = a.StartDate.LocalDateTime,
-                    EndDateLocalTime = a.EndDate.LocalDateTime,
-                    Duration = a.Duration,
-                    MaxTakeCount = (int)a.MaxTakeCount,
-                    PassingGrade = a.PassingGrade,
-                    ExamName = ExamOf(a.ExamId).Name,
-                    ExamType = ExamOf(a.ExamId).ExamType,
-                    ExamState = a.EndDate < DateTimeOffset.Now ? ExamConsts.State.Expired : ExamConsts.State.Active,
-                    EntryCount = a.ExamAssignmentTakers.First(t => t.UserId == session.User.Id).Entries.Count
+                    Id = x.assignment.Id,
+                    ExamAssignmentName = x.assignment.ExamAssignmentName,
+                    ExamId = x.assignment.ExamId,
+                    StartDateLocalTime = x.assignment.StartDate.LocalDateTime,
+                    EndDateLocalTime = x.assignment.EndDate.LocalDateTime,
+                    MaxTakeCount = (int)x.assignment.MaxTakeCount,
+                    ExamName = ExamOf(x.assignment.ExamId).Name,
+                    EntryCount = x.taker.Entries.Count
                 }).ToList());
 
             Get("exam/GetExam", (session, query) =>
@@ -47,17 +38,10 @@ namespace LmsServer
                     Name = exam.Name,
                     ExamType = exam.ExamType,
                     InformationText = exam.InformationText,
-                    ExamCategories = new List<ExamCategory>(),
-                    QuestionsCount = exam.Questions.Count,
-                    ExpireDate = exam.ExpireDate,
-                    ExpiredDateUserTime = exam.ExpireDate.ToLocalTime(),
-                    QuestionOrders = exam.Questions.Select((q, i) => new QuestionOrder
+                    QuestionOrders = exam.Questions.Select(q => new QuestionOrder
                     {
-                        Id = q.Id,
-                        ExamId = exam.Id,
                         QuestionId = q.Id,
-                        Order = i + 1,
-                        Question = new Question { Id = q.Id, Text = q.Text, QuestionType = new QuestionType { Id = (long)q.Type, Name = q.Type.ToString() } }
+                        Question = new Question { Text = q.Text, QuestionType = new QuestionType { Name = q.Type.ToString() } }
                     }).ToList()
                 };
             });
@@ -154,20 +138,18 @@ namespace LmsServer
         SeedExam ExamOf(long examId) => State.Exams.FirstOrDefault(e => e.Id == examId) ?? throw new LmsError("There is no exam " + examId);
 
         /// <summary>The session user's taker with that id and its assignment.</summary>
-        (ExamAssignment, ExamAssignmentTaker) TakerOf(Session session, long takerId)
+        (ExamAssignment assignment, ExamAssignmentTaker taker) TakerOf(Session session, long takerId)
         {
-            foreach (var assignment in State.ExamAssignments.Where(a => a.TenantId == session.Tenant.Id))
-                foreach (var taker in assignment.ExamAssignmentTakers.Where(t => t.Id == takerId && t.UserId == session.User.Id))
-                    return (assignment, taker);
-            throw new LmsError("There is no exam taker " + takerId);
+            var found = TakersOf(session).FirstOrDefault(x => x.taker.Id == takerId);
+            return found.taker != null ? found : throw new LmsError("There is no exam taker " + takerId);
         }
 
-        ExamAssignmentTakerEntry EntryOf(Session session, long entryId)
-        {
-            var entry = State.ExamAssignments.Where(a => a.TenantId == session.Tenant.Id).SelectMany(a => a.ExamAssignmentTakers)
-                .Where(t => t.UserId == session.User.Id).SelectMany(t => t.Entries).FirstOrDefault(e => e.Id == entryId);
-            return entry ?? throw new LmsError("There is no exam entry " + entryId);
-        }
+        /// <summary>The session user's takers in the assignments of their tenant.</summary>
+        IEnumerable<(ExamAssignment assignment, ExamAssignmentTaker taker)> TakersOf(Session session) =>
+            State.ExamAssignments.Where(a => a.TenantId == session.Tenant.Id).SelectMany(a => a.ExamAssignmentTakers.Where(t => t.UserId == session.User.Id).Select(t => (a, t)));
+
+        ExamAssignmentTakerEntry EntryOf(Session session, long entryId) =>
+            TakersOf(session).SelectMany(x => x.taker.Entries).FirstOrDefault(e => e.Id == entryId) ?? throw new LmsError("There is no exam entry " + entryId);
 
         ExamAssignmentTakerEntryGivenAnswerDto AnswerOf(ExamAssignmentTakerEntryGivenAnswerInput input) =>
             State.ExamAnswers.FirstOrDefault(a => a.ExamAssignmentTakerEntryId == input.ExamAssignmentTakerEntryId && a.QuestionId == input.QuestionId);
@@ -186,7 +168,7 @@ namespace LmsServer
         {
             List<T> shuffled;
             do
-                shuffled = items.OrderBy(i => shuffler.Next()).ToList();
+                shuffled = items.OrderBy(i => Random.Shared.Next()).ToList();
             while (key != null && items.Count > 1 && shuffled.Select(key).SequenceEqual(items.Select(key).OrderBy(k => k)));
             return shuffled;
         }

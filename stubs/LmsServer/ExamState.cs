@@ -1,5 +1,4 @@
 // Stand-in for the learning platform's backend: the exams with their questions, who is assigned to them, the takers' entries and given answers.
-using System;
 using System.Collections.Generic;
 using DordaNor.libs.EnvController;
 using DordaNor.Models.Dto.ExamDto;
@@ -22,7 +21,6 @@ namespace LmsServer
         public string Name { get; set; }
         public string InformationText { get; set; }
         public ExamConsts.ExamType ExamType { get; set; }
-        public DateTimeOffset ExpireDate { get; set; }
         public List<SeedQuestion> Questions { get; set; } = new List<SeedQuestion>();
     }
 
