@@ -29,16 +29,10 @@ namespace LmsServer
                             Id = a.Id,
                             SurveyAssignmentName = a.Name,
                             SurveyId = survey.Id,
-                            StartDate = a.StartDate,
-                            EndDate = a.EndDate,
                             SurveyName = survey.Name,
-                            SurveyTypeId = survey.SurveyTypeId,
-                            SurveyTypeString = survey.SurveyTypeString,
-                            SurveyState = DateTime.Now < a.StartDate ? EnvConsts.State.Passive : DateTime.Now > a.EndDate ? EnvConsts.State.Expired : EnvConsts.State.Active,
                             // every entry this server takes is a sent (completed) one
                             EntryCount = entries,
                             SurveyEntryCompletedCount = entries,
-                            CanTakeSurvey = SurveyStatus(a, user.Id) == EnvConsts.EventListStatus.ActiveEvents,
                             // the server and its users share one time zone
                             StartDateLocalTime = a.StartDate,
                             EndDateLocalTime = a.EndDate
@@ -61,15 +55,7 @@ namespace LmsServer
                 var unknown = answers.FirstOrDefault(x => !survey.QuestionOrders.Any(q => q.SurveyQuestionId == x.QuestionId));
                 if (unknown != null)
                     throw new LmsError("The survey has no question " + unknown.QuestionId);
-                State.SurveyEntries.Add(new SurveyEntry
-                {
-                    Id = State.SurveyEntries.Select(e => e.Id).DefaultIfEmpty().Max() + 1,
-                    SurveyAssignmentId = assignment.Id,
-                    UserId = session.User.Id,
-                    StartDate = input.startDate,
-                    FinishDate = DateTime.Now,
-                    Answers = answers
-                });
+                State.SurveyEntries.Add(new SurveyEntry { SurveyAssignmentId = assignment.Id, UserId = session.User.Id, Answers = answers });
                 Console.WriteLine($"LmsServer: survey assignment {assignment.Id} answered by user {session.User.Id}: " + string.Join("; ", answers.Select(x => x.QuestionId + "=\"" + x.Answer + "\"")));
                 return true;
             });

@@ -17,8 +17,6 @@ namespace LmsServer
     {
         public long Id { get; set; }
         public int TenantId { get; set; }
-        public long? SurveyTypeId { get; set; }
-        public string SurveyTypeString { get; set; }
     }
 
     /// <summary>A survey given to some users of its tenant, to be answered between its dates.</summary>
@@ -35,11 +33,8 @@ namespace LmsServer
     /// <summary>One sending of a survey's answers by a user: each answer as the client encoded it.</summary>
     public class SurveyEntry
     {
-        public long Id { get; set; }
         public long SurveyAssignmentId { get; set; }
         public long UserId { get; set; }
-        public DateTime StartDate { get; set; }
-        public DateTime FinishDate { get; set; }
         public List<SurveyAnswerDto> Answers { get; set; } = new List<SurveyAnswerDto>();
     }
 }
