@@ -18,7 +18,7 @@ namespace LmsServer
                 var user = UserOf(session, long.Parse(query["input.UserId"]));
                 return State.TaskAssignments
                     .Where(a => a.UserId == user.Id && a.CompletionStatus != EnvConsts.CompletionStatus.Completed && TaskOf(a).State == EnvConsts.State.Active)
-                    .Select(a => TaskAssignmentOf(a, user)).ToList();
+                    .Select(TaskAssignmentOf).ToList();
             });
 
             Get("task/GetTaskAssignmentByUser", (session, query) =>
@@ -27,7 +27,7 @@ namespace LmsServer
                 var taskId = long.Parse(query["input.TaskId"]);
                 var assignment = State.TaskAssignments.FirstOrDefault(a => a.UserId == user.Id && a.TaskId == taskId)
                     ?? throw new LmsError("The task is not assigned to you.", $"User {user.Id} has no assignment of task {taskId}");
-                return TaskAssignmentOf(assignment, user);
+                return TaskAssignmentOf(assignment);
             });
 
             // The platform's MVC actions: the button's completion answers "true", the upload 1.
@@ -72,16 +72,13 @@ namespace LmsServer
             assignment.CompletionTime = DateTime.Now;
         }
 
-        TaskAssignmentDto TaskAssignmentOf(TaskUserAssignment assignment, User user) => new TaskAssignmentDto
+        TaskAssignmentDto TaskAssignmentOf(TaskUserAssignment assignment) => new TaskAssignmentDto
         {
             Id = assignment.Id,
             TaskId = assignment.TaskId,
             Task = TaskOf(assignment),
-            Status = assignment.Status,
             CompleteStatus = assignment.CompleteStatus,
-            CompletionStatus = assignment.CompletionStatus,
-            CompletionTime = assignment.CompletionTime,
-            UserFullName = user.Name + " " + user.Surname
+            CompletionStatus = assignment.CompletionStatus
         };
     }
 }

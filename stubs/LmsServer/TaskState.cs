@@ -1,7 +1,5 @@
 // Stand-in for the learning platform's backend: its tasks and the users' task assignments.
-using System;
 using System.Collections.Generic;
-using DordaNor.libs.EnvController;
 using DordaNor.Models.Dto.TaskDto;
 
 namespace LmsServer
@@ -13,16 +11,10 @@ namespace LmsServer
         public List<TaskUserAssignment> TaskAssignments { get; set; } = new List<TaskUserAssignment>();
     }
 
-    /// <summary>A task assigned to a user, with what the user sent to complete it.</summary>
-    public class TaskUserAssignment
+    /// <summary>A task assigned to a user (the client's shape), with what the user sent to complete it.</summary>
+    public class TaskUserAssignment : TaskAssignmentDto
     {
-        public long Id { get; set; }
-        public long TaskId { get; set; }
         public long UserId { get; set; }
-        public EnvConsts.TaskAssignmentStatus Status { get; set; }
-        public EnvConsts.TaskAssignmentCompleteStatus CompleteStatus { get; set; }
-        public EnvConsts.CompletionStatus CompletionStatus { get; set; }
-        public DateTime? CompletionTime { get; set; }
         public string Explanation { get; set; }
         public List<Base64StringFile> Files { get; set; } = new List<Base64StringFile>();
     }
