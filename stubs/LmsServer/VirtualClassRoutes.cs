@@ -27,8 +27,6 @@ namespace LmsServer
                         RoomInformationText = c.RoomInformationText,
                         StartDateUserTime = c.Start.DateTime,
                         EndDateUserTime = c.End.DateTime,
-                        Duration = (int)(c.End - c.Start).TotalMinutes,
-                        IsUserModerator = c.Moderators.Contains(user.Id),
                         RoomInviteUrl = "/VirtualClass/Join/" + c.RoomCode
                     })
                     .ToList();
