@@ -19,12 +19,8 @@ namespace LmsServer
             Encrypted<MobileTrainingGetParticipantInputDto>("mobile/TRAININGGetTrainingParticipant", (session, input) =>
             {
                 var user = UserOf(session, input.UserId);
-                var participants = State.TrainingParticipants.Where(p => p.UserId == user.Id && (input.TrainingId == null || p.TrainingId == input.TrainingId))
-                    .Select(p => (participant: p, training: State.Trainings.FirstOrDefault(t => t.Id == p.TrainingId && t.TenantId == session.Tenant.Id)))
-                    .Where(p => p.training != null).ToList();
-                if (input.TrainingId != null && participants.Count == 0)
-                    throw new LmsError("You are not a participant of this training.");
-                return participants.Select(p => TrainingOf(p.training, p.participant, user)).ToList();
+                var trainingIds = input.TrainingId != null ? new[] { input.TrainingId.Value } : State.TrainingParticipants.Where(p => p.UserId == user.Id).Select(p => p.TrainingId);
+                return trainingIds.Select(id => ParticipantOf(session, user.Id, id)).Select(p => TrainingOf(p.training, p.participant, user)).ToList();
             });
 
             Encrypted<CreateOrUpdateTrainingParticipantItemInputDto>("mobile/TRAININGCreateOrUpdateTrainingParticipantItem", (session, input) =>
@@ -34,12 +30,10 @@ namespace LmsServer
                     ?? throw new LmsError("There is no such item in this topic.");
                 if (!IsPlayable(training, participant, item))
                     return false;
-                var now = DateTime.Now;
                 var entry = ItemOf(participant, item.Id);
                 if (entry == null)
-                    participant.Items.Add(entry = new TrainingParticipantItem { TrainingItemId = item.Id, FirstEnterDate = now });
+                    participant.Items.Add(entry = new TrainingParticipantItem { TrainingItemId = item.Id });
                 entry.Entrance++;
-                participant.LastEnterDate = entry.LastEnterDate = now;
                 Console.WriteLine($"LmsServer: user {participant.UserId} entered training {training.Id} item {item.Id} '{item.Title}' (entrance {entry.Entrance})");
                 return true;
             });
@@ -56,23 +50,15 @@ namespace LmsServer
                 {
                     entry.ScormData.TryGetValue("cmi.progress_measure", out var measure);
                     entry.ProgressMeasure = double.TryParse(measure, NumberStyles.Float, CultureInfo.InvariantCulture, out var value) ? value : 0;
-                    entry.ScormData.TryGetValue("cmi.completion_status", out var status);
-                    if (status == "completed")
-                        (entry.CompletionStatus, entry.ProgressMeasure) = (EnvConsts.CompletionStatus.Completed, 1);
                 }
-                else if (item.Type == EnvConsts.TrainingItemType.Content)
-                {
-                    // Other content is done once it has been opened.
-                    (entry.CompletionStatus, entry.ProgressMeasure) = (EnvConsts.CompletionStatus.Completed, 1);
-                }
-                else if (item.Type == EnvConsts.TrainingItemType.Task && IsTaskCompleted(user.Id, item.ObjectId))
-                    (entry.CompletionStatus, entry.ProgressMeasure) = (EnvConsts.CompletionStatus.Completed, 1);
-                else if (item.Type == EnvConsts.TrainingItemType.Survey && SurveyAnswered(item.ObjectAssignmentId, user.Id))
-                    (entry.CompletionStatus, entry.ProgressMeasure) = (EnvConsts.CompletionStatus.Completed, 1);
-                else if (item.Type == EnvConsts.TrainingItemType.Exam && ExamStatusOf(user.Id, item.ObjectAssignmentId) is EnvConsts.CompletionStatus examStatus)
-                    (entry.CompletionStatus, entry.ProgressMeasure) = (examStatus, 1);
-                participant.CompletionPercentage = CompletionPercentage(training, participant);
-                Console.WriteLine(FormattableString.Invariant($"LmsServer: user {user.Id} training {training.Id} item {item.Id} {entry.CompletionStatus} {entry.ProgressMeasure * 100:0}%, training {participant.CompletionPercentage:0.#}%"));
+                var completed = item.IsScorm ? entry.ScormData.GetValueOrDefault("cmi.completion_status") == "completed"
+                    : item.Type == EnvConsts.TrainingItemType.Content // other content is done once it has been opened
+                    || item.Type == EnvConsts.TrainingItemType.Task && IsTaskCompleted(user.Id, item.ObjectId)
+                    || item.Type == EnvConsts.TrainingItemType.Survey && SurveyAnswered(item.ObjectAssignmentId, user.Id);
+                var status = completed ? EnvConsts.CompletionStatus.Completed : item.Type == EnvConsts.TrainingItemType.Exam ? ExamStatusOf(user.Id, item.ObjectAssignmentId) : null;
+                if (status != null)
+                    (entry.CompletionStatus, entry.ProgressMeasure) = (status.Value, 1);
+                Console.WriteLine(FormattableString.Invariant($"LmsServer: user {user.Id} training {training.Id} item {item.Id} {entry.CompletionStatus} {entry.ProgressMeasure * 100:0}%, training {CompletionPercentage(training, participant):0.#}%"));
                 return true;
             });
 
@@ -103,7 +89,7 @@ namespace LmsServer
             });
         }
 
-        (Training, TrainingParticipant) ParticipantOf(Session session, long userId, long trainingId)
+        (Training training, TrainingParticipant participant) ParticipantOf(Session session, long userId, long trainingId)
         {
             var user = UserOf(session, userId);
             var training = State.Trainings.FirstOrDefault(t => t.Id == trainingId && t.TenantId == session.Tenant.Id);

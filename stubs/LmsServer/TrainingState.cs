@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DordaNor.libs.EnvController;
+using DordaNor.Models.Dto.TrainingDto;
 using Newtonsoft.Json;
 
 namespace LmsServer
@@ -30,7 +31,6 @@ namespace LmsServer
     public class TrainingTopic
     {
         public long Id { get; set; }
-        public string Title { get; set; }
         public List<TrainingItem> Items { get; set; } = new List<TrainingItem>();
     }
 
@@ -59,20 +59,13 @@ namespace LmsServer
     {
         public long UserId { get; set; }
         public long TrainingId { get; set; }
-        public DateTime? LastEnterDate { get; set; }
         public List<TrainingParticipantItem> Items { get; set; } = new List<TrainingParticipantItem>();
         public List<TrainingDocument> Documents { get; set; } = new List<TrainingDocument>();
-        /// <summary>The share of the training's items completed, 0 to 100 (set by the server from the items).</summary>
-        public double CompletionPercentage { get; set; }
     }
 
-    public class TrainingParticipantItem
+    /// <summary>An item the participant entered (the client's shape), with its progress.</summary>
+    public class TrainingParticipantItem : TrainingParticipantItemDto
     {
-        public long TrainingItemId { get; set; }
-        public int Entrance { get; set; }
-        public DateTime FirstEnterDate { get; set; }
-        public DateTime LastEnterDate { get; set; }
-        public EnvConsts.CompletionStatus CompletionStatus { get; set; }
         /// <summary>0 to 1.</summary>
         public double ProgressMeasure { get; set; }
         /// <summary>SCORM run-time data the player saved (cmi.completion_status, cmi.progress_measure ...).</summary>
