@@ -5,7 +5,6 @@ using System.Linq;
 using DordaNor.libs;
 using DordaNor.libs.EnvController;
 using DordaNor.Models.Dto.SurveyDto;
-using Microsoft.AspNetCore.Http;
 
 namespace LmsServer
 {
