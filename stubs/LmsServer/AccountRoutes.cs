@@ -1,5 +1,6 @@
 // Stand-in for the learning platform's backend: sign-in, tenants, profiles and passwords.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using DordaNor.libs;
 using DordaNor.libs.EnvController;
@@ -60,10 +61,8 @@ namespace LmsServer
                     FullName = user.Name + " " + user.Surname,
                     EmailAddress = user.EmailAddress,
                     PhoneNumber = user.PhoneNumber,
-                    IsActive = true,
                     CreationTime = user.CreationTime,
                     LastLoginTime = user.LastLoginTime,
-                    RoleNames = new System.Collections.Generic.List<string> { "User" },
                     GamificationScore = user.GamificationScore,
                     ProfilePowerScore = user.ProfilePowerScore,
                     ProfileImage = string.IsNullOrEmpty(user.ProfileImage) ? null : Convert.FromBase64String(user.ProfileImage),
@@ -120,9 +119,9 @@ namespace LmsServer
         static EnvSettings SettingsOf(Tenant tenant) => new EnvSettings { FileRootPath = tenant.FileRootPath, ScormRootPath = tenant.ScormRootPath };
 
         /// <summary>The identity rules of the platform: at least 6 characters, a digit, a lower and an upper case letter.</summary>
-        static System.Collections.Generic.List<IdentityError> PasswordErrors(string password)
+        static List<IdentityError> PasswordErrors(string password)
         {
-            var errors = new System.Collections.Generic.List<IdentityError>();
+            var errors = new List<IdentityError>();
             if (password.Length < 6)
                 errors.Add(new IdentityError { Code = "PasswordTooShort", Description = "Passwords must be at least 6 characters." });
             if (!password.Any(char.IsDigit))

@@ -43,6 +43,7 @@ namespace Portal
             App.MapPost("/LoginUser", (LoginRequest request) => LoginUser(request));
             App.MapPost("/SendForm", (FormRequest request) => SendForm(request));
             App.MapPost("/SendDoc", (HttpRequest request) => SendDoc(request));
+            App.MapPost("/UploadFile", (HttpRequest request) => UploadFile(request));
             App.MapGet("/DownloadSettingsFileForUser/{file}", (string file) => DownloadSettings(file));
         }
 
@@ -109,6 +110,17 @@ namespace Portal
             }
             var path = State.Write(Path.Combine(user.Login, guid + ".pdf"), file.CopyTo);
             Console.WriteLine($"SendDoc from {user.Login}: {file.Length} bytes written to {path}");
+            return true;
+        }
+
+        async Task<bool> UploadFile(HttpRequest request)
+        {
+            var form = request.HasFormContentType ? await request.ReadFormAsync() : FormCollection.Empty;
+            var file = form.Files["file"];
+            if (file == null || !Guid.TryParse(form["guid"], out var guid))
+                return false;
+            var path = State.Write($"{guid}-{form["fileName"]}", file.CopyTo);
+            Console.WriteLine($"UploadFile: {file.Length} bytes written to {path}");
             return true;
         }
 
