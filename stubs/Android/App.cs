@@ -51,8 +51,8 @@ namespace Android.App
         /// <summary>The camera and the gallery answer with the device's picture (DORDANOR_PICTURE); without one the user has cancelled.</summary>
         public void StartActivityForResult(Intent intent, int requestCode)
         {
-            var picture = Environment.GetEnvironmentVariable("DORDANOR_PICTURE");
-            var answer = string.IsNullOrEmpty(picture) || !File.Exists(picture) ? null : new Intent { Data = Android.Net.Uri.Parse(new System.Uri(Path.GetFullPath(picture)).AbsoluteUri) };
+            var picture = DeviceSettings.Picture;
+            var answer = picture == null ? null : new Intent { Data = Android.Net.Uri.Parse(new System.Uri(Path.GetFullPath(picture)).AbsoluteUri) };
             Phone.Post(() => OnActivityResult(requestCode, answer == null ? Result.Canceled : Result.Ok, answer));
         }
 

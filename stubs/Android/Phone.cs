@@ -56,10 +56,7 @@ namespace StandIn
             lock (toasts) { toasts.Clear(); opened.Clear(); alerts.Clear(); }
             shown = new List<Page>();
             // The app's documents folder (Environment.SpecialFolder.MyDocuments) is in its data folder.
-            var data = Environment.GetEnvironmentVariable("DORDANOR_DATA");
-            if (string.IsNullOrEmpty(data))
-                data = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".dordanor");
-            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", System.IO.Directory.CreateDirectory(System.IO.Path.Combine(data, "Documents")).FullName);
+            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", System.IO.Directory.CreateDirectory(System.IO.Path.Combine(DeviceSettings.Data, "Documents")).FullName);
             Run(() =>
             {
                 Activity = (Activity)Activator.CreateInstance(activityType);

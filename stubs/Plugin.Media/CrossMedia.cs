@@ -1,8 +1,8 @@
 // Stand-in for Xam.Plugin.Media: the camera and the gallery give the device's picture, the file that DORDANOR_PICTURE names.
-using System;
 using System.IO;
 using System.Threading.Tasks;
 using Plugin.Media.Abstractions;
+using StandIn;
 
 namespace Plugin.Media.Abstractions
 {
@@ -75,14 +75,11 @@ namespace Plugin.Media
         /// </summary>
         public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options)
         {
-            var picture = DevicePicture();
+            var picture = DeviceSettings.Picture;
             if (picture == null)
                 return Task.FromResult<MediaFile>(null);
 
-            var folder = Environment.GetEnvironmentVariable("DORDANOR_DATA");
-            if (string.IsNullOrEmpty(folder))
-                folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".dordanor");
-            folder = Path.Combine(folder, options.Directory ?? "");
+            var folder = Path.Combine(DeviceSettings.Data, options.Directory ?? "");
             Directory.CreateDirectory(folder);
 
             var name = string.IsNullOrEmpty(options.Name) ? Path.GetFileName(picture) : options.Name;
@@ -99,14 +96,8 @@ namespace Plugin.Media
         /// </summary>
         public Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null)
         {
-            var picture = DevicePicture();
+            var picture = DeviceSettings.Picture;
             return Task.FromResult(picture == null ? null : new MediaFile(picture));
-        }
-
-        static string DevicePicture()
-        {
-            var path = Environment.GetEnvironmentVariable("DORDANOR_PICTURE");
-            return !string.IsNullOrEmpty(path) && File.Exists(path) ? path : null;
         }
     }
 }

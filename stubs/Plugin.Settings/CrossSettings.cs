@@ -1,9 +1,9 @@
 // Stand-in for Xam.Plugins.Settings: the app's key/value store, kept as a JSON file in the device's data folder.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
 using Plugin.Settings.Abstractions;
+using StandIn;
 
 namespace Plugin.Settings.Abstractions
 {
@@ -31,10 +31,7 @@ namespace Plugin.Settings
         {
             get
             {
-                var folder = Environment.GetEnvironmentVariable("DORDANOR_DATA");
-                if (string.IsNullOrEmpty(folder))
-                    folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".dordanor");
-                var path = Path.Combine(folder, "settings.json");
+                var path = Path.Combine(DeviceSettings.Data, "settings.json");
                 lock (typeof(CrossSettings))
                 {
                     if (current == null || current.Path != path)

@@ -1,8 +1,7 @@
 // Stand-in for ZXing.Net.Mobile's MobileBarcodeScanner: the camera sees the device's picture (DORDANOR_PICTURE), which ZXing.Net decodes.
-using System;
-using System.IO;
 using System.Threading.Tasks;
 using SkiaSharp;
+using StandIn;
 
 namespace ZXing.Mobile
 {
@@ -16,8 +15,8 @@ namespace ZXing.Mobile
         {
             return Task.Run(() =>
             {
-                var path = Environment.GetEnvironmentVariable("DORDANOR_PICTURE");
-                if (string.IsNullOrEmpty(path) || !File.Exists(path))
+                var path = DeviceSettings.Picture;
+                if (path == null)
                     return null;
                 using (var decoded = SKBitmap.Decode(path))
                 {
