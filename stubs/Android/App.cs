@@ -9,7 +9,7 @@ using StandIn;
 
 namespace Android.App
 {
-    public enum Result { Canceled = 0, Ok = -1, FirstUser = 1 }
+    public enum Result { Canceled = 0, Ok = -1 }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ActivityAttribute : Attribute
@@ -96,32 +96,25 @@ namespace Android.Content
 
         public string Action { get; set; }
         public Android.Net.Uri Data { get; set; }
-        public string Type { get; private set; }
         public Intent AddFlags(ActivityFlags flags) => this;
-        public Intent SetType(string type) { Type = type; return this; }
+        public Intent SetType(string type) => this;
         public Intent SetAction(string action) { Action = action; return this; }
         public static Intent CreateChooser(Intent target, string title) => target;
     }
 
     public class ContentResolver : Java.Lang.Object
     {
-        /// <summary>Throws on a null address, as Android does.</summary>
-        public Stream OpenInputStream(Android.Net.Uri uri)
-        {
-            if (uri == null)
-                throw new ArgumentNullException(nameof(uri));
-            return File.OpenRead(uri.Path);
-        }
+        public Stream OpenInputStream(Android.Net.Uri uri) => File.OpenRead(uri.Path);
     }
 }
 
 namespace Android.Content.PM
 {
-    public enum LaunchMode { Multiple = 0, SingleTop = 1, SingleTask = 2, SingleInstance = 3 }
-    public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1 }
+    public enum LaunchMode { SingleTop = 1 }
+    public enum ScreenOrientation { Landscape = 0, Portrait = 1 }
     [Flags]
     public enum ConfigChanges { Orientation = 0x80, ScreenSize = 0x400 }
-    public enum Permission { Denied = -1, Granted = 0 }
+    public enum Permission { Granted = 0 }
 }
 
 namespace Android.Content.Res

@@ -1,7 +1,6 @@
 // Stand-in for Xamarin.Forms' Android platform (Xamarin.Forms.Platform.Android): Forms.Init, the activity, renderers and effects, run on the stand-in phone.
 using System;
 using System.IO;
-using System.Net.Http;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
@@ -17,8 +16,6 @@ using StandIn;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
 
-[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.TabbedPage), typeof(Xamarin.Forms.Platform.Android.AppCompat.TabbedPageRenderer))]
-
 namespace Xamarin.Forms
 {
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
@@ -30,11 +27,9 @@ namespace Xamarin.Forms
     public static class Forms
     {
         public static bool IsInitialized { get; private set; }
-        public static Context Context { get; private set; }
 
         public static void Init(Context activity, Bundle bundle)
         {
-            Context = activity;
             if (IsInitialized)
                 return;
             Device.PlatformServices = new PhonePlatformServices();
@@ -85,11 +80,7 @@ namespace Xamarin.Forms
 
         public Color GetNamedColor(string name) => Color.Default;
 
-        public async Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken)
-        {
-            using (var client = new HttpClient())
-                return new MemoryStream(await client.GetByteArrayAsync(uri));
-        }
+        public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => throw new NotSupportedException();
 
         public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
         public void OpenUriAction(Uri uri) => Phone.Open(uri.ToString());
@@ -171,13 +162,11 @@ namespace Xamarin.Forms.Platform.Android
 
     public class ElementChangedEventArgs<TElement> : EventArgs where TElement : Element
     {
-        public ElementChangedEventArgs(TElement oldElement, TElement newElement)
+        public ElementChangedEventArgs(TElement newElement)
         {
-            OldElement = oldElement;
             NewElement = newElement;
         }
 
-        public TElement OldElement { get; }
         public TElement NewElement { get; }
     }
 
@@ -198,9 +187,8 @@ namespace Xamarin.Forms.Platform.Android
 
         void IPageRenderer.SetElement(VisualElement element)
         {
-            var old = Element;
             Element = (TElement)element;
-            OnElementChanged(new ElementChangedEventArgs<TElement>(old, Element));
+            OnElementChanged(new ElementChangedEventArgs<TElement>(Element));
             ((IElementController)element).EffectControlProvider = this;
         }
 
@@ -243,18 +231,13 @@ namespace Xamarin.Forms.Platform.Android.AppCompat
                 if (page.IconImageSource is FileImageSource file)
                     icon.SetImageDrawable(GetIconDrawable(file));
                 item.AddView(icon);
-                item.AddView(new TextView(Context) { Text = page.Title });
-                item.AddView(new TextView(Context) { Text = page.Title });
+                item.AddView(new TextView(Context));
                 menu.AddView(item);
             }
             BottomNavigationView.AddView(menu);
             AddView(BottomNavigationView);
         }
 
-        [Obsolete]
         protected virtual Drawable GetIconDrawable(FileImageSource icon) => new Drawable(Path.GetFileNameWithoutExtension(icon.File));
-
-        /// <summary>A tap on an item selects its page.</summary>
-        internal void SelectItem(int index) => Element.CurrentPage = Element.Children[index];
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for Java.Lang and Java.Util of Mono.Android.
 using System;
-using System.Globalization;
 
 namespace Java.Lang
 {

@@ -17,7 +17,7 @@ using Xamarin.Forms.Platform.Android;
 
 namespace StandIn
 {
-    /// <summary>An alert, dialog or action sheet on the screen, waiting for one of its buttons.</summary>
+    /// <summary>An alert or dialog on the screen, waiting for one of its buttons.</summary>
     public class Alert
     {
         internal Alert(string title, string message, IEnumerable<string> buttons, Action<string> answer)
@@ -79,9 +79,9 @@ namespace StandIn
         /// Waits until the main queue stays empty, no request is on the network and every async handler of
         /// the UI has ended or waits for the user's answer to an alert. Rethrows what stopped the app.
         /// </summary>
-        public static void RunUntilIdle(int timeoutMilliseconds = 60000)
+        public static void RunUntilIdle()
         {
-            var deadline = DateTime.UtcNow.AddMilliseconds(timeoutMilliseconds);
+            var deadline = DateTime.UtcNow.AddMinutes(1);
             DateTime? quietSince = null;
             while (true)
             {
@@ -133,18 +133,14 @@ namespace StandIn
         internal static void ShowToast(string text) { lock (toasts) toasts.Add(text); }
         internal static void Open(string address) { lock (toasts) opened.Add(address); }
 
-        /// <summary>Called once by Forms.Init: alerts, action sheets, permission prompts, and the network for the app's tenant hosts.</summary>
+        /// <summary>Called once by Forms.Init: alerts, permission prompts, and the network for the app's tenant hosts.</summary>
         internal static void Install()
         {
-            MessagingCenter.Subscribe<Page, AlertArguments>(looper, Page.AlertSignalName, (page, args) => ShowAlert(new Alert(args.Title, args.Message,
-                new[] { args.Accept, args.Cancel }, button => args.SetResult(button == args.Accept && args.Accept != null))));
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(looper, Page.ActionSheetSignalName, (page, args) => ShowAlert(new Alert(args.Title, null,
-                (args.Buttons ?? Enumerable.Empty<string>()).Concat(new[] { args.Destruction, args.Cancel }), button => args.SetResult(button))));
+            MessagingCenter.Subscribe<Page, AlertArguments>(looper, Page.AlertSignalName, (page, args) => { lock (toasts) alerts.Add(new Alert(args.Title, args.Message,
+                new[] { args.Accept, args.Cancel }, button => args.SetResult(button == args.Accept && args.Accept != null))); });
             FlurlHttp.Configure(settings => settings.HttpClientFactory = new PhoneHttpClientFactory());
             Plugin.Permissions.PermissionsImplementation.RequestOnActivity = (permissions, requestCode) => CrossCurrentActivity.Current.Activity.RequestPermissions(permissions, requestCode);
         }
-
-        static void ShowAlert(Alert alert) { lock (toasts) alerts.Add(alert); }
 
         internal static void Load(Activity activity)
         {
@@ -172,7 +168,6 @@ namespace StandIn
                 {
                     case NavigationPage navigation: page = navigation.CurrentPage; break;
                     case TabbedPage tabs: page = tabs.CurrentPage; break;
-                    case CarouselPage carousel: page = carousel.CurrentPage; break;
                     case FlyoutPage flyout: if (flyout.IsPresented) presented = flyout; page = flyout.Detail; break;
                     default: page = null; break;
                 }

@@ -122,22 +122,15 @@ namespace StandIn
 
         public static void Back() => Phone.Run(() => Phone.Activity.OnBackPressed());
 
+        /// <summary>The tab bar's items as the renderer made them: the icon's name (the title without one), selected or not.</summary>
         static IEnumerable<(string name, bool selected, Android.Views.View view, int index)> Tabs(TabbedPage tabs)
         {
             var current = tabs.Children.IndexOf(tabs.CurrentPage);
-            if (Phone.RendererOf(tabs) is TabbedPageRenderer renderer && renderer.BottomNavigationView != null)
+            var menu = (Android.Views.ViewGroup)((TabbedPageRenderer)Phone.RendererOf(tabs)).BottomNavigationView.GetChildAt(0);
+            for (int i = 0; i < menu.ChildCount; i++)
             {
-                var menu = (Android.Views.ViewGroup)renderer.BottomNavigationView.GetChildAt(0);
-                for (int i = 0; i < menu.ChildCount; i++)
-                {
-                    var icon = (ImageView)((Android.Views.ViewGroup)menu.GetChildAt(i)).GetChildAt(0);
-                    yield return (icon.Drawable?.Name ?? tabs.Children[i].Title, i == current, icon, i);
-                }
-            }
-            else
-            {
-                for (int i = 0; i < tabs.Children.Count; i++)
-                    yield return (tabs.Children[i].Title, i == current, null, i);
+                var icon = (ImageView)((Android.Views.ViewGroup)menu.GetChildAt(i)).GetChildAt(0);
+                yield return (icon.Drawable?.Name ?? tabs.Children[i].Title, i == current, icon, i);
             }
         }
 
@@ -148,10 +141,9 @@ namespace StandIn
                 foreach (var tab in Tabs(tabs))
                     if (tab.name == target || tabs.Children[tab.index].Title == target)
                     {
-                        var renderer = Phone.RendererOf(tabs) as TabbedPageRenderer;
-                        if (tab.view != null && tab.view.PerformClickLater(out var click))
-                            return click;
-                        return () => { if (renderer != null) renderer.SelectItem(tab.index); else tabs.CurrentPage = tabs.Children[tab.index]; };
+                        if (tab.view.HasClickListener)
+                            return () => tab.view.PerformClick();
+                        return () => tabs.CurrentPage = tabs.Children[tab.index];
                     }
             var top = pages.LastOrDefault();
             var toolbarItem = top?.ToolbarItems.FirstOrDefault(t => t.Text == target);
@@ -194,12 +186,6 @@ namespace StandIn
                 }
             }
             return null;
-        }
-
-        static bool PerformClickLater(this Android.Views.View view, out Action click)
-        {
-            click = view.HasClickListener ? () => view.PerformClick() : (Action)null;
-            return click != null;
         }
 
         /// <summary>Visible elements of the page on top, in the order of the tree.</summary>
@@ -255,12 +241,6 @@ namespace StandIn
                     case ActivityIndicator indicator when indicator.IsRunning:
                         yield return "(loading)";
                         break;
-                    case CheckBox check:
-                        yield return check.IsChecked ? "[x]" : "[ ]";
-                        break;
-                    case Switch toggle:
-                        yield return toggle.IsToggled ? "(on)" : "(off)";
-                        break;
                     case WebView web:
                         yield return $"(web) {WebText(web)}";
                         break;
@@ -282,23 +262,13 @@ namespace StandIn
                 yield return rows[i];
         }
 
-        static List<string> CellTexts(Cell cell)
-        {
-            switch (cell)
-            {
-                case TextCell textCell: return new[] { textCell.Text, textCell.Detail }.Where(t => !string.IsNullOrEmpty(t)).ToList();
-                case ViewCell viewCell when viewCell.View != null: return Walk(viewCell.View).OfType<View>().Select(Text).Where(t => !string.IsNullOrWhiteSpace(t)).ToList();
-                default: return new List<string>();
-            }
-        }
+        static List<string> CellTexts(Cell cell) => Walk(((ViewCell)cell).View).OfType<View>().Select(Text).Where(t => !string.IsNullOrWhiteSpace(t)).ToList();
 
         static string Text(View view)
         {
             switch (view)
             {
-                case Label label:
-                    var text = label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
-                    return text?.Replace("\r\n", " ").Replace("\n", " ").Trim();
+                case Label label: return label.Text?.Replace("\r\n", " ").Replace("\n", " ").Trim();
                 case Button button: return button.Text;
                 default: return null;
             }

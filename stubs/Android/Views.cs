@@ -87,10 +87,7 @@ namespace Android.Widget
     {
         public TextView(Context context) : base(context) { }
 
-        public string Text { get; set; }
-        public Color TextColor { get; private set; }
-
-        public void SetTextColor(Color color) => TextColor = color;
+        public void SetTextColor(Color color) { }
     }
 
     public enum ToastLength { Short = 0, Long = 1 }
@@ -110,14 +107,12 @@ namespace Android.Graphics
 {
     public struct Color
     {
-        public Color(int argb) { ToArgb = argb; }
-        public int ToArgb { get; }
-        public static Color Transparent => new Color(0);
+        public static Color Transparent => default;
     }
 
     public class PorterDuff : Java.Lang.Object
     {
-        public enum Mode { Clear = 0, SrcAtop = 9, Darken = 16 }
+        public enum Mode { Darken = 16 }
     }
 }
 
@@ -164,10 +159,8 @@ namespace Google.Android.Material.BottomNavigation
 
 namespace Google.Android.Material.Tabs
 {
-    public class TabLayout : global::Android.Views.ViewGroup
+    public class TabLayout : Java.Lang.Object
     {
-        public TabLayout(Context context) : base(context) { }
-
         public class Tab : Java.Lang.Object
         {
             public int Position { get; set; }

@@ -1,15 +1,13 @@
 // The stand-in phone's console: launches an activity of the head, then reads commands (tap, type, pick, drag, refresh, menu, back, wait, quit) and prints the screen after each.
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using Android.App;
 using StandIn;
 
 var name = args.Length > 0 ? args[0] : "MainActivity";
 var activities = typeof(DordaNor.Droid.MainActivity).Assembly.GetTypes().Where(t => typeof(Activity).IsAssignableFrom(t) && !t.IsAbstract).ToList();
-var type = activities.FirstOrDefault(t => t.Name == name || t.FullName == name)
-    ?? (name == "launcher" ? activities.FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true) : null);
+var type = activities.FirstOrDefault(t => t.Name == name);
 if (type == null)
 {
     Console.Error.WriteLine($"No activity '{name}'. Activities: {string.Join(", ", activities.Select(t => t.Name))}");
