@@ -9,9 +9,9 @@ namespace Acr.UserDialogs
         public static UserDialogs Instance { get; } = new UserDialogs();
 
         /// <summary>Completes when the user dismisses the alert.</summary>
-        public Task AlertAsync(string message, string title = null, string okText = null)
+        public Task AlertAsync(string message, string title, string okText)
         {
-            return Device.InvokeOnMainThreadAsync(() => Application.Current.MainPage.DisplayAlert(title, message, okText ?? "OK"));
+            return Device.InvokeOnMainThreadAsync(() => Application.Current.MainPage.DisplayAlert(title, message, okText));
         }
     }
 }

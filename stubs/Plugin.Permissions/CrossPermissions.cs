@@ -29,9 +29,9 @@ namespace Plugin.Permissions
         /// </summary>
         public static Action<string[], int> RequestOnActivity { get; set; }
 
+        const int RequestCode = 1;
         readonly Dictionary<string, bool> granted = new Dictionary<string, bool>();
-        readonly Dictionary<int, TaskCompletionSource<bool>> pending = new Dictionary<int, TaskCompletionSource<bool>>();
-        int lastRequestCode;
+        TaskCompletionSource<bool> pending;
 
         /// <summary>Granted when the device has granted every Android permission it stands for; not asked yet: denied.</summary>
         public Task<PermissionStatus> CheckPermissionStatusAsync(Permission permission)
@@ -40,28 +40,23 @@ namespace Plugin.Permissions
                 return Task.FromResult(AndroidNames(permission).All(name => granted.TryGetValue(name, out var yes) && yes) ? PermissionStatus.Granted : PermissionStatus.Denied);
         }
 
-        /// <summary>Asks only for what is not granted yet; with no device to ask, the statuses stay as they are.</summary>
+        /// <summary>Asks the activity only for what is not granted yet, and waits for its answer.</summary>
         public async Task<Dictionary<Permission, PermissionStatus>> RequestPermissionsAsync(params Permission[] permissions)
         {
             var missing = new List<string>();
             foreach (var permission in permissions)
                 if (await CheckPermissionStatusAsync(permission) != PermissionStatus.Granted)
                     missing.AddRange(AndroidNames(permission));
-            var ask = RequestOnActivity;
-            if (missing.Count > 0 && ask != null)
+            if (missing.Count > 0)
             {
                 var answer = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
-                int requestCode;
                 lock (granted)
-                {
-                    requestCode = ++lastRequestCode;
-                    pending[requestCode] = answer;
-                }
-                ask(missing.Distinct().ToArray(), requestCode);
+                    pending = answer;
+                RequestOnActivity(missing.ToArray(), RequestCode);
                 await answer.Task;
             }
             var statuses = new Dictionary<Permission, PermissionStatus>();
-            foreach (var permission in permissions.Distinct())
+            foreach (var permission in permissions)
                 statuses[permission] = await CheckPermissionStatusAsync(permission);
             return statuses;
         }
@@ -74,8 +69,8 @@ namespace Plugin.Permissions
             {
                 for (int i = 0; i < permissions.Length && i < grantResults.Length; i++)
                     granted[permissions[i]] = Convert.ToInt32(grantResults.GetValue(i)) == 0;
-                if (pending.TryGetValue(requestCode, out answer))
-                    pending.Remove(requestCode);
+                answer = pending;
+                pending = null;
             }
             answer?.TrySetResult(true);
         }

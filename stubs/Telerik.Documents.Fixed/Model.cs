@@ -21,7 +21,6 @@ namespace Telerik.Windows.Documents.Fixed.Model
         readonly List<RadFixedPage> pages = new List<RadFixedPage>();
 
         public int Count => pages.Count;
-        public RadFixedPage this[int index] => pages[index];
 
         public RadFixedPage AddPage()
         {
@@ -37,8 +36,7 @@ namespace Telerik.Windows.Documents.Fixed.Model
     /// <summary>A page: its size and what was drawn on it, in order, at positions from its top left corner.</summary>
     public class RadFixedPage
     {
-        /// <summary>A new page is A4.</summary>
-        public Size Size { get; set; } = new Size(Media.Unit.MmToDip(210), Media.Unit.MmToDip(297));
+        public Size Size { get; set; }
 
         internal List<object> Content { get; } = new List<object>();
     }
@@ -117,7 +115,7 @@ namespace Telerik.Windows.Documents.Fixed.Model.Resources
 
 namespace Telerik.Windows.Documents.Fixed.Model.Editing.Flow
 {
-    public enum HorizontalAlignment { Left, Center, Right }
+    public enum HorizontalAlignment { Center }
 }
 
 namespace Telerik.Windows.Documents.Fixed.Model.Editing
@@ -129,7 +127,7 @@ namespace Telerik.Windows.Documents.Fixed.Model.Editing
         public RgbColor FillColor { get; set; } = new RgbColor(0, 0, 0);
     }
 
-    /// <summary>A line of images, laid out side by side and aligned in the width it is drawn in.</summary>
+    /// <summary>A line of images, laid out side by side and centred in the width it is drawn in.</summary>
     public class Block
     {
         internal List<ImageSource> Images { get; } = new List<ImageSource>();
@@ -168,9 +166,7 @@ namespace Telerik.Windows.Documents.Fixed.Model.Editing
             double width = 0;
             foreach (var image in block.Images)
                 width += image.Width;
-            var x = block.HorizontalAlignment == HorizontalAlignment.Left ? 0
-                : block.HorizontalAlignment == HorizontalAlignment.Center ? (availableSize.Width - width) / 2
-                : availableSize.Width - width;
+            var x = (availableSize.Width - width) / 2;
             foreach (var image in block.Images)
             {
                 page.Content.Add(new PlacedImage { Image = image, Bounds = new Rect(Position.X + x, Position.Y, image.Width, image.Height) });
