@@ -77,12 +77,8 @@ namespace Android.Content
         public Resources Resources => Resources.Device;
         public ContentResolver ContentResolver { get; } = new ContentResolver();
 
-        /// <summary>An ACTION_VIEW of an address opens it in the device app that handles it (browser, phone, mail).</summary>
-        public virtual void StartActivity(Intent intent)
-        {
-            if (intent.Action == Intent.ActionView && intent.Data != null)
-                Phone.Open(intent.Data.ToString());
-        }
+        /// <summary>The address of the intent (an ACTION_VIEW) opens in the device app that handles it (browser, phone, mail).</summary>
+        public virtual void StartActivity(Intent intent) => Phone.Open(intent.Data.ToString());
     }
 
     public class Intent : Java.Lang.Object
@@ -91,14 +87,14 @@ namespace Android.Content
         public const string ActionGetContent = "android.intent.action.GET_CONTENT";
 
         public Intent() { }
-        public Intent(string action) { Action = action; }
-        public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
+        public Intent(string action) { }
+        public Intent(string action, Android.Net.Uri uri) { Data = uri; }
 
-        public string Action { get; set; }
+        /// <summary>The device reads only an intent's address (a view opens it); the camera and the gallery answer with the device's picture.</summary>
         public Android.Net.Uri Data { get; set; }
         public Intent AddFlags(ActivityFlags flags) => this;
         public Intent SetType(string type) => this;
-        public Intent SetAction(string action) { Action = action; return this; }
+        public Intent SetAction(string action) => this;
         public static Intent CreateChooser(Intent target, string title) => target;
     }
 
