@@ -9,7 +9,7 @@ using StandIn;
 
 namespace Android.App
 {
-    public enum Result { Canceled = 0, Ok = -1, FirstUser = 1 }
+    public enum Result { Canceled = 0, Ok = -1 }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ActivityAttribute : Attribute
@@ -51,8 +51,8 @@ namespace Android.App
         /// <summary>The camera and the gallery answer with the device's picture (DORDANOR_PICTURE); without one the user has cancelled.</summary>
         public void StartActivityForResult(Intent intent, int requestCode)
         {
-            var picture = Environment.GetEnvironmentVariable("DORDANOR_PICTURE");
-            var answer = string.IsNullOrEmpty(picture) || !File.Exists(picture) ? null : new Intent { Data = Android.Net.Uri.Parse(new System.Uri(Path.GetFullPath(picture)).AbsoluteUri) };
+            var picture = DeviceSettings.Picture;
+            var answer = picture == null ? null : new Intent { Data = Android.Net.Uri.Parse(new System.Uri(Path.GetFullPath(picture)).AbsoluteUri) };
             Phone.Post(() => OnActivityResult(requestCode, answer == null ? Result.Canceled : Result.Ok, answer));
         }
 
@@ -77,12 +77,8 @@ namespace Android.Content
         public Resources Resources => Resources.Device;
         public ContentResolver ContentResolver { get; } = new ContentResolver();
 
-        /// <summary>An ACTION_VIEW of an address opens it in the device app that handles it (browser, phone, mail).</summary>
-        public virtual void StartActivity(Intent intent)
-        {
-            if (intent.Action == Intent.ActionView && intent.Data != null)
-                Phone.Open(intent.Data.ToString());
-        }
+        /// <summary>The address of the intent (an ACTION_VIEW) opens in the device app that handles it (browser, phone, mail).</summary>
+        public virtual void StartActivity(Intent intent) => Phone.Open(intent.Data.ToString());
     }
 
     public class Intent : Java.Lang.Object
@@ -91,37 +87,30 @@ namespace Android.Content
         public const string ActionGetContent = "android.intent.action.GET_CONTENT";
 
         public Intent() { }
-        public Intent(string action) { Action = action; }
-        public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
+        public Intent(string action) { }
+        public Intent(string action, Android.Net.Uri uri) { Data = uri; }
 
-        public string Action { get; set; }
+        /// <summary>The device reads only an intent's address (a view opens it); the camera and the gallery answer with the device's picture.</summary>
         public Android.Net.Uri Data { get; set; }
-        public string Type { get; private set; }
         public Intent AddFlags(ActivityFlags flags) => this;
-        public Intent SetType(string type) { Type = type; return this; }
-        public Intent SetAction(string action) { Action = action; return this; }
+        public Intent SetType(string type) => this;
+        public Intent SetAction(string action) => this;
         public static Intent CreateChooser(Intent target, string title) => target;
     }
 
     public class ContentResolver : Java.Lang.Object
     {
-        /// <summary>Throws on a null address, as Android does.</summary>
-        public Stream OpenInputStream(Android.Net.Uri uri)
-        {
-            if (uri == null)
-                throw new ArgumentNullException(nameof(uri));
-            return File.OpenRead(uri.Path);
-        }
+        public Stream OpenInputStream(Android.Net.Uri uri) => File.OpenRead(uri.Path);
     }
 }
 
 namespace Android.Content.PM
 {
-    public enum LaunchMode { Multiple = 0, SingleTop = 1, SingleTask = 2, SingleInstance = 3 }
-    public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1 }
+    public enum LaunchMode { SingleTop = 1 }
+    public enum ScreenOrientation { Landscape = 0, Portrait = 1 }
     [Flags]
     public enum ConfigChanges { Orientation = 0x80, ScreenSize = 0x400 }
-    public enum Permission { Denied = -1, Granted = 0 }
+    public enum Permission { Granted = 0 }
 }
 
 namespace Android.Content.Res
