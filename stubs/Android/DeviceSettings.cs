@@ -1,4 +1,4 @@
-// Stand-in for the phone's own settings (DORDANOR_DATA, DORDANOR_PICTURE), read from the environment; one file, compiled also into the stand-ins of Plugin.Settings, Plugin.Media and ZXing.Net.Mobile.
+// Stand-in for the phone's own settings (DORDANOR_DATA, DORDANOR_PICTURE, DORDANOR_OFFLINE), read from the environment; one file, compiled also into the stand-ins of Plugin.Settings, Plugin.Media, Plugin.Connectivity and ZXing.Net.Mobile.
 using System;
 using System.IO;
 
@@ -25,5 +25,8 @@ namespace StandIn
                 return !string.IsNullOrEmpty(path) && File.Exists(path) ? path : null;
             }
         }
+
+        /// <summary>The phone has no network (DORDANOR_OFFLINE is 1, as it is now).</summary>
+        public static bool Offline => Environment.GetEnvironmentVariable("DORDANOR_OFFLINE") == "1";
     }
 }

@@ -226,7 +226,7 @@ namespace StandIn
 
         internal static void Stop(Exception exception) => Interlocked.CompareExchange(ref crash, exception, null);
 
-        /// <summary>The phone's network: requests for the app's tenant hosts go to the server named by DORDANOR_SERVER.</summary>
+        /// <summary>The phone's network: none when DORDANOR_OFFLINE is 1; requests for the app's tenant hosts go to the server named by DORDANOR_SERVER.</summary>
         class PhoneHttpClientFactory : DefaultHttpClientFactory
         {
             public override HttpMessageHandler CreateMessageHandler() => new PhoneNetwork(base.CreateMessageHandler());
@@ -241,6 +241,8 @@ namespace StandIn
                 Interlocked.Increment(ref requestsInFlight);
                 try
                 {
+                    if (DeviceSettings.Offline)
+                        throw new HttpRequestException("Network is unreachable");
                     var server = Environment.GetEnvironmentVariable("DORDANOR_SERVER");
                     var host = request.RequestUri.Host;
                     if (!string.IsNullOrEmpty(server) && (host.EndsWith(".tenant.example") || host.EndsWith(".learning-portal.example")))

@@ -2,6 +2,7 @@
 using System;
 using System.Net.NetworkInformation;
 using Plugin.Connectivity.Abstractions;
+using StandIn;
 
 namespace Plugin.Connectivity.Abstractions
 {
@@ -20,6 +21,6 @@ namespace Plugin.Connectivity
 
     class ConnectivityImplementation : IConnectivity
     {
-        public bool IsConnected => Environment.GetEnvironmentVariable("DORDANOR_OFFLINE") != "1" && NetworkInterface.GetIsNetworkAvailable();
+        public bool IsConnected => !DeviceSettings.Offline && NetworkInterface.GetIsNetworkAvailable();
     }
 }
