@@ -1,11 +1,13 @@
 using System;
 using System.Linq;
 using System.Threading;
+using DordaNor.Controls;
 using DordaNor.libs.Extensions;
 using DordaNor.Models.Exams;
 using DordaNor.Models.Questions;
 using DordaNor.Views;
 using StandIn;
+using Xamarin.Forms;
 using Xunit;
 using static DordaNor.libs.EnvController.EnvConsts;
 
@@ -104,6 +106,33 @@ namespace DordaNor.Tests
         }
 
         [Fact]
+        public void BlanksTypedBeforeSwipingTheNumberStripStayInTheirQuestion()
+        {
+            OpenExam("İş Güvenliği Temel Sınavı");
+            Screen.Tap("3");
+            Screen.Type("entryUserAnswer#1", "112");
+            Screen.Type("entryUserAnswer#2", "amire");
+            // The strip swiped back to the first button (30 units a button); the question loads once it stands still.
+            Phone.Run(() => ((ExamPage)Xamarin.Forms.Application.Current.MainPage).FindByName<ScrollView>("scrollview").ScrollToAsync(0, 0, false));
+            Thread.Sleep(1000);
+            Phone.RunUntilIdle();
+
+            Assert.Contains("Yangın söndürücüler hangi renkle işaretlenir?", Screen.Render());
+            Assert.Equal(new[] { (3L, "112;amire", true) }, Server.State.ExamAnswers.Select(a => (a.QuestionId, a.Answer, a.IsCorrect)));
+        }
+
+        [Fact]
+        public void AnExamWhoseQuestionsCannotBePreparedDoesNotStart()
+        {
+            // A question without options makes the server fail preparing the questions: HTTP 500 with no body.
+            Server.State.Exams.Single(e => e.Name == "İş Güvenliği Temel Sınavı").Questions[0].Options = null;
+            OpenExam("İş Güvenliği Temel Sınavı");
+
+            Assert.Contains("Sınava başlanamadı.", Screen.Render());
+            Assert.Empty(EntriesOfTaker(1));
+        }
+
+        [Fact]
         public void AnExamWithNoAttemptsLeftRefusesToStart()
         {
             OpenExam("Tahliye Tatbikatı Sınavı");
@@ -114,9 +143,9 @@ namespace DordaNor.Tests
             Assert.Single(EntriesOfTaker(3));
         }
 
-        static void RunOutOfTime()
+        static void RunOutOfTime(ExamPage exam = null)
         {
-            Phone.Run(() => ((ExamPage)Xamarin.Forms.Application.Current.MainPage).SecondsElapsed = 10 * 60 - 1);
+            Phone.Run(() => (exam ?? (ExamPage)Xamarin.Forms.Application.Current.MainPage).SecondsElapsed = 10 * 60 - 1);
             Thread.Sleep(2500);
             Phone.RunUntilIdle();
         }
@@ -144,6 +173,18 @@ namespace DordaNor.Tests
             RunOutOfTime();
             Assert.DoesNotContain("Süreniz Doldu", Screen.Render());
             Assert.Equal(finished, Assert.Single(EntriesOfTaker(1)).FinishDate);
+        }
+
+        [Fact]
+        public void TheCountdownStopsWhenTheExamPageIsLeft()
+        {
+            OpenExam("İş Güvenliği Temel Sınavı");
+            var exam = Phone.Read(() => (ExamPage)Xamarin.Forms.Application.Current.MainPage);
+            // The page's way out to the exam list ("Sınavlarım" of the dialog after a failed finish).
+            Phone.Run(exam.DialogFinishExamCancelButton_Click);
+            RunOutOfTime(exam);
+
+            Assert.False(Phone.Read(() => exam.FindByName<DialogAndConfirmMessage>("dialog1").IsVisible));
         }
     }
 

@@ -153,7 +153,6 @@ namespace DordaNor.Views
                 int shownDroppedOrder = SelectedQuestion.Options.FirstOrDefault(a => a.OptionId.ToString() == itemDropped).ShowingOrder;
                 if (shownDraggedOrder > shownDroppedOrder)
                 {
-                    shownDroppedOrder = shownDroppedOrder + 1;
                     SelectedQuestion.Options.FirstOrDefault(a => a.OptionId.ToString() == itemDragged).ShowingOrder = shownDroppedOrder;
                     foreach (var item in SelectedQuestion.Options.Where(a => a.ShowingOrder >= shownDroppedOrder && a.OptionId.ToString() != itemDragged).OrderBy(a => a.ShowingOrder))
                     {

@@ -103,17 +103,16 @@ namespace DordaNor.Views
             // Marks that a scroll just happened. The delay timer below spends one extra tick
             // clearing this flag before it can load a question.
             _b = true;
+            // questionIndex stays the question on screen until LoadQuestion has kept its answers.
             if (_questionIndex != questionIndex)
             {
-                questionIndex = _questionIndex;
-
                 int questionButtonOnScreenPoint = 0;// bu değer scroll edilen yerden itibaren hakgı soruların ekran üzerinde ölçeklendirileceğini gösterir
                 // Without this, the first question was not scaled unless the user had scrolled.
-                if (questionIndex == 0) questionButtonOnScreenPoint = -1;// bu olmadan scroll edilmediği sürece ilk sorunun ölçeklendirilmiyordu
+                if (_questionIndex == 0) questionButtonOnScreenPoint = -1;// bu olmadan scroll edilmediği sürece ilk sorunun ölçeklendirilmiyordu
 
-                if (questionIndex > 1)
+                if (_questionIndex > 1)
                 {
-                    questionButtonOnScreenPoint = questionIndex - 1;// soru butonlarının ölçeklendirilmeye yarayan değişkene ata
+                    questionButtonOnScreenPoint = _questionIndex - 1;// soru butonlarının ölçeklendirilmeye yarayan değişkene ata
                 }
 
                 for (int i = 0; i < stackQuestionButtonsWithNumbers.Children.Count; i++)// tüm soru buttonları döngü
@@ -136,7 +135,7 @@ namespace DordaNor.Views
                         // way.
                         int value = Convert.ToInt32((stackQuestionButtonsWithNumbers.Children[i] as Button).Text) - 1;// soru buttonunda ki text 
 
-                        if (value == questionIndex)// soru index ile oluşturulan buttonun index i aynı ise 
+                        if (value == _questionIndex)// soru index ile oluşturulan buttonun index i aynı ise 
                         {
                             // mevcut soru ölçeklendiriliyor
                             (stackQuestionButtonsWithNumbers.Children[i] as Button).WidthRequest = 40;
@@ -192,7 +191,7 @@ namespace DordaNor.Views
                         else if (_scrollUpdateTime >= scrollUpdateTime)
                         {
                             scrollview.ScrollToAsync((_questionIndex) * 30, scrollview.ScrollY, false);
-                            LoadQuestion(questionIndex);
+                            LoadQuestion(_questionIndex);
                             return false;
                         }
                         else
@@ -213,8 +212,9 @@ namespace DordaNor.Views
             // Fires once per second. Each tick first counts one second, then shows the time left.
             Device.StartTimer(new TimeSpan(0, 0, 1), () =>
             {
-                // The countdown ends with the exam: once finished, the questions are no longer shown.
-                if (!stackExamQuestion.IsVisible)
+                // The countdown ends with the exam: once finished, the questions are no longer shown;
+                // and once the page is left, it has no parent.
+                if (!stackExamQuestion.IsVisible || Parent == null)
                     return false;
                 SecondsElapsed++;
                 long secondLeft = ExamDurationSecond - SecondsElapsed;

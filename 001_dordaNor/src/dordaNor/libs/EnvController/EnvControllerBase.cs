@@ -190,9 +190,9 @@ namespace DordaNor.libs.EnvController
                 {
                     if (tryCount >= maxTryCount)
                     {
-                        // Reads the error body before rethrowing, so it has been fetched while the
-                        // response is still available.
-                        await ex.GetResponseJsonAsync();
+                        // Reads the error body as text before rethrowing, so it has been fetched while
+                        // the response is still available, whether or not it is JSON.
+                        await ex.GetResponseStringAsync();
                         // Rethrowing through ExceptionDispatchInfo keeps the original stack trace
                         // of the Flurl exception.
                         ExceptionDispatchInfo.Capture(ex).Throw();
@@ -272,7 +272,7 @@ namespace DordaNor.libs.EnvController
                 {
                     if (tryCount >= maxTryCount)
                     {
-                        await ex.GetResponseJsonAsync();
+                        await ex.GetResponseStringAsync();
                         ExceptionDispatchInfo.Capture(ex).Throw();
                     }
                     else
@@ -337,7 +337,7 @@ namespace DordaNor.libs.EnvController
                 {
                     if (tryCount >= maxTryCount)
                     {
-                        await ex.GetResponseJsonAsync();
+                        await ex.GetResponseStringAsync();
                         ExceptionDispatchInfo.Capture(ex).Throw();
                     }
                     else
@@ -412,7 +412,7 @@ namespace DordaNor.libs.EnvController
                         }
                         else if ((afl.Call.HttpStatus == HttpStatusCode.InternalServerError) && (afl.Call.Response != null))
                         {
-                            var abd = JsonConvert.DeserializeObject<IdeaResponseDto<int?>>(await afl.Call.Response.Content.ReadAsStringAsync());
+                            var abd = JsonConvert.DeserializeObject<IdeaResponseDto<int?>>(await afl.Call.Response.Content.ReadAsStringAsync()) ?? new IdeaResponseDto<int?>();
                             result.error = abd.error;
                             abd.success = false;
                             return new IdeaResponseDto<TResult>

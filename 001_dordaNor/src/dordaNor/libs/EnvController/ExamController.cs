@@ -103,7 +103,8 @@ namespace DordaNor.libs.EnvController
                 var questions = await QuestionController.GetExamQuestions(exam.result.Id, exam.result.ExamType, (ExamConsts.ExamComplexity)examAssignment.result.ExamComplexity);
                 var examAssignmentTaker = examAssignment.result.ExamAssignmentTakers[0];
                 var takeCount = examAssignmentTaker.Entries.Count;
-                if (examAssignment.result.MaxTakeCount == 0 || takeCount < examAssignment.result.MaxTakeCount)
+                // Without the prepared questions no entry is added: the exam could not be taken.
+                if (questions.result != null && (examAssignment.result.MaxTakeCount == 0 || takeCount < examAssignment.result.MaxTakeCount))
                 {
                     GetExamAssignmentTakerEntryInputDto entryInput = new GetExamAssignmentTakerEntryInputDto
                     {
