@@ -114,6 +114,19 @@ namespace DordaNor.Tests
         }
 
         [Fact]
+        public void ATrainingWithoutTopicsShowsItsDetailWithNoItems()
+        {
+            Server.State.Trainings.Single(t => t.Id == 1).Topics.Clear();
+            SignIn();
+            ShowTraining(1);
+
+            var detail = Screen.Render();
+            Assert.StartsWith("== TrainingDetailPage: İş Güvenliği Temel Eğitimi ==", detail);
+            Assert.DoesNotContain("(loading)", detail);
+            Assert.False(View<ListView>("ItemsListView").IsVisible);
+        }
+
+        [Fact]
         public void LockedAndNonMobileItemsAreRefusedEachTime()
         {
             OpenFirstTraining();

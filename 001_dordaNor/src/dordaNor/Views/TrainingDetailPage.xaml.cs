@@ -115,19 +115,19 @@ namespace DordaNor.Views
             // The controller call runs on a worker thread. The continuation resumes on the calling
             // context, so the UI is updated there.
             var response = await Task.Run(() => TrainingController.GetTrainingDetail(TrainingId));
-            if (response.success)
+            if (response.success && response.result != null)
             {
-                // Only the items of the first topic are listed, sorted by Order. Later lookups
-                // search all topics in trainingBasic, so an item's topic can be found even if it
-                // is not shown.
-                ItemsListView.ItemsSource = response.result.Topics[0].TrainingItems.OrderBy(a => a.Order);
+                // Only the items of the first topic are listed, sorted by Order; a training without
+                // topics lists none. Later lookups search all topics in trainingBasic, so an item's
+                // topic can be found even if it is not shown.
+                ItemsListView.ItemsSource = response.result.Topics.FirstOrDefault()?.TrainingItems.OrderBy(a => a.Order);
                 trainingBasic = response.result;
 
                 LoadTrainingInfo();
             }
             else
             {
-                XamExtensions.ShowCustomDialog(dialog1, ehandler1, MobileResource.Uyari, MobileResource.VerilerYuklenirkenHataOlustu + response.error.message, MobileResource.TekrarDene, "", MobileResource.Kapat, DialogTrainingDetailDataConfirmButton_Click, DialogTrainingDetailDataCancelButton_Click);
+                XamExtensions.ShowCustomDialog(dialog1, ehandler1, MobileResource.Uyari, MobileResource.VerilerYuklenirkenHataOlustu + response.error?.message, MobileResource.TekrarDene, "", MobileResource.Kapat, DialogTrainingDetailDataConfirmButton_Click, DialogTrainingDetailDataCancelButton_Click);
             }
 
             // The list is hidden on failure, on a null result, or when the training has no items.

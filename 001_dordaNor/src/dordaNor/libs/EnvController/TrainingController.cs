@@ -45,6 +45,8 @@ namespace DordaNor.libs.EnvController
 
                 var resultTrainingModel = await EnvControllerBase.PostToIdeaServiceWithEncryptedData<List<MobileTrainingDto>>(
                    "mobile/TRAININGGetTrainingParticipant", mobileTrainingGetParticipantInputModel, false);
+                // A failed reply hands on the server's error.
+                trainingResult.error = resultTrainingModel.error;
 
                 if (resultTrainingModel.success)
                 {
