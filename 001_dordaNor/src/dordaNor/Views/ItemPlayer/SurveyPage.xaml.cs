@@ -121,11 +121,17 @@ namespace DordaNor.Views.ItemPlayer
         #region Sorulari Hazirla
 
         /// <summary>
-        /// The question panel is shown even when there is no data or no questions. In that case no
-        /// question is loaded and the method still returns true.
+        /// Without the survey's data (its load failed and the dialog was closed) the load is tried
+        /// again and the panel stays closed. A survey without questions opens the panel, loads no
+        /// question and still returns true.
         /// </summary>
         bool StartSurvey()
         {
+            if (onSurveyDto == null)
+            {
+                LoadSurveyData();
+                return false;
+            }
             stackSurveyQuestion.IsVisible = true;
             stackInformationText.IsVisible = false;
 

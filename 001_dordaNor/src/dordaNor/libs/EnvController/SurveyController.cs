@@ -89,10 +89,10 @@ namespace DordaNor.libs.EnvController
 
                         responseSurveys.result.Questions.Add(questionDto);
                     }
-
-                    responseSurveys.error = null;
-                    responseSurveys.success = true;
                 }
+
+                responseSurveys.error = null;
+                responseSurveys.success = true;
             }
 
             return responseSurveys;
