@@ -48,11 +48,16 @@ namespace Android.App
 
         public void Finish() => IsFinishing = true;
 
-        /// <summary>The camera and the gallery answer with the device's picture (DORDANOR_PICTURE); without one the user has cancelled.</summary>
+        /// <summary>
+        /// The camera and the gallery answer with the device's picture (DORDANOR_PICTURE); without one the user has cancelled.
+        /// The gallery gives its address; the camera, asked for no output file, gives the photo as a bitmap in the extras' "data".
+        /// </summary>
         public void StartActivityForResult(Intent intent, int requestCode)
         {
             var picture = DeviceSettings.Picture;
-            var answer = picture == null ? null : new Intent { Data = Android.Net.Uri.Parse(new System.Uri(Path.GetFullPath(picture)).AbsoluteUri) };
+            var answer = picture == null ? null : intent.Action == Android.Provider.MediaStore.ActionImageCapture
+                ? new Intent { Extras = new Bundle { ["data"] = Android.Graphics.BitmapFactory.DecodeFile(picture) } }
+                : new Intent { Data = Android.Net.Uri.Parse(new System.Uri(Path.GetFullPath(picture)).AbsoluteUri) };
             Phone.Post(() => OnActivityResult(requestCode, answer == null ? Result.Canceled : Result.Ok, answer));
         }
 
@@ -87,11 +92,13 @@ namespace Android.Content
         public const string ActionGetContent = "android.intent.action.GET_CONTENT";
 
         public Intent() { }
-        public Intent(string action) { }
+        public Intent(string action) { Action = action; }
         public Intent(string action, Android.Net.Uri uri) { Data = uri; }
 
-        /// <summary>The device reads only an intent's address (a view opens it); the camera and the gallery answer with the device's picture.</summary>
+        /// <summary>The device reads an intent's address (a view opens it) and its action (the camera's); the camera and the gallery answer with the device's picture.</summary>
+        public string Action { get; }
         public Android.Net.Uri Data { get; set; }
+        public Bundle Extras { get; internal set; }
         public Intent AddFlags(ActivityFlags flags) => this;
         public Intent SetType(string type) => this;
         public Intent SetAction(string action) => this;
@@ -136,7 +143,14 @@ namespace Android.Util
 
 namespace Android.OS
 {
-    public class Bundle : Java.Lang.Object { }
+    public class Bundle : Java.Lang.Object
+    {
+        readonly System.Collections.Generic.Dictionary<string, Java.Lang.Object> values = new System.Collections.Generic.Dictionary<string, Java.Lang.Object>();
+
+        internal Java.Lang.Object this[string key] { set => values[key] = value; }
+
+        public Java.Lang.Object Get(string key) => values.TryGetValue(key, out var value) ? value : null;
+    }
 }
 
 namespace Android.Net

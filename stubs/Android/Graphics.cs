@@ -32,6 +32,18 @@ namespace Android.Graphics
         public int Width { get; }
         public int Height { get; }
 
+        public enum CompressFormat { Jpeg }
+
+        /// <summary>Writes the picture to stream, encoded with SkiaSharp.</summary>
+        public bool Compress(CompressFormat format, int quality, System.IO.Stream stream)
+        {
+            using (var bitmap = new SKBitmap(Width, Height, SKColorType.Bgra8888, SKAlphaType.Premul))
+            {
+                Marshal.Copy(argb, 0, bitmap.GetPixels(), argb.Length);
+                return bitmap.Encode(stream, SKEncodedImageFormat.Jpeg, quality);
+            }
+        }
+
         internal static Bitmap From(SKBitmap decoded)
         {
             if (decoded == null)

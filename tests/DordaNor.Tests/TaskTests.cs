@@ -7,6 +7,7 @@ using DordaNor.libs.AppInterface;
 using DordaNor.libs.EnvController;
 using DordaNor.Models.Dto.TaskDto;
 using LmsServer;
+using SkiaSharp;
 using StandIn;
 using Xamarin.Forms;
 using Xunit;
@@ -108,8 +109,9 @@ namespace DordaNor.Tests
         {
             Phone.Launch(typeof(MainActivity));
             var picture = Picture();
-            Stream picked = null, taken = Stream.Null;
+            Stream picked = null, photo = null, taken = Stream.Null;
             Phone.Run(async () => picked = await DependencyService.Get<IPicturePicker>().GetImageStreamAsync());
+            Phone.Run(async () => photo = await DependencyService.Get<ICameraPicturePicker>().GetCameraStreamAsync());
             Environment.SetEnvironmentVariable("DORDANOR_PICTURE", null);
             Phone.Run(async () => taken = await DependencyService.Get<ICameraPicturePicker>().GetCameraStreamAsync());
 
@@ -117,6 +119,9 @@ namespace DordaNor.Tests
             picked.CopyTo(copy);
             picked.Dispose();
             Assert.Equal(picture, copy.ToArray());
+            // The camera gives its photo as a bitmap, not an address: the stream is that picture as a JPEG.
+            using (var decoded = SKBitmap.Decode(photo))
+                Assert.Equal((8, 8), (decoded.Width, decoded.Height));
             Assert.Null(taken);
         }
     }

@@ -107,7 +107,18 @@ namespace DordaNor.Droid
                 if ((resultCode == Result.Ok) && (intent != null))
                 {
                     Android.Net.Uri uri = intent.Data;
-                    Stream stream = ContentResolver.OpenInputStream(uri);
+                    Stream stream;
+                    // Without an address the camera hands the photo back as a bitmap in the extras.
+                    if (uri == null)
+                    {
+                        stream = new MemoryStream();
+                        ((Bitmap)intent.Extras.Get("data")).Compress(Bitmap.CompressFormat.Jpeg, 100, stream);
+                        stream.Position = 0;
+                    }
+                    else
+                    {
+                        stream = ContentResolver.OpenInputStream(uri);
+                    }
                     PickImageTaskCompletionSource.SetResult(stream);
 
                 }
