@@ -162,11 +162,13 @@ namespace Xamarin.Forms.Platform.Android
 
     public class ElementChangedEventArgs<TElement> : EventArgs where TElement : Element
     {
-        public ElementChangedEventArgs(TElement newElement)
+        public ElementChangedEventArgs(TElement oldElement, TElement newElement)
         {
+            OldElement = oldElement;
             NewElement = newElement;
         }
 
+        public TElement OldElement { get; }
         public TElement NewElement { get; }
     }
 
@@ -187,8 +189,9 @@ namespace Xamarin.Forms.Platform.Android
 
         void IPageRenderer.SetElement(VisualElement element)
         {
+            var oldElement = Element;
             Element = (TElement)element;
-            OnElementChanged(new ElementChangedEventArgs<TElement>(Element));
+            OnElementChanged(new ElementChangedEventArgs<TElement>(oldElement, Element));
             ((IElementController)element).EffectControlProvider = this;
         }
 

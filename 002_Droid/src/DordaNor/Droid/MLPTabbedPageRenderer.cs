@@ -111,10 +111,14 @@ namespace DordaNor.Droid
             int A = 9;
             int B = (int)(A * dpi + 0.5f);
 
+            if (e.OldElement != null)
+                e.OldElement.CurrentPageChanged -= TabChanged;
             (e.NewElement as TabbedPage).CurrentPageChanged += TabChanged;
 
             // The flattened list is in depth-first order, so image views arrive in tab order and
-            // the counter i numbers them from 1.
+            // the counter i numbers them from 1, again for each new page.
+            i = 0;
+            tabbarIcons.Clear();
             foreach (var v in all)
             {
                 if (v is BottomNavigationItemView)
@@ -138,8 +142,6 @@ namespace DordaNor.Droid
                 {
                     var v2 = v as ImageView;
 
-                    // i is a field and is never reset, so a second OnElementChanged would keep
-                    // counting and miss the third and fourth icons.
                     i += 1;
 
                     tabbarIcons.Add((ImageView)v);
