@@ -156,7 +156,6 @@ namespace DordaNor
             }
 
             _username = _username.Trim();
-            _password = _password.Trim();
 
             isProcessRunning = true;
 

@@ -60,6 +60,7 @@ namespace DordaNor.Views
             if (Page == 2) //Home index on Controls/Bottom Controls/Tabbed Page/Page index
             {
                 //download and refresh to navigation stack
+                ReturnHome();
                 _main.PushAsync(new MainMenu(), true);
             }
 

@@ -50,7 +50,7 @@ namespace DordaNor.Views
 
             takePictureButton.Clicked += async (sender, e) =>
             {
-                pickPictureButton.IsEnabled = false;
+                takePictureButton.IsEnabled = false;
                 var stream = await DependencyService.Get<ICameraPicturePicker>().GetCameraStreamAsync();
                 if (stream != null)
                 {
@@ -58,7 +58,7 @@ namespace DordaNor.Views
                 }
                 else
                 {
-                    pickPictureButton.IsEnabled = true;
+                    takePictureButton.IsEnabled = true;
                 }
             };
         }

@@ -17,10 +17,11 @@ namespace DordaNor.libs
         private static ISettings PluginAppSettings => Plugin.Settings.CrossSettings.Current;
 
         /// <summary>
-        /// Shared scratch field used by several getters. It holds only the last raw value read and
-        /// carries no meaning between calls.
+        /// Scratch field used by several getters, one per thread, so a getter never returns a value
+        /// that another thread has just read. It carries no meaning between calls.
         /// </summary>
-        private static string _tempValue = string.Empty;
+        [ThreadStatic]
+        private static string _tempValue;
 
         public static bool IsProcessing = false;
         public static bool RefreshList = false;

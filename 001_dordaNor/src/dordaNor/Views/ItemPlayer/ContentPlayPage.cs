@@ -105,7 +105,9 @@ namespace DordaNor.Views.ItemPlayer
         private void CloseContentTitleBar()
         {
             Xamarin.Forms.Device.StartTimer(TimeSpan.FromSeconds(5), () => {                                
-                AnimateContentTitleBar();
+                // Only a bar that is still open is collapsed; one closed meanwhile stays closed.
+                if (stackContentTitle.HeightRequest > 0)
+                    AnimateContentTitleBar();
                 // Returning false makes the timer fire once.
                 return false;
             });                        
