@@ -122,6 +122,18 @@ namespace DordaNor.Tests
         }
 
         [Fact]
+        public void AnExamThatFailsToLoadShowsTheError()
+        {
+            ShowExams();
+            // The exam is withdrawn after the list was shown: its detail answers an error.
+            lock (Server.State)
+                Server.State.Exams.RemoveAll(e => e.Name == "İş Güvenliği Temel Sınavı");
+            Screen.Tap("İş Güvenliği Temel Sınavı");
+
+            Assert.Contains("[Tekrar Dene]", Screen.Render());
+        }
+
+        [Fact]
         public void AnExamWhoseQuestionsCannotBePreparedDoesNotStart()
         {
             // A question without options makes the server fail preparing the questions: HTTP 500 with no body.

@@ -64,6 +64,24 @@ namespace DordaNor.Tests
         }
 
         [Fact]
+        public void ASurveyThatFailsToLoadShowsTheErrorAndStartLoadsItAgain()
+        {
+            SignIn();
+            Screen.Tap("Anketlerim");
+            // The survey is withdrawn after the list was shown: its detail answers an error.
+            lock (Server.State)
+                Server.State.Surveys.RemoveAll(s => s.Id == 1);
+            Screen.Tap("Eğitim Değerlendirme Anketi");
+            Assert.Contains("[Tekrar Dene]", Screen.Render());
+            Screen.Tap("Kapat");
+
+            Screen.Tap("Başla");
+            var screen = Screen.Render();
+            Assert.Contains("[Tekrar Dene]", screen);
+            Assert.DoesNotContain("exit_icon.png", screen);
+        }
+
+        [Fact]
         public void ASurveyWithoutQuestionsStartsWithoutALoadingIndicatorAndItsArrowsDoNothing()
         {
             Server.State.Surveys.Add(new SeedSurvey { Id = 9, TenantId = 54, Name = "Boş Anket", QuestionOrders = new List<SurveyQuestionOrder>() });

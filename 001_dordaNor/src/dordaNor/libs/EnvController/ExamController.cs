@@ -18,7 +18,17 @@ namespace DordaNor.libs.EnvController
         public static async Task<IdeaResponseDto<List<ExamDtoForListView>>> GetActiveExams()
         {
             var resultTaskDto = new IdeaResponseDto<List<ExamDtoForListView>>();
-            var response = await EnvControllerBase.GetFromIdeaService<List<ExamDtoForListView>>("exam/GetMyExams", queryParams: new { UserId = AppSettings.USERID });
+            var response = new IdeaResponseDto<List<ExamDtoForListView>>();
+            try
+            {
+                response = await EnvControllerBase.GetFromIdeaService<List<ExamDtoForListView>>("exam/GetMyExams", queryParams: new { UserId = AppSettings.USERID });
+            }
+            catch (Exception ex)
+            {
+                // An HTTP failure that the service call rethrows after its retries is a failed reply.
+                resultTaskDto.error.details = ex.Message + Environment.NewLine + ex.StackTrace;
+                Logger.AddLog(ex);
+            }
             if (response.success)
             {
                 resultTaskDto = new IdeaResponseDto<List<ExamDtoForListView>>
@@ -36,7 +46,17 @@ namespace DordaNor.libs.EnvController
         }
         public static async Task<IdeaResponseDto<ExamDetailDto>> GetExamDetail(long ExamId)
         {
-            var response =  await EnvControllerBase.GetFromIdeaService<ExamDetailDto>("exam/GetExam",queryParams: new { ExamId });
+            var response = new IdeaResponseDto<ExamDetailDto>();
+            try
+            {
+                response = await EnvControllerBase.GetFromIdeaService<ExamDetailDto>("exam/GetExam",queryParams: new { ExamId });
+            }
+            catch (Exception ex)
+            {
+                // An HTTP failure that the service call rethrows after its retries is a failed reply.
+                response.error.details = ex.Message + Environment.NewLine + ex.StackTrace;
+                Logger.AddLog(ex);
+            }
             if (response.success && response.result.ExamType != default(ExamConsts.ExamType))
             {
          

@@ -14,10 +14,19 @@ namespace DordaNor.libs.EnvController
             var responseSurveys = new Models.Dto.IdeaResponseDto<List<SurveyDto>>();
             var resultSurveys = new Models.Dto.IdeaResponseDto<List<SurveyDto>>();
 
-            responseSurveys = await EnvControllerBase.GetFromIdeaService<List<SurveyDto>>(
-               "survey/GetMySurveys", false, 1, 2,
-               new KeyValuePair<string, long>(AppSettings.USERID_Key, AppSettings.USERID),
-               new KeyValuePair<string, long>("input.Status", (int)surveysListStatus));
+            try
+            {
+                responseSurveys = await EnvControllerBase.GetFromIdeaService<List<SurveyDto>>(
+                   "survey/GetMySurveys", false, 1, 2,
+                   new KeyValuePair<string, long>(AppSettings.USERID_Key, AppSettings.USERID),
+                   new KeyValuePair<string, long>("input.Status", (int)surveysListStatus));
+            }
+            catch (Exception ex)
+            {
+                // An HTTP failure that the service call rethrows after its retries is a failed reply.
+                resultSurveys.error.details = ex.Message + Environment.NewLine + ex.StackTrace;
+                Logger.AddLog(ex);
+            }
 
             if (responseSurveys.success)
             {
@@ -44,11 +53,20 @@ namespace DordaNor.libs.EnvController
             var responseSurveys = new Models.Dto.IdeaResponseDto<OnSurveyDto>();
             var resultDetailSurvey = new Models.Dto.IdeaResponseDto<SurveyDetailDto>();
 
-            resultDetailSurvey = await EnvControllerBase.GetFromIdeaService<SurveyDetailDto>(
-               "survey/GetSurvey", false, 1, 2,
-               new KeyValuePair<string, long>("input.Id", surveyId),
-               new KeyValuePair<string, long>(AppSettings.USERID_Key, AppSettings.USERID),
-               new KeyValuePair<string, long>("input.AssignedToUserId", _assignmentId));
+            try
+            {
+                resultDetailSurvey = await EnvControllerBase.GetFromIdeaService<SurveyDetailDto>(
+                   "survey/GetSurvey", false, 1, 2,
+                   new KeyValuePair<string, long>("input.Id", surveyId),
+                   new KeyValuePair<string, long>(AppSettings.USERID_Key, AppSettings.USERID),
+                   new KeyValuePair<string, long>("input.AssignedToUserId", _assignmentId));
+            }
+            catch (Exception ex)
+            {
+                // An HTTP failure that the service call rethrows after its retries is a failed reply.
+                responseSurveys.error.details = ex.Message + Environment.NewLine + ex.StackTrace;
+                Logger.AddLog(ex);
+            }
 
             if (resultDetailSurvey.success)
             {
