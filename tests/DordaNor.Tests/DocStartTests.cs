@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Text.Json;
 using dordaNor;
@@ -49,6 +50,18 @@ namespace DordaNor.Tests
             Screen.Tap("OK");
             Assert.Equal(("", "", ""), (Settings.UserN, Settings.UserP, Settings.PortalUrl));
             Assert.Equal(new[] { new SignIn("jan", true), new SignIn("jan", false) }, Server.State.SignIns);
+        }
+
+        [Fact]
+        public void ARememberedPasswordIsKeptOutOfThePreferencesFile()
+        {
+            Settings.RememberMe = true;
+            Phone.Launch(typeof(DocCaptureActivity));
+            SignIn();
+
+            Assert.StartsWith("== HomePage", Screen.Render());
+            Assert.Equal("jan123", Settings.UserP);
+            Assert.DoesNotContain("jan123", File.ReadAllText(Path.Combine(Data, "settings.json")));
         }
 
         [Fact]

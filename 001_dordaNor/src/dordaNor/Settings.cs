@@ -1,5 +1,6 @@
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
+using Xamarin.Essentials;
 
 namespace dordaNor
 {
@@ -81,11 +82,12 @@ namespace dordaNor
         {
             get
             {
-                return AppSettings.GetValueOrDefault(UserPKey, SettingsDefault);
+                // The password is kept in the device's secure storage, apart from the preferences.
+                return SecureStorage.GetAsync(UserPKey).Result ?? SettingsDefault;
             }
             set
             {
-                AppSettings.AddOrUpdateValue(UserPKey, value);
+                SecureStorage.SetAsync(UserPKey, value).Wait();
             }
         }
 
