@@ -43,6 +43,7 @@ namespace DordaNor.Tests
             Assert.StartsWith("== HomePage", home);
             Assert.Contains("ZRÓB ZDJĘCIE DOKUMENTU", home);
             Assert.Equal(("jan", 7, 0), (Settings.UserN, Settings.UserID, Settings.LangId));
+            Assert.Equal("", Settings.UserP);
 
             Choose("My account");
             SignIn(password: "wrong");
