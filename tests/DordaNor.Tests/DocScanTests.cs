@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 using System.Xml.Linq;
 using dordaNor;
 using DordaNor.Droid;
@@ -75,6 +76,27 @@ namespace DordaNor.Tests
             Assert.Equal(new[] { "FV/7", "", "EUR" }, form.Elements().Select(e => e.Value));
             Assert.Equal(Path.Combine(Server.State.Folder, "jan", form.Attribute("DocGuid").Value + ".pdf"), Server.State.Received[1]);
             Assert.Equal(new[] { (700.0, 1000.0) }, PdfPages(Server.State.Received[1]));
+        }
+
+        [Fact]
+        public void TwoFieldsWhoseNamesBeginAlikeAreSentWithTheirOwnValues()
+        {
+            var jan = Server.State.Find("jan");
+            jan.Settings = JsonDocument.Parse(jan.Settings.GetRawText().Replace("\"name\": \"Total\", \"desc\": \"Total\", \"type\": \"sum\"", "\"name\": \"ShopAddress\", \"desc\": \"Shop address\", \"type\": \"text\"")).RootElement;
+            Phone.Launch(typeof(DocCaptureActivity));
+            SignIn();
+            Screen.Menu();
+            Screen.Tap("Synchronize");
+            Screen.Tap("OK");
+            ScanOnePage();
+            Screen.Pick("DocTypes", 1);
+            Screen.Type("entShop", "Corner shop");
+            Screen.Type("entShopAddress", "Long St 5");
+            Screen.Tap("SAVE AND SEND");
+            Screen.Tap("OK");
+
+            var form = XElement.Load(Server.State.Received[0]);
+            Assert.Equal(new[] { ("Shop", "Corner shop"), ("ShopAddress", "Long St 5") }, form.Elements().Select(e => (e.Name.LocalName, e.Value)));
         }
 
         [Fact]

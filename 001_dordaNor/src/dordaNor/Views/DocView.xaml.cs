@@ -319,10 +319,9 @@ namespace dordaNor.Views
                 }
             }
 
-            // Second pass: each control's value replaces its placeholder. Replace acts on every
-            // occurrence of the StyleId text, including element names, so for field Amount with
-            // value 5 the element becomes "<5>5</5>"; field names that contain one another also
-            // clash.
+            // Second pass: each control's value replaces its placeholder. The placeholder is matched
+            // with the brackets around it (">entAmount<"), so only the whole element content is
+            // replaced, and a field whose name begins with another's (Num, Number) keeps its own.
             foreach (var child in FieldsPanel.Children)
             {
                 string styleId = "";
@@ -362,7 +361,7 @@ namespace dordaNor.Views
 
                                 // Only the value is escaped; the element name comes from the form
                                 // configuration unescaped.
-                                docXml = docXml.Replace(styleId, SecurityElement.Escape(entry.Text));
+                                docXml = docXml.Replace($">{styleId}<", $">{SecurityElement.Escape(entry.Text)}<");
                             }
                             break;
 
@@ -393,7 +392,7 @@ namespace dordaNor.Views
 
                                 _vm.DocFields.Add(docField);
 
-                                docXml = docXml.Replace(styleId, SecurityElement.Escape(entry.Text));
+                                docXml = docXml.Replace($">{styleId}<", $">{SecurityElement.Escape(entry.Text)}<");
                             }
                             break;
 
@@ -428,7 +427,7 @@ namespace dordaNor.Views
 
                                 _vm.DocFields.Add(docField);
 
-                                docXml = docXml.Replace(styleId, SecurityElement.Escape(selectedValue));
+                                docXml = docXml.Replace($">{styleId}<", $">{SecurityElement.Escape(selectedValue)}<");
                             }
 
                             break;
