@@ -93,6 +93,25 @@ namespace DordaNor.Tests
         }
 
         [Fact]
+        public void SynchronizeRunsAgainAfterTheSyncFailedWhileThePortalWasUpdating()
+        {
+            var jan = Server.State.Find("jan");
+            var settings = jan.Settings;
+            jan.Settings = JsonDocument.Parse("{}").RootElement;
+            Phone.Launch(typeof(DocCaptureActivity));
+            SignIn();
+            Choose("Synchronize");
+            Assert.Equal("Your portal is during update.\nPlease, try again later.", Phone.Alert.Message);
+            Screen.Tap("OK");
+
+            jan.Settings = settings;
+            Choose("Synchronize");
+            Assert.Equal("Synchronization complete.", Phone.Alert?.Message);
+            Screen.Tap("OK");
+            Assert.Equal(new[] { "jan", "jan" }, Server.State.Downloads);
+        }
+
+        [Fact]
         public void SyncKeepsTheLocalConfigurationWhenThePortalOneIsOlder()
         {
             var jan = Server.State.Find("jan");

@@ -98,7 +98,8 @@ namespace dordaNor.Views
                 id = (int)MenuItemType.MyAccount;
             }
 
-            if (!MenuPages.ContainsKey(id))
+            // Synchronize runs each time it is picked; the other pages are built once and cached.
+            if (!MenuPages.ContainsKey(id) || id == (int)MenuItemType.Synchro)
             {
                 if (id == (int)MenuItemType.Help)
                 {
@@ -112,7 +113,7 @@ namespace dordaNor.Views
                             break;
                         case (int)MenuItemType.Synchro:
                             (BindingContext as MainPageViewModel).SynchronizeCommand.Execute(null);
-                            MenuPages.Add(id, new NavigationPage(new HomePage()));
+                            MenuPages[id] = new NavigationPage(new HomePage());
                             break;
                         case (int)MenuItemType.Disconnect:
                             ResetUserSettings();
