@@ -37,10 +37,9 @@ namespace dordaNor.ViewModels
                         }
                         FieldsConfiguration fieldsConfig = FieldsConfiguration.FromJson(jsonString);
 
-                        // Versions are compared with dots removed, so 1.10 becomes 110 and beats
-                        // 1.9 as 19, but 1.2.0 as 120 also beats 1.10; an equal version is
-                        // accepted too.
-                        if (XSystem.Convert.ToDouble(fieldsConfig.Version.Replace(".", "")) >= XSystem.Convert.ToDouble(DordaNorApp.FieldsConfig.Version.Replace(".", "")))
+                        // Versions are compared part by part, so 1.10 beats 1.9 and 1.2.0 does
+                        // not beat 1.10; an equal version is accepted too.
+                        if (new XSystem.Version(fieldsConfig.Version) >= new XSystem.Version(DordaNorApp.FieldsConfig.Version))
                         {
                             DordaNorApp.FieldsConfig = fieldsConfig;
                             // The raw JSON is stored so the newer configuration survives a
