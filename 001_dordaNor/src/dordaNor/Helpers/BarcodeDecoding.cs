@@ -56,7 +56,7 @@ namespace dordaNor.Helpers
 
         BinaryBitmap GetImage(string fileName)
         {
-            FileStream fs = File.OpenRead(fileName);
+            using FileStream fs = File.OpenRead(fileName);
             MemoryStream ms = new MemoryStream();
             fs.CopyTo(ms);
             byte[] data = ms.ToArray();
