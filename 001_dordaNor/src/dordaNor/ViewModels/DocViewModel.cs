@@ -223,8 +223,8 @@ namespace dordaNor.ViewModels
                     string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), $"{CurrentScanedDoc.DocName}.pdf");
                     PdfFormatProvider provider = new PdfFormatProvider();
 
-                    // The stream is not disposed here and stays open after sending.
-                    Stream stream = System.IO.File.OpenRead(path);
+                    // The stream is disposed when the command ends, whether or not it was sent.
+                    using Stream stream = System.IO.File.OpenRead(path);
                     string fileName = Settings.UserN ?? "";
 
                     // The form data goes first; the PDF is sent only when the form was accepted
