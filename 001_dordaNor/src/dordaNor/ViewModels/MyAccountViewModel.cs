@@ -155,7 +155,7 @@ namespace dordaNor.ViewModels
 
                     _portalUrl = _portalUrl.Trim();
 
-                    if (!string.IsNullOrEmpty(_portalUrl) && _portalUrl[_portalUrl.Length - 1] == '\'')
+                    if (!string.IsNullOrEmpty(_portalUrl) && _portalUrl[_portalUrl.Length - 1] == '/')
                     {
                         _portalUrl = _portalUrl.Remove(_portalUrl.Length - 1, 1);
                     }
