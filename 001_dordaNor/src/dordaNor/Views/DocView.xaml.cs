@@ -197,16 +197,15 @@ namespace dordaNor.Views
             }
         }
 
-        void ShowDocument_Clicked (object sender, EventArgs e)
+        async void ShowDocument_Clicked (object sender, EventArgs e)
         {
             _vm.ShowDocumentPreview = true;
             _vm.ShowDocFields = false;
             _vm.ShowViewFields = false;
 
             _vm.DocumentPreviewCommand.Execute(null);
-            // The Task returned by Sleep is not awaited here, so this line does not delay the
-            // fit-to-width call below.
-            DordaNorApp.Sleep(500);
+            // The pause lets the PDF load before the fit-to-width call below.
+            await DordaNorApp.Sleep(500);
             PdfViewerToolbar.PdfViewer.FitToWidthCommand.Execute(null);
         }
 
