@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Text.Json;
 using dordaNor;
@@ -42,6 +43,7 @@ namespace DordaNor.Tests
             Assert.StartsWith("== HomePage", home);
             Assert.Contains("ZRÓB ZDJĘCIE DOKUMENTU", home);
             Assert.Equal(("jan", 7, 0), (Settings.UserN, Settings.UserID, Settings.LangId));
+            Assert.Equal("", Settings.UserP);
 
             Choose("My account");
             SignIn(password: "wrong");
@@ -49,6 +51,18 @@ namespace DordaNor.Tests
             Screen.Tap("OK");
             Assert.Equal(("", "", ""), (Settings.UserN, Settings.UserP, Settings.PortalUrl));
             Assert.Equal(new[] { new SignIn("jan", true), new SignIn("jan", false) }, Server.State.SignIns);
+        }
+
+        [Fact]
+        public void ARememberedPasswordIsKeptOutOfThePreferencesFile()
+        {
+            Settings.RememberMe = true;
+            Phone.Launch(typeof(DocCaptureActivity));
+            SignIn();
+
+            Assert.StartsWith("== HomePage", Screen.Render());
+            Assert.Equal("jan123", Settings.UserP);
+            Assert.DoesNotContain("jan123", File.ReadAllText(Path.Combine(Data, "settings.json")));
         }
 
         [Fact]
@@ -76,6 +90,25 @@ namespace DordaNor.Tests
             Choose("Disconnect");
             Assert.StartsWith("== MyAccountPage", Screen.Render());
             Assert.Equal("", Settings.UserN);
+        }
+
+        [Fact]
+        public void SynchronizeRunsAgainAfterTheSyncFailedWhileThePortalWasUpdating()
+        {
+            var jan = Server.State.Find("jan");
+            var settings = jan.Settings;
+            jan.Settings = JsonDocument.Parse("{}").RootElement;
+            Phone.Launch(typeof(DocCaptureActivity));
+            SignIn();
+            Choose("Synchronize");
+            Assert.Equal("Your portal is during update.\nPlease, try again later.", Phone.Alert.Message);
+            Screen.Tap("OK");
+
+            jan.Settings = settings;
+            Choose("Synchronize");
+            Assert.Equal("Synchronization complete.", Phone.Alert?.Message);
+            Screen.Tap("OK");
+            Assert.Equal(new[] { "jan", "jan" }, Server.State.Downloads);
         }
 
         [Fact]

@@ -155,7 +155,7 @@ namespace dordaNor.ViewModels
 
                     _portalUrl = _portalUrl.Trim();
 
-                    if (!string.IsNullOrEmpty(_portalUrl) && _portalUrl[_portalUrl.Length - 1] == '\'')
+                    if (!string.IsNullOrEmpty(_portalUrl) && _portalUrl[_portalUrl.Length - 1] == '/')
                     {
                         _portalUrl = _portalUrl.Remove(_portalUrl.Length - 1, 1);
                     }
@@ -184,11 +184,11 @@ namespace dordaNor.ViewModels
                             }
                             else
                             {                              
-                                RemeberMe = true;
                                 DordaNorApp.LoginUser = LogginUser;
+                                // UserN marks the user signed in; the password is kept only with remember-me on.
+                                Settings.UserN = LogginUser.Login;
                                 if (RemeberMe)
                                 {
-                                    Settings.UserN = LogginUser.Login;
                                     Settings.UserP = LogginUser.Pass;
                                 }
 

@@ -197,16 +197,15 @@ namespace dordaNor.Views
             }
         }
 
-        void ShowDocument_Clicked (object sender, EventArgs e)
+        async void ShowDocument_Clicked (object sender, EventArgs e)
         {
             _vm.ShowDocumentPreview = true;
             _vm.ShowDocFields = false;
             _vm.ShowViewFields = false;
 
             _vm.DocumentPreviewCommand.Execute(null);
-            // The Task returned by Sleep is not awaited here, so this line does not delay the
-            // fit-to-width call below.
-            DordaNorApp.Sleep(500);
+            // The pause lets the PDF load before the fit-to-width call below.
+            await DordaNorApp.Sleep(500);
             PdfViewerToolbar.PdfViewer.FitToWidthCommand.Execute(null);
         }
 
@@ -319,10 +318,9 @@ namespace dordaNor.Views
                 }
             }
 
-            // Second pass: each control's value replaces its placeholder. Replace acts on every
-            // occurrence of the StyleId text, including element names, so for field Amount with
-            // value 5 the element becomes "<5>5</5>"; field names that contain one another also
-            // clash.
+            // Second pass: each control's value replaces its placeholder. The placeholder is matched
+            // with the brackets around it (">entAmount<"), so only the whole element content is
+            // replaced, and a field whose name begins with another's (Num, Number) keeps its own.
             foreach (var child in FieldsPanel.Children)
             {
                 string styleId = "";
@@ -362,7 +360,7 @@ namespace dordaNor.Views
 
                                 // Only the value is escaped; the element name comes from the form
                                 // configuration unescaped.
-                                docXml = docXml.Replace(styleId, SecurityElement.Escape(entry.Text));
+                                docXml = docXml.Replace($">{styleId}<", $">{SecurityElement.Escape(entry.Text)}<");
                             }
                             break;
 
@@ -393,7 +391,7 @@ namespace dordaNor.Views
 
                                 _vm.DocFields.Add(docField);
 
-                                docXml = docXml.Replace(styleId, SecurityElement.Escape(entry.Text));
+                                docXml = docXml.Replace($">{styleId}<", $">{SecurityElement.Escape(entry.Text)}<");
                             }
                             break;
 
@@ -428,7 +426,7 @@ namespace dordaNor.Views
 
                                 _vm.DocFields.Add(docField);
 
-                                docXml = docXml.Replace(styleId, SecurityElement.Escape(selectedValue));
+                                docXml = docXml.Replace($">{styleId}<", $">{SecurityElement.Escape(selectedValue)}<");
                             }
 
                             break;
