@@ -1,4 +1,4 @@
-// Stand-in for the phone's own settings (DORDANOR_DATA, DORDANOR_PICTURE, DORDANOR_OFFLINE), read from the environment; one file, compiled also into the stand-ins of Plugin.Settings, Plugin.Media, Plugin.Connectivity, ZXing.Net.Mobile and Xamarin.Essentials.
+// Stand-in for the phone's own settings (DORDANOR_DATA, DORDANOR_PICTURE, DORDANOR_OFFLINE), read from the environment; one file, compiled also into the stand-ins of Plugin.Settings, Plugin.Media, Plugin.Connectivity and ZXing.Net.Mobile.
 using System;
 using System.IO;
 
