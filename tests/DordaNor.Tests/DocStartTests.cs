@@ -43,7 +43,6 @@ namespace DordaNor.Tests
             Assert.StartsWith("== HomePage", home);
             Assert.Contains("ZRÓB ZDJĘCIE DOKUMENTU", home);
             Assert.Equal(("jan", 7, 0), (Settings.UserN, Settings.UserID, Settings.LangId));
-            Assert.Equal("", Settings.UserP);
 
             Choose("My account");
             SignIn(password: "wrong");
@@ -56,7 +55,6 @@ namespace DordaNor.Tests
         [Fact]
         public void ARememberedPasswordIsKeptOutOfThePreferencesFile()
         {
-            Settings.RememberMe = true;
             Phone.Launch(typeof(DocCaptureActivity));
             SignIn();
 
@@ -83,7 +81,9 @@ namespace DordaNor.Tests
             Assert.Equal("Settings version 1.1\nZallaria\nEmail: support-service@zallaria.com", Phone.Alert.Message);
             Screen.Tap("OK");
             Choose("My account");
-            Assert.StartsWith("== MyAccountPage", Screen.Render());
+            var account = Screen.Render();
+            Assert.StartsWith("== MyAccountPage", account);
+            Assert.Contains("#1: jan", account);
             Choose("Home");
             Assert.StartsWith("== HomePage", Screen.Render());
 

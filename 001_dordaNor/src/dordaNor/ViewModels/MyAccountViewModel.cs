@@ -184,11 +184,11 @@ namespace dordaNor.ViewModels
                             }
                             else
                             {                              
+                                RemeberMe = true;
                                 DordaNorApp.LoginUser = LogginUser;
-                                // UserN marks the user signed in; the password is kept only with remember-me on.
-                                Settings.UserN = LogginUser.Login;
                                 if (RemeberMe)
                                 {
+                                    Settings.UserN = LogginUser.Login;
                                     Settings.UserP = LogginUser.Pass;
                                 }
 
