@@ -32,9 +32,9 @@ namespace DordaNor.Droid
     {
         MLPTabbedPageRenderer _instance;
 
-        private int i=0;
+        private int iconNumber=0;
         private int tabPositionIndex;
-        private int numTab;
+        private int selectedTabIndex;
         private TabLayout tabLayout;
         private ViewPager viewPager;
         private TabbedPage tabbedPage;
@@ -78,13 +78,13 @@ namespace DordaNor.Droid
             // IndexOf returns -1 when the current page is not a child, in which case every tab
             // shows its unselected icon.
             var tabIndex = tabbedPage.Children.IndexOf(tabbedPage.CurrentPage);
-            numTab = tabIndex;
+            selectedTabIndex = tabIndex;
 
             // Assumes five collected tab icons; fewer image views in the bar would throw on
             // tabbarIcons[j].
             for (int j = 0; j < 5; j++)
             {
-                if (j != numTab)
+                if (j != selectedTabIndex)
                 {
                     tabbarIcons[j].SetImageDrawable(unselectedTabbarIconResources[j]);
                 }
@@ -108,23 +108,23 @@ namespace DordaNor.Droid
             float dpi = Resources.DisplayMetrics.Density;
             // Top padding of 9 dp converted to pixels with rounding, e.g. density 2.75 gives
             // (int)(24.75 + 0.5) = 25 px.
-            int A = 9;
-            int B = (int)(A * dpi + 0.5f);
+            int topPaddingDp = 9;
+            int topPaddingPx = (int)(topPaddingDp * dpi + 0.5f);
 
             if (e.OldElement != null)
                 e.OldElement.CurrentPageChanged -= TabChanged;
             (e.NewElement as TabbedPage).CurrentPageChanged += TabChanged;
 
             // The flattened list is in depth-first order, so image views arrive in tab order and
-            // the counter i numbers them from 1, again for each new page.
-            i = 0;
+            // the counter iconNumber numbers them from 1, again for each new page.
+            iconNumber = 0;
             tabbarIcons.Clear();
             foreach (var v in all)
             {
                 if (v is BottomNavigationItemView)
                 {
                     var bottomTab = v as BottomNavigationItemView;
-                    bottomTab.SetPadding(bottomTab.PaddingLeft, B, bottomTab.PaddingRight, bottomTab.PaddingBottom);
+                    bottomTab.SetPadding(bottomTab.PaddingLeft, topPaddingPx, bottomTab.PaddingRight, bottomTab.PaddingBottom);
                     bottomTab.ScrollBarSize = 0;
                 }
                 else if (v is TextView)
@@ -140,40 +140,40 @@ namespace DordaNor.Droid
                 }
                 else if (v is ImageView)
                 {
-                    var v2 = v as ImageView;
+                    var icon = v as ImageView;
 
-                    i += 1;
+                    iconNumber += 1;
 
                     tabbarIcons.Add((ImageView)v);
 
                     // The third icon is the home button: drawn 1.5 times larger and given its own
                     // click listener.
-                    if (i == 3)
+                    if (iconNumber == 3)
                     {
-                        v2.ScaleX += (float)0.5;
-                        v2.ScaleY += (float)0.5;
-                        v2.SetColorFilter(Android.Graphics.Color.Transparent, PorterDuff.Mode.Darken);
+                        icon.ScaleX += (float)0.5;
+                        icon.ScaleY += (float)0.5;
+                        icon.SetColorFilter(Android.Graphics.Color.Transparent, PorterDuff.Mode.Darken);
 
-                        v2.SetOnClickListener(new MyMenuItemOnClickListener());
+                        icon.SetOnClickListener(new MyMenuItemOnClickListener());
                     }
                     else
                     {
-                        v2.SetColorFilter(Android.Graphics.Color.Transparent);
+                        icon.SetColorFilter(Android.Graphics.Color.Transparent);
                     }
 
                     // The fourth icon is enlarged by a tenth on top of the shared handling above.
-                    if (i == 4)
+                    if (iconNumber == 4)
                     {
-                        v2.ScaleX += (float)0.1;
-                        v2.ScaleY += (float)0.1;
+                        icon.ScaleX += (float)0.1;
+                        icon.ScaleY += (float)0.1;
                     }
                 }
             }
         }
 
-        public void onTabSelected(TabLayout.Tab tabLayout)
+        public void onTabSelected(TabLayout.Tab tab)
         {
-            numTab = tabLayout.Position;
+            selectedTabIndex = tab.Position;
         }
 
         /// <summary>

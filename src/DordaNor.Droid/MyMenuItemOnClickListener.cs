@@ -16,18 +16,18 @@ public class MyMenuItemOnClickListener : Java.Lang.Object, View.IOnClickListener
 {
     public void OnClick(Android.Views.View v)
     {
-        MainPageCustomTabbedPage mainpagectp = Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack[0] as MainPageCustomTabbedPage;
+        MainPageCustomTabbedPage tabbedPage = Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack[0] as MainPageCustomTabbedPage;
            
         // Index 2 is the home tab; reselecting it still calls ReturnHome, and switching first
         // selects it before returning home.
-        if (mainpagectp.CurrentPage == mainpagectp.Children[2])
+        if (tabbedPage.CurrentPage == tabbedPage.Children[2])
         {
-            mainpagectp.ReturnHome();
+            tabbedPage.ReturnHome();
         }
         else
         {
-            mainpagectp.CurrentPage = mainpagectp.Children[2];
-            mainpagectp.ReturnHome();
+            tabbedPage.CurrentPage = tabbedPage.Children[2];
+            tabbedPage.ReturnHome();
         }
                 
                 
