@@ -77,8 +77,7 @@ namespace DordaNor.Droid
         {
             // IndexOf returns -1 when the current page is not a child, in which case every tab
             // shows its unselected icon.
-            var tabIndex = tabbedPage.Children.IndexOf(tabbedPage.CurrentPage);
-            selectedTabIndex = tabIndex;
+            selectedTabIndex = tabbedPage.Children.IndexOf(tabbedPage.CurrentPage);
 
             // Assumes five collected tab icons; fewer image views in the bar would throw on
             // tabbarIcons[j].
@@ -113,7 +112,7 @@ namespace DordaNor.Droid
 
             if (e.OldElement != null)
                 e.OldElement.CurrentPageChanged -= TabChanged;
-            (e.NewElement as TabbedPage).CurrentPageChanged += TabChanged;
+            e.NewElement.CurrentPageChanged += TabChanged;
 
             // The flattened list is in depth-first order, so image views arrive in tab order and
             // the counter iconNumber numbers them from 1, again for each new page.
@@ -144,14 +143,14 @@ namespace DordaNor.Droid
 
                     iconNumber += 1;
 
-                    tabbarIcons.Add((ImageView)v);
+                    tabbarIcons.Add(icon);
 
                     // The third icon is the home button: drawn 1.5 times larger and given its own
                     // click listener.
                     if (iconNumber == 3)
                     {
-                        icon.ScaleX += (float)0.5;
-                        icon.ScaleY += (float)0.5;
+                        icon.ScaleX += 0.5f;
+                        icon.ScaleY += 0.5f;
                         icon.SetColorFilter(Android.Graphics.Color.Transparent, PorterDuff.Mode.Darken);
 
                         icon.SetOnClickListener(new MyMenuItemOnClickListener());
@@ -164,8 +163,8 @@ namespace DordaNor.Droid
                     // The fourth icon is enlarged by a tenth on top of the shared handling above.
                     if (iconNumber == 4)
                     {
-                        icon.ScaleX += (float)0.1;
-                        icon.ScaleY += (float)0.1;
+                        icon.ScaleX += 0.1f;
+                        icon.ScaleY += 0.1f;
                     }
                 }
             }
@@ -183,15 +182,14 @@ namespace DordaNor.Droid
         public List<View> GetAllChildViews(View view)
         {
             var vg = view as ViewGroup;
-            if (vg == null) { var p = new List<View>(); p.Add(view); return p; }
+            if (vg == null) { return new List<View> { view }; }
             var result = new List<View>();
             for (int i = 0; i < vg.ChildCount; i++)
             {
                 var child = vg.GetChildAt(i);
 
-                var list = new List<View>();
-                list.Add(child);
-                var listOfChildren = list;
+                var listOfChildren = new List<View>();
+                listOfChildren.Add(child);
                 listOfChildren.AddRange(GetAllChildViews(child));
 
                 result.AddRange(listOfChildren);
