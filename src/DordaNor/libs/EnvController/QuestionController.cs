@@ -12,21 +12,21 @@ namespace DordaNor.libs.EnvController
 {
     public class  QuestionController
     {
-        public static async Task<IdeaResponseDto<List<QQuestionModel>>> GetExamQuestions(long ExamId, ExamType typee,ExamComplexity complexityy = ExamComplexity.NoneShuffle)
+        public static async Task<IdeaResponseDto<List<QQuestionModel>>> GetExamQuestions(long ExamId, ExamType examType,ExamComplexity examComplexity = ExamComplexity.NoneShuffle)
         {
             var requestDto = new GetPreparedQuestionsByExamIdInputDto
             {
                 ExamId = ExamId,
-                ExamType = typee,
-                ExamComplexity = complexityy
+                ExamType = examType,
+                ExamComplexity = examComplexity
             };
             var response = await EnvControllerBase.PostToIdeaServiceWithEncryptedData<List<QQuestionModel>>("mobile/QUESTIONGetPreparedQuestionsByExamId",requestDto);
 
             if (response.success)
             {
-                foreach (var exam in response.result)
+                foreach (var question in response.result)
                 {
-                    foreach (var option in exam.QuestionOptions)
+                    foreach (var option in question.QuestionOptions)
                     {
                         option.DecryptedIsCorrect = Cryptography.Decrypt(option.EncryptedIsCorrect, AppConstants.PassPhrase).ToLower() == "true";
                         if (!string.IsNullOrEmpty(option.EncryptedMatchingText))
