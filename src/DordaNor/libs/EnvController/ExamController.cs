@@ -137,7 +137,7 @@ namespace DordaNor.libs.EnvController
                     var takerEntryAddResponse = await ExamController.GetExamAssignmentTakerAddEntry(entryInput);
                     if (takerEntryAddResponse.success && takerEntryAddResponse.result>0)
                     {
-                        long qtempId = 0;
+                        long questionId = 0;
                         var examForOffLine = new OnExamDto
                         {
                             DurationAsSecond = (examAssignment.result.Duration * 60),
@@ -154,17 +154,17 @@ namespace DordaNor.libs.EnvController
                         };
                         foreach(var question in questions.result)
                         {
-                            qtempId = question.QuestionOptions.FirstOrDefault().QuestionId;
-                            var quest = exam.result.QuestionOrders.FirstOrDefault(a => a.QuestionId == qtempId);
-                            EnvConsts.QuestionTypes questionTypeE = (EnvConsts.QuestionTypes)Enum.Parse(typeof(EnvConsts.QuestionTypes), quest.Question.QuestionType.Name);
+                            questionId = question.QuestionOptions.FirstOrDefault().QuestionId;
+                            var questionOrder = exam.result.QuestionOrders.FirstOrDefault(a => a.QuestionId == questionId);
+                            EnvConsts.QuestionTypes questionType = (EnvConsts.QuestionTypes)Enum.Parse(typeof(EnvConsts.QuestionTypes), questionOrder.Question.QuestionType.Name);
 
                             OnExamQuestionDto examQuestionForOnline = new OnExamQuestionDto
                             {
                                 Id = question.QuestionOptions.FirstOrDefault().QuestionId,
-                                QuestionType = questionTypeE,
-                                Text = quest.Question.Text,
+                                QuestionType = questionType,
+                                Text = questionOrder.Question.Text,
                                 Options = new List<OnExamQuestionOptionDto>(),
-                                CorrectAnswerText = question.GetCorrectAnswerText(questionTypeE),
+                                CorrectAnswerText = question.GetCorrectAnswerText(questionType),
                                 UserAnswerSended = false
                             };
                             var randomList = ExamExtensions.GetRandomOrderList(0, question.QuestionOptions.Count, question.QuestionOptions.Count);
