@@ -162,8 +162,8 @@ namespace DordaNor.libs.EnvController
         /// </summary>
         public async static Task<IdeaResponseDto<T>> GetFromIdeaService<T>(string serviceEndPoint, bool forceToken = false, int tryCount = 1, int maxTryCount = 2, Object queryParams = null)
         {
-            string tk = await _GetIdealEnvironmentAuthToken(forceToken).ConfigureAwait(false);
-            if (string.IsNullOrEmpty(tk))
+            string token = await _GetIdealEnvironmentAuthToken(forceToken).ConfigureAwait(false);
+            if (string.IsNullOrEmpty(token))
             {
                 throw new Exception("Can not get Token From Ideal Environment ");
             }
@@ -174,7 +174,7 @@ namespace DordaNor.libs.EnvController
                 result = await AppSettings.TENANTAPIBASEURL
                     .AppendPathSegment(AppConstants.APP_SERVICE_URL + "/" + serviceEndPoint)
                     .SetQueryParams(queryParams)
-                    .WithOAuthBearerToken(tk)
+                    .WithOAuthBearerToken(token)
                     .GetJsonAsync<IdeaResponseDto<T>>()
                     .ConfigureAwait(false);
             }
@@ -228,8 +228,8 @@ namespace DordaNor.libs.EnvController
         /// </summary>
         public async static Task<IdeaResponseDto<TResult>> PostToIdeaService<TData, TResult>(string serviceEndPoint, TData data, bool forceToken = false, int tryCount = 1, int maxTryCount = 2, EnvConsts.PostContentType postContentType = EnvConsts.PostContentType.application_json) where TResult : new()
         {
-            string tk = await _GetIdealEnvironmentAuthToken(forceToken).ConfigureAwait(false);
-            if (string.IsNullOrEmpty(tk))
+            string token = await _GetIdealEnvironmentAuthToken(forceToken).ConfigureAwait(false);
+            if (string.IsNullOrEmpty(token))
             {
                 throw new Exception("Can not get Token From Ideal Environment");
             }
@@ -244,7 +244,7 @@ namespace DordaNor.libs.EnvController
                     headerDict.Add("Content-Type", "application/json");
                     result = await AppSettings.TENANTAPIBASEURL
                         .AppendPathSegment(AppConstants.APP_SERVICE_URL + "/" + serviceEndPoint)
-                        .WithOAuthBearerToken(tk)
+                        .WithOAuthBearerToken(token)
                         .WithHeaders(headerDict, true)
                         .PostJsonAsync(data)
                         .ReceiveJson<IdeaResponseDto<TResult>>().ConfigureAwait(false);
@@ -255,7 +255,7 @@ namespace DordaNor.libs.EnvController
                     headerDict.Add("Content-Type", "application/x-www-form-urlencoded");
                     result = await AppSettings.TENANTAPIBASEURL
                         .AppendPathSegment(AppConstants.APP_SERVICE_URL + "/" + serviceEndPoint)
-                        .WithOAuthBearerToken(tk)
+                        .WithOAuthBearerToken(token)
                         .WithHeaders(headerDict, true)
                         .PostUrlEncodedAsync(data)
                         .ReceiveJson<IdeaResponseDto<TResult>>().ConfigureAwait(false);
@@ -298,8 +298,8 @@ namespace DordaNor.libs.EnvController
         /// </summary>
         public async static Task<IdeaResponseDto<TResult>> PostToIdeaServiceWithFullUrl<TData, TResult>(string serviceFullUrl, TData data, bool forceToken = false, int tryCount = 1, int maxTryCount = 2, EnvConsts.PostContentType postContentType = EnvConsts.PostContentType.application_json)
         {
-            string tk = await _GetIdealEnvironmentAuthToken(forceToken).ConfigureAwait(false);
-            if (string.IsNullOrEmpty(tk))
+            string token = await _GetIdealEnvironmentAuthToken(forceToken).ConfigureAwait(false);
+            if (string.IsNullOrEmpty(token))
             {
                 throw new Exception("Can not get Token From Ideal Environment");
             }
@@ -312,7 +312,7 @@ namespace DordaNor.libs.EnvController
                 {
                     headerDict.Add("Content-Type", "application/json");
                     result = await serviceFullUrl
-                        .WithOAuthBearerToken(tk)
+                        .WithOAuthBearerToken(token)
                         .WithHeaders(headerDict, true)
                         .PostJsonAsync(data)
                         .ReceiveJson<IdeaResponseDto<TResult>>().ConfigureAwait(false);
@@ -321,7 +321,7 @@ namespace DordaNor.libs.EnvController
                 {
                     headerDict.Add("Content-Type", "application/x-www-form-urlencoded");
                     result = await serviceFullUrl
-                        .WithOAuthBearerToken(tk)
+                        .WithOAuthBearerToken(token)
                         .WithHeaders(headerDict, true)
                         .PostUrlEncodedAsync(data)
                         .ReceiveJson<IdeaResponseDto<TResult>>().ConfigureAwait(false);
@@ -372,23 +372,23 @@ namespace DordaNor.libs.EnvController
             headerDict.Add("Content-Type", "application/json");
             try
             {
-                    string osUrl = AppSettings.TENANTAPIBASEURL;
+                    string baseUrl = AppSettings.TENANTAPIBASEURL;
                     if (!string.IsNullOrEmpty(serviceBaseUrl))
                     {
-                        osUrl = serviceBaseUrl;
+                        baseUrl = serviceBaseUrl;
                     }
-                var request = osUrl
+                var request = baseUrl
                     .AppendPathSegment(AppConstants.APP_SERVICE_URL + "/" + serviceEndPoint)
                     .WithHeaders(headerDict, true);
 
                 if (withoutTokenAuth == false)
                 {
-                    string tk = await _GetIdealEnvironmentAuthToken(forceToken).ConfigureAwait(false);
-                    if (string.IsNullOrEmpty(tk))
+                    string token = await _GetIdealEnvironmentAuthToken(forceToken).ConfigureAwait(false);
+                    if (string.IsNullOrEmpty(token))
                     {
                         throw new Exception("Can not get Token From Ideal Environment");
                     }
-                    request = request.WithOAuthBearerToken(tk);
+                    request = request.WithOAuthBearerToken(token);
                 }
                 result = await request.PostJsonAsync(reqModel)
                     .ReceiveJson<IdeaResponseDto<RequestModel>>().ConfigureAwait(false);
@@ -400,25 +400,25 @@ namespace DordaNor.libs.EnvController
                 // mapping at the end.
                 if (ex is FlurlHttpException)
                 {
-                    FlurlHttpException afl = (FlurlHttpException)ex;
-                    if (afl.Call != null)
+                    FlurlHttpException httpException = (FlurlHttpException)ex;
+                    if (httpException.Call != null)
                     {
                         // The retry passes withoutTokenAuth along, so for calls made without a
                         // token a 401 simply sends the same request again.
-                        if ((!forceToken) && (afl.Call.HttpStatus == HttpStatusCode.Unauthorized))
+                        if ((!forceToken) && (httpException.Call.HttpStatus == HttpStatusCode.Unauthorized))
                         {
                             return await PostToIdeaServiceWithEncryptedData<TResult>(serviceEndPoint, data, true,
                                     tryCount, maxTryCount, withoutTokenAuth, serviceBaseUrl).ConfigureAwait(false);
                         }
-                        else if ((afl.Call.HttpStatus == HttpStatusCode.InternalServerError) && (afl.Call.Response != null))
+                        else if ((httpException.Call.HttpStatus == HttpStatusCode.InternalServerError) && (httpException.Call.Response != null))
                         {
-                            var abd = JsonConvert.DeserializeObject<IdeaResponseDto<int?>>(await afl.Call.Response.Content.ReadAsStringAsync()) ?? new IdeaResponseDto<int?>();
-                            result.error = abd.error;
-                            abd.success = false;
+                            var errorResponse = JsonConvert.DeserializeObject<IdeaResponseDto<int?>>(await httpException.Call.Response.Content.ReadAsStringAsync()) ?? new IdeaResponseDto<int?>();
+                            result.error = errorResponse.error;
+                            errorResponse.success = false;
                             return new IdeaResponseDto<TResult>
                             {
-                                error = abd.error,
-                                success = abd.success,
+                                error = errorResponse.error,
+                                success = errorResponse.success,
                                 result = default(TResult)
                             };
                         }
