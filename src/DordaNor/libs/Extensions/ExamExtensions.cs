@@ -21,14 +21,14 @@ namespace DordaNor.libs.Extensions
 			if ((MaxValue - MinValue) < ListSize)
 				return new List<int>();
 
-			Random _random = new Random();
+			Random random = new Random();
 			List<int> valList = new List<int>();
 			int newRandom = 0;
 			// Duplicates are drawn again until the list is full, so a request that nearly fills
 			// the range keeps retrying the last few values.
 			while (valList.Count < ListSize)
 			{
-				newRandom = _random.Next(MinValue, MaxValue);
+				newRandom = random.Next(MinValue, MaxValue);
 				if (!valList.Contains(newRandom))
 				{
 					valList.Add(newRandom);
@@ -77,15 +77,13 @@ namespace DordaNor.libs.Extensions
 				case QuestionTypes.AdaptiveMatching:
 					// Each option is paired with its own id, e.g. options 3 and 7 give "3_3" and
 					// "7_7" joined by the separator.
-					string r = string.Join(AppConstants.ExamConstants.QuestionOptionSeperator, question.QuestionOptions.OrderBy(b => b.Id).Select(a => a.Id.ToString() + "_" + a.Id.ToString()).ToArray());
-					returnText = r;
+					returnText = string.Join(AppConstants.ExamConstants.QuestionOptionSeperator, question.QuestionOptions.OrderBy(b => b.Id).Select(a => a.Id.ToString() + "_" + a.Id.ToString()).ToArray());
 					break;
 				case QuestionTypes.Sorting:
 				case QuestionTypes.AdaptiveSort:
 					// Pairs each option id with its expected position, ordered by id to line up
 					// with the learner's "id_ShowingOrder" string.
-					string x = string.Join(AppConstants.ExamConstants.QuestionOptionSeperator, question.QuestionOptions.OrderBy(b => b.Id).Select(a => a.Id.ToString() + "_" + a.DecryptedOrder.ToString()).ToArray());
-					returnText = x;
+					returnText = string.Join(AppConstants.ExamConstants.QuestionOptionSeperator, question.QuestionOptions.OrderBy(b => b.Id).Select(a => a.Id.ToString() + "_" + a.DecryptedOrder.ToString()).ToArray());
 					break;
 				default:
 					break;
@@ -147,8 +145,7 @@ namespace DordaNor.libs.Extensions
                         break;
                     case QuestionTypes.Sorting:
                     case QuestionTypes.AdaptiveSort:
-                        string r = string.Join(AppConstants.ExamConstants.QuestionOptionSeperator, question.Options.OrderBy(b => b.OptionId).Select(a => a.OptionId.ToString() + "_" + a.ShowingOrder.ToString()).ToArray());
-                        returnText = r;
+                        returnText = string.Join(AppConstants.ExamConstants.QuestionOptionSeperator, question.Options.OrderBy(b => b.OptionId).Select(a => a.OptionId.ToString() + "_" + a.ShowingOrder.ToString()).ToArray());
                         break;
                     default:
                         break;
