@@ -30,8 +30,7 @@ namespace DordaNor.libs.EnvController
 
 				// When tenancy is enabled the check goes to the "host" address built from the base
 				// template.
-				var result = await PostToIdeaServiceWithEncryptedData<IsTenantAvailableOutput>("mobile/TENANTIsTenantAvailable", input, false, 1, 2, true, AppConstants.ApplicationConstants.TENANCY_AVAILABLE?AppConstants.ApplicationConstants.BASE_URL.Replace("###", "host"):"");
-				_resultDto = result;
+				_resultDto = await PostToIdeaServiceWithEncryptedData<IsTenantAvailableOutput>("mobile/TENANTIsTenantAvailable", input, false, 1, 2, true, AppConstants.ApplicationConstants.TENANCY_AVAILABLE?AppConstants.ApplicationConstants.BASE_URL.Replace("###", "host"):"");
 				// A relative logo path is prefixed with the current tenant API address; paths
 				// starting with "http" are kept as they are.
 				if (_resultDto.success && !string.IsNullOrEmpty(_resultDto.result.TenantLogoPath) && !_resultDto.result.TenantLogoPath.ToLower().StartsWith("http"))
