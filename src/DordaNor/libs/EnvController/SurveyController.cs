@@ -92,15 +92,15 @@ namespace DordaNor.libs.EnvController
                             Options = new List<OnSurveyQuestionOptionDto>()
                         };
 
-                        foreach (var item2 in item.SurveyQuestion.SurveyQuestionOptions)
+                        foreach (var option in item.SurveyQuestion.SurveyQuestionOptions)
                         {
                             questionDto.Options.Add(new OnSurveyQuestionOptionDto
                             {
                                 AnswerText = "",
-                                OptionId = item2.Id,
+                                OptionId = option.Id,
                                 OptionSelected = false,
-                                OptionText = item2.Text,
-                                IsOther = item2.IsOther
+                                OptionText = option.Text,
+                                IsOther = option.IsOther
                             });
 
                         }

@@ -31,12 +31,12 @@ namespace DordaNor.libs.EnvController
                 // unchanged.
                 if (vcResultDto.success)
                 {
-                    foreach (var x in vcResultDto.result)
+                    foreach (var virtualClass in vcResultDto.result)
                     {
                         // Ranges are joined with a plain hyphen, e.g. start "1/2" and end "1/5"
                         // give "1/2-1/5".
-                        x.VcShortDatesLocalized = x.StartDateUserTime.ToLocalShortDateString() + "-" + x.EndDateUserTime.ToLocalShortDateString();
-                        x.VcDatesAndTimesLocalized = x.StartDateUserTime.ToLocalLongDateString() + "-" + x.EndDateUserTime.ToLocalLongDateString();
+                        virtualClass.VcShortDatesLocalized = virtualClass.StartDateUserTime.ToLocalShortDateString() + "-" + virtualClass.EndDateUserTime.ToLocalShortDateString();
+                        virtualClass.VcDatesAndTimesLocalized = virtualClass.StartDateUserTime.ToLocalLongDateString() + "-" + virtualClass.EndDateUserTime.ToLocalLongDateString();
                     }
                 }
             }
@@ -70,10 +70,10 @@ namespace DordaNor.libs.EnvController
 
                 if (vcResultDto.success)
                 {
-                    foreach (var x in vcResultDto.result)
+                    foreach (var virtualClass in vcResultDto.result)
                     {
-                        x.VcShortDatesLocalized = x.StartDateUserTime.ToLocalShortDateString() + "-" + x.EndDateUserTime.ToLocalShortDateString();
-                        x.VcDatesAndTimesLocalized = x.StartDateUserTime.ToLocalLongDateString() + "-" + x.EndDateUserTime.ToLocalLongDateString();
+                        virtualClass.VcShortDatesLocalized = virtualClass.StartDateUserTime.ToLocalShortDateString() + "-" + virtualClass.EndDateUserTime.ToLocalShortDateString();
+                        virtualClass.VcDatesAndTimesLocalized = virtualClass.StartDateUserTime.ToLocalLongDateString() + "-" + virtualClass.EndDateUserTime.ToLocalLongDateString();
                     }
                 }
             }
