@@ -87,27 +87,27 @@ namespace DordaNor.libs.EnvController
 
         public async static Task<Models.Dto.IdeaResponseDto<UserSimpleProfileResultDto>> GetUserSimpleProfile(long? userId=null)
         {
-            var signInDto = new Models.Dto.IdeaResponseDto<UserSimpleProfileResultDto>();
+            var profileResult = new Models.Dto.IdeaResponseDto<UserSimpleProfileResultDto>();
 
             try
             {
                 var _userId = userId == null ? AppSettings.USERID : userId.Value;
 
-                signInDto = await EnvControllerBase.PostToIdeaServiceWithEncryptedData<UserSimpleProfileResultDto>(
+                profileResult = await EnvControllerBase.PostToIdeaServiceWithEncryptedData<UserSimpleProfileResultDto>(
                     "mobile/USERGetUserSimpleProfile", _userId, false);
                 
-                if (signInDto.success)
+                if (profileResult.success)
                 {
-                    AppSettings.USEREMAILADDRESS = signInDto.result.EmailAddress;
-                    AppSettings.USERNAME = signInDto.result.UserName;
-                    AppSettings.USERPHONENUMBER = signInDto.result.PhoneNumber;
-                    AppSettings.FULLNAME = signInDto.result.FullName;
-                    AppSettings.USERGAMIFICATIONSCORE = signInDto.result.GamificationScore;
-                    AppSettings.USERPROFILEPOWERSCORE = signInDto.result.ProfilePowerScore;
+                    AppSettings.USEREMAILADDRESS = profileResult.result.EmailAddress;
+                    AppSettings.USERNAME = profileResult.result.UserName;
+                    AppSettings.USERPHONENUMBER = profileResult.result.PhoneNumber;
+                    AppSettings.FULLNAME = profileResult.result.FullName;
+                    AppSettings.USERGAMIFICATIONSCORE = profileResult.result.GamificationScore;
+                    AppSettings.USERPROFILEPOWERSCORE = profileResult.result.ProfilePowerScore;
 
-                    if (signInDto.result.ProfileImage != null && signInDto.result.ProfileImage.Length > 0)
+                    if (profileResult.result.ProfileImage != null && profileResult.result.ProfileImage.Length > 0)
 		            {
-			            AppSettings.USERPROFILEIMAGEBASE64STRING = Convert.ToBase64String(signInDto.result.ProfileImage);
+			            AppSettings.USERPROFILEIMAGEBASE64STRING = Convert.ToBase64String(profileResult.result.ProfileImage);
                     }
                 }
                 else
@@ -120,23 +120,23 @@ namespace DordaNor.libs.EnvController
                 Logger.AddLog(ex);
             }
 
-            return signInDto;
+            return profileResult;
         }
 
         public async static Task<Models.Dto.IdeaResponseDto<MobileUserScore>> GetUserScore(long userId)
         {
-            var signInDto = new Models.Dto.IdeaResponseDto<MobileUserScore>();
+            var scoreResult = new Models.Dto.IdeaResponseDto<MobileUserScore>();
 
             try
             {
-                signInDto = await EnvControllerBase.PostToIdeaServiceWithEncryptedData<Models.Dto.UserDto.MobileUserScore>(
+                scoreResult = await EnvControllerBase.PostToIdeaServiceWithEncryptedData<Models.Dto.UserDto.MobileUserScore>(
                    "mobile/USERGetUserScore", userId, false);
             }
             catch (Exception ex)
             {
                 Logger.AddLog(ex);
             }
-            return signInDto;
+            return scoreResult;
         }
 
         public async static Task<byte[]> GetProfileImage(long? _userID=null)
