@@ -19,8 +19,8 @@ namespace DordaNor.libs.Helper
 
         public static string Encrypt(string plainText, string passPhrase)
         {
-            var saltStringBytes = Generate256BitsOfRandomEntropy();
-            var ivStringBytes = Generate256BitsOfRandomEntropy();
+            var saltStringBytes = Generate128BitsOfRandomEntropy();
+            var ivStringBytes = Generate128BitsOfRandomEntropy();
             var plainTextBytes = System.Text.Encoding.UTF8.GetBytes(plainText);
             using (var password = new Rfc2898DeriveBytes(passPhrase, saltStringBytes, DerivationIterations))
             {
@@ -115,7 +115,7 @@ namespace DordaNor.libs.Helper
             }
         }
 
-        private static byte[] Generate256BitsOfRandomEntropy()
+        private static byte[] Generate128BitsOfRandomEntropy()
         {
             var randomBytes = new byte[16];
             using (var rngCsp = new RNGCryptoServiceProvider())
