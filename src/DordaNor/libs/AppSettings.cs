@@ -608,9 +608,9 @@ namespace DordaNor.libs
             {
                 return JsonConvert.DeserializeObject<T>(tempStr);
             }
-            catch (Exception exStr)
+            catch (Exception ex)
             {
-                Logger.AddLog(exStr);
+                Logger.AddLog(ex);
                 return new T();
             }
         }
