@@ -69,8 +69,6 @@ namespace DordaNor.libs.EnvController
         }
         private static async Task<IdeaResponseDto<ExamAssignment>> GetExamAssignment(long ExamAssignmentId)
         {
-            IdeaResponseDto<ExamAssignment> resultTaskDto = new IdeaResponseDto<ExamAssignment>();
-
             var request = new GetExamAssignmentWithStringInputDto
             {
                 ExamAssignmentId = ExamAssignmentId,

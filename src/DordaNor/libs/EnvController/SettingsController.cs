@@ -9,7 +9,6 @@ namespace DordaNor.libs.EnvController
     {
         public static async Task<IdeaResponseDto<EnvSettings>> GetEnvSettings()
         {
-            IdeaResponseDto<EnvSettings> resultTaskDto = new IdeaResponseDto<EnvSettings>();
             var response = await EnvControllerBase.PostToIdeaServiceWithEncryptedData<EnvSettings>("mobile/FILESTORAGEGetSettings", DateTime.Now.Ticks.ToString());
             if (response.success)
             {
