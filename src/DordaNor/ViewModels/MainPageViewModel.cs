@@ -8,7 +8,6 @@ using dordaNor.Services.Interfaces;
 using dordaNor.Views;
 using GalaSoft.MvvmLight.Ioc;
 using Xamarin.Forms;
-using XSystem = System;
 namespace dordaNor.ViewModels
 {
     public class MainPageViewModel : BaseViewModel
@@ -39,7 +38,7 @@ namespace dordaNor.ViewModels
 
                         // Versions are compared part by part, so 1.10 beats 1.9 and 1.2.0 does
                         // not beat 1.10; an equal version is accepted too.
-                        if (new XSystem.Version(fieldsConfig.Version) >= new XSystem.Version(DordaNorApp.FieldsConfig.Version))
+                        if (new Version(fieldsConfig.Version) >= new Version(DordaNorApp.FieldsConfig.Version))
                         {
                             DordaNorApp.FieldsConfig = fieldsConfig;
                             // The raw JSON is stored so the newer configuration survives a
