@@ -28,7 +28,6 @@ namespace DordaNor
         {
             InitializeComponent();
 
-            var _TENANTNAME = ApplicationConstants.TENANCY_AVAILABLE;
             imageLoginLogo2.Source = "loginlogo.png";
             imageLoginLogo.Source = "loginlogo.png";
 
