@@ -18,8 +18,7 @@ namespace dordaNor.Helpers
         }
         public static string BgCode(string filename)
         {
-            BarcodeDecoding bDecode = new BarcodeDecoding(); 
-            return bDecode.Decode(filename);
+            return new BarcodeDecoding().Decode(filename);
         }
         public string Decode(string file) { 
             var reader = GetReader(); var bitmap = GetImage(file); 

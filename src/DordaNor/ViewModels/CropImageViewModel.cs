@@ -238,8 +238,7 @@ namespace dordaNor.ViewModels
                 // fallback; cancelling it leaves an empty string.
                 if (string.IsNullOrEmpty(CurrentScanedDoc.BarCode))
                 {
-                        var res = await ScannBarCode();
-                        CurrentScanedDoc.BarCode = res;
+                        CurrentScanedDoc.BarCode = await ScannBarCode();
                 }
             }
 

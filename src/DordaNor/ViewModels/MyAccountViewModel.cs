@@ -104,8 +104,7 @@ namespace dordaNor.ViewModels
             {
                 var agent = SimpleIoc.Default.GetInstance<IEnvServiceAgent>();
                 IsBusy = true;
-                var alive = await agent.Ping();
-                _isAlive                = alive;
+                _isAlive                = await agent.Ping();
                 IsBusy                  = false;
             }
             if (_isAlive) {
