@@ -217,7 +217,7 @@ namespace dordaNor.ViewModels
             
             // Barcode reading runs only when the form setting parses as true and exactly one page
             // is held; Boolean.Parse throws on any other text than true or false.
-            if (!string.IsNullOrEmpty(DordaNorApp.FieldsConfig.ScanBarcode) && Boolean.Parse(DordaNorApp.FieldsConfig.ScanBarcode.ToString()) && DordaNorApp.ImgStream!=null  && DordaNorApp.ImgStream.Count == 1)
+            if (!string.IsNullOrEmpty(DordaNorApp.FieldsConfig.ScanBarcode) && Boolean.Parse(DordaNorApp.FieldsConfig.ScanBarcode) && DordaNorApp.ImgStream!=null  && DordaNorApp.ImgStream.Count == 1)
             {
                 IsBusy = true;
                 // The returned task is not awaited, so this line does not delay the decoding that
