@@ -6,11 +6,11 @@ namespace dordaNor.Helpers
 {
     public class ResourceHelper
     {
-        public static string GetResource(string resValue, string defaultValue)
+        public static string GetResource(string resKey, string defaultValue)
         {
             if (DordaNorApp.FieldsConfig == null) return defaultValue;
-            var language = DordaNorApp.FieldsConfig.Langs[Settings.LangId].Translations.FirstOrDefault(x => x.Key == resValue).Value;
-            if (!string.IsNullOrEmpty(language)) return language;
+            var translation = DordaNorApp.FieldsConfig.Langs[Settings.LangId].Translations.FirstOrDefault(x => x.Key == resKey).Value;
+            if (!string.IsNullOrEmpty(translation)) return translation;
             return defaultValue;
         }
     }
