@@ -221,7 +221,6 @@ namespace dordaNor.ViewModels
                     bool sendOK = false;
 
                     string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), $"{CurrentScanedDoc.DocName}.pdf");
-                    PdfFormatProvider provider = new PdfFormatProvider();
 
                     // The stream is disposed when the command ends, whether or not it was sent.
                     using Stream stream = System.IO.File.OpenRead(path);
