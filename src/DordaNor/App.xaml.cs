@@ -13,8 +13,6 @@ namespace DordaNor
 {
     public partial class App : Application
     {
-        private Page memory_recentPage;
-
         /// <summary>
         /// Initializes the shared application object.
         /// </summary>
