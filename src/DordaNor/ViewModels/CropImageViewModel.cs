@@ -255,7 +255,7 @@ namespace dordaNor.ViewModels
         }
         public void SavePdf()
         {
-            Telerik.Windows.Documents.Fixed.FormatProviders.Pdf.PdfFormatProvider pdfFormatProvider;
+            PdfFormatProvider pdfFormatProvider;
             foreach (var item in DordaNorApp.ImgStream)
             {
                 // Streams may have been read already, so each is rewound before Telerik reads the
