@@ -1,65 +1,90 @@
+using DordaNor.libs;
+using static DordaNor.libs.AppConstants;
+using DordaNor.libs.AppInterface;
+using DordaNor.libs.EnvController;
+using DordaNor.libs.Extensions;
+using DordaNor.Localization;
+using DordaNor.Views;
 using System;
-using System.IO;
-using System.Threading.Tasks;
+using System.Globalization;
 using Xamarin.Forms;
-using dordaNor.Services.Interfaces;
-using System.Collections.Generic;
-using GalaSoft.MvvmLight.Ioc;
 
-namespace dordaNor
+namespace DordaNor
 {
-    public partial class DordaNorApp : Application
+    public partial class App : Application
     {
-        public static string FileName { get; set; }
-        public static string FilePath { get; set; }
-        public static List<Stream> ImgStream { get; set; }
-        public static string MyBarCode { get; set; }
-
-        public static Helpers.FieldsConfiguration FieldsConfig { get; set; }
-        public static bool FirsLoad { get; set; }
-        public static bool IsMulitPage { get; set; }
-        public static User LoginUser = new User();
-        public DordaNorApp()
+        /// <summary>
+        /// Initializes the shared application object.
+        /// </summary>
+        public App()
         {
             InitializeComponent();
-            MainPage = new dordaNor.Views.MainPage();
-            RegisterContainers();
+
+            AppSettings.LANGUAGE = DependencyService.Get<IDevice>().GetDeviceCulture();
+
+            // Any device language other than "tr" falls back to en-US.
+            if (AppSettings.LANGUAGE == "tr")
+                CultureInfo.CurrentCulture = new CultureInfo("tr-TR");
+            else
+                CultureInfo.CurrentCulture = new CultureInfo("en-US");
+
+            // Must follow the culture switch so resource strings use the same language.
+            MobileResource.Culture = CultureInfo.CurrentCulture;
+            // Without tenancy, every install uses this fixed default tenant.
+            if (!ApplicationConstants.TENANCY_AVAILABLE)
+            {
+                AppSettings.TENANTID = 54;
+                AppSettings.TENANTNAME = "sampletenant";
+                AppSettings.TENANTAPIBASEURL = "https://sampletenant.tenant.example/";
+            }
+
+            Logger.AddDeviceLog(this, "***************************STARTED");
+            Logger.AddDeviceLog(this, "***************************AppSettings.isLoggedIn(): " + AppSettings.isLoggedIn().ToString());
+
+            if (AppSettings.isLoggedIn())
+            {
+                bool isSameVersion = true;
+                try
+                {
+                    // If this check throws before the version differs, isSameVersion stays true
+                    // and a signed-in user still reaches the main page; a version change logs the
+                    // user out.
+                    if (AppSettings.APPVERSION != XamExtensions.GetAppVersion())
+                    {
+                        isSameVersion = false;
+                        // Stored before clearing, so the next start compares against the running
+                        // version.
+                        AppSettings.APPVERSION = XamExtensions.GetAppVersion();
+                        XamExtensions.ClearUserInformationsForLogout(true);
+                    }
+                }
+                catch (Exception)
+                {
+                }
+
+                if (isSameVersion)
+                {
+                    MainPage = new NavigationPage(new MainPageCustomTabbedPage(EnvConsts.AppPage.None, true));
+                    return;
+                }
+
+                MainPage = XamExtensions.GetLoginPage();
+                return;
+            }
+
+            MainPage = XamExtensions.GetLoginPage();
         }
 
         protected override void OnStart()
         {
-            // Handle when your app starts
-
         }
 
         protected override void OnSleep()
         {
-            // Handle when your app sleeps
-
         }
 
         protected override void OnResume()
         {
-            // Handle when your app resumes
-        }
-
-        private void RegisterContainers()
-        {
-            EnvServiceAgent envServiceAgent = new EnvServiceAgent();
-            // Unregistering first lets this run again if the app object is constructed a second
-            // time, instead of failing on a duplicate registration.
-            SimpleIoc.Default.Unregister<IEnvServiceAgent>();
-            // The factory returns the one instance created above, so every resolve shares the same
-            // agent.
-            SimpleIoc.Default.Register<IEnvServiceAgent>(() => envServiceAgent);
-        }
-
-        /// <summary>
-        /// A negative value other than -1 makes Task.Delay throw.
-        /// </summary>
-        public static async Task Sleep(int ms)
-        {
-            await Task.Delay(ms);
         }
     }
 }

@@ -217,7 +217,7 @@ namespace dordaNor.ViewModels
             
             // Barcode reading runs only when the form setting parses as true and exactly one page
             // is held; Boolean.Parse throws on any other text than true or false.
-            if (!string.IsNullOrEmpty(DordaNorApp.FieldsConfig.ScanBarcode) && Boolean.Parse(DordaNorApp.FieldsConfig.ScanBarcode.ToString()) && DordaNorApp.ImgStream!=null  && DordaNorApp.ImgStream.Count == 1)
+            if (!string.IsNullOrEmpty(DordaNorApp.FieldsConfig.ScanBarcode) && Boolean.Parse(DordaNorApp.FieldsConfig.ScanBarcode) && DordaNorApp.ImgStream!=null  && DordaNorApp.ImgStream.Count == 1)
             {
                 IsBusy = true;
                 // The returned task is not awaited, so this line does not delay the decoding that
@@ -238,8 +238,7 @@ namespace dordaNor.ViewModels
                 // fallback; cancelling it leaves an empty string.
                 if (string.IsNullOrEmpty(CurrentScanedDoc.BarCode))
                 {
-                        var res = await ScannBarCode();
-                        CurrentScanedDoc.BarCode = res;
+                        CurrentScanedDoc.BarCode = await ScannBarCode();
                 }
             }
 
@@ -256,7 +255,7 @@ namespace dordaNor.ViewModels
         }
         public void SavePdf()
         {
-            Telerik.Windows.Documents.Fixed.FormatProviders.Pdf.PdfFormatProvider pdfFormatProvider;
+            PdfFormatProvider pdfFormatProvider;
             foreach (var item in DordaNorApp.ImgStream)
             {
                 // Streams may have been read already, so each is rewound before Telerik reads the
