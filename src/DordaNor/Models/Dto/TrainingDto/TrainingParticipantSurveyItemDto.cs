@@ -1,5 +1,3 @@
-using DordaNor.Models.Dto.TaskDto;
-
 namespace DordaNor.Models.Dto.TrainingDto
 {
     /// <summary>
@@ -13,17 +11,5 @@ namespace DordaNor.Models.Dto.TrainingDto
         /// </summary>
         public virtual long? SurveyAssignmentTakerId { get; set; }
         public virtual SurveyAssignmentTakerDto SurveyAssignmentTaker { get; set; }
-    }
-
-    /// <summary>
-    /// Task row of a training participant list; pairs with the survey variant above.
-    /// </summary>
-    public class TrainingParticipantTaskItemDto : TrainingParticipantItemDto
-    {
-        /// <summary>
-        /// Null when no task assignment is linked.
-        /// </summary>
-        public virtual long? TaskAssignmentId { get; set; }
-        public virtual TaskAssignmentDto TaskAssignment { get; set; }
     }
 }
