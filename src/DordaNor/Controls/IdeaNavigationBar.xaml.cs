@@ -31,7 +31,7 @@ namespace DordaNor.Controls
             Navigation.PushAsync(new Views.MainMenu(EnvConsts.AppPage.None, false), true);
         }
 
-        private void Button_Clicked_1(object sender, EventArgs e)
+        private void Btn_Settings_Clicked(object sender, EventArgs e)
         {
         }
 
