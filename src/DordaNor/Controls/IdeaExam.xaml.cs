@@ -54,7 +54,7 @@ namespace DordaNor.Controls {
         /// The content stack is input-transparent, so a tap anywhere on the card reaches the
         /// full-size button beneath and lands here.
         /// </summary>
-        void LessonButton_Clicked(object sender, EventArgs e) {
+        void ExamButton_Clicked(object sender, EventArgs e) {
             Navigation.PushAsync(new ExamDetails());
         }
 

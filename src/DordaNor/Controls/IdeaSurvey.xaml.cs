@@ -59,7 +59,7 @@ namespace DordaNor.Controls
             }
         }
 
-        void LessonButton_Clicked(object sender, EventArgs e)
+        void SurveyButton_Clicked(object sender, EventArgs e)
         {
             // Works only when the card sits inside a NavigationPage. Each tap pushes a new
             // SurveyDetails page, and nothing from this card is passed to it.
