@@ -22,7 +22,7 @@ namespace DordaNor.Controls
         /// </summary>
         public static readonly BindableProperty ParamPopupTitleProperty =
             BindableProperty.Create("ParamPopupTitle", typeof(string), typeof(DialogAndConfirmMessage),
-                null, BindingMode.TwoWay, null, null, null, null, null);
+                null, BindingMode.TwoWay);
 
         public string ParamPopupTitle
         {
@@ -35,7 +35,7 @@ namespace DordaNor.Controls
         /// </summary>
         public static readonly BindableProperty ParamPopupMessageProperty =
             BindableProperty.Create("ParamPopupMessage", typeof(string), typeof(DialogAndConfirmMessage),
-                null, BindingMode.TwoWay, null, null, null, null, null);
+                null, BindingMode.TwoWay);
 
         public string ParamPopupMessage
         {
@@ -48,7 +48,7 @@ namespace DordaNor.Controls
         /// </summary>
         public static readonly BindableProperty ParamConfirmOKButtonTextProperty =
             BindableProperty.Create("ParamConfirmOKButtonText", typeof(string), typeof(DialogAndConfirmMessage),
-                null, BindingMode.TwoWay, null, null, null, null, null);
+                null, BindingMode.TwoWay);
 
         public string ParamConfirmOKButtonText
         {
@@ -61,7 +61,7 @@ namespace DordaNor.Controls
         /// </summary>
         public static readonly BindableProperty ParamConfirmCancelButtonTextProperty =
             BindableProperty.Create("ParamConfirmCancelButtonText", typeof(string), typeof(DialogAndConfirmMessage),
-                null, BindingMode.TwoWay, null, null, null, null, null);
+                null, BindingMode.TwoWay);
 
         public string ParamConfirmCancelButtonText
         {
@@ -74,7 +74,7 @@ namespace DordaNor.Controls
         /// </summary>
         public static readonly BindableProperty ParamDialogOKButtonTextProperty =
             BindableProperty.Create("ParamDialogOKButtonText", typeof(string), typeof(DialogAndConfirmMessage),
-                null, BindingMode.TwoWay, null, null, null, null, null);
+                null, BindingMode.TwoWay);
 
         public string ParamDialogOKButtonText
         {
@@ -87,7 +87,7 @@ namespace DordaNor.Controls
         /// </summary>
         public static readonly BindableProperty ParamConfirmOKButtonBGColorHexProperty =
             BindableProperty.Create("ParamConfirmOKButtonBGColorHexProperty", typeof(string), typeof(DialogAndConfirmMessage),
-                null, BindingMode.TwoWay, null, null, null, null, null);
+                null, BindingMode.TwoWay);
 
         public string ParamConfirmOKButtonBGColorHex
         {
