@@ -1,6 +1,6 @@
 namespace DordaNor.Samples {
-    [global::Xamarin.Forms.Xaml.XamlCompilation(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-    public partial class OritentationChangedPage : global::Xamarin.Forms.ContentPage {
+    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
+    public partial class OritentationChangedPage : Xamarin.Forms.ContentPage {
         
         public OritentationChangedPage() {
             this.InitializeComponent();
@@ -16,15 +16,15 @@ namespace DordaNor.Samples {
         /// page is laid out in portrait from the start. DependencyService.Get returns null when no
         /// platform implementation is registered.
         /// </summary>
-        void ImgBack_Clicked(object sender, global::System.EventArgs e) {
-            global::Xamarin.Forms.DependencyService.Get<DordaNor.libs.AppInterface.IOrientationService>().Portrait();
-            global::Xamarin.Forms.Application.Current.MainPage = new OritentationContainerPage();
+        void ImgBack_Clicked(object sender, System.EventArgs e) {
+            Xamarin.Forms.DependencyService.Get<DordaNor.libs.AppInterface.IOrientationService>().Portrait();
+            Xamarin.Forms.Application.Current.MainPage = new OritentationContainerPage();
         }
         
-        void WebViewPlayer_Navigating(object sender, global::Xamarin.Forms.WebNavigatingEventArgs e) {
+        void WebViewPlayer_Navigating(object sender, Xamarin.Forms.WebNavigatingEventArgs e) {
         }
         
-        void WebViewPlayer_Navigated(object sender, global::Xamarin.Forms.WebNavigatedEventArgs e) {
+        void WebViewPlayer_Navigated(object sender, Xamarin.Forms.WebNavigatedEventArgs e) {
         }
     }
 }
