@@ -30,9 +30,7 @@ namespace DordaNor.Localization
 
             // Builds a new manager per call; the cached ResMgr field is never read here.
             ResourceManager resmgr = new ResourceManager(ResourceId, typeof(TranslateExtension).GetTypeInfo().Assembly);
-            var translation = resmgr.GetString(Text, CultureInfo.CurrentCulture);
-
-            return translation;
+            return resmgr.GetString(Text, CultureInfo.CurrentCulture);
 
         }
     }
