@@ -21,7 +21,7 @@ namespace DordaNor.Controls
             // XAML's #F4F5F6.
             RefreshVisual();
         }
-        void CheckboxButton_Clicked(System.Object sender, System.EventArgs e)
+        void ChoiceBoxBtn_Clicked(System.Object sender, System.EventArgs e)
         {
             isChecked = !isChecked;
             RefreshVisual();
