@@ -20,7 +20,7 @@ namespace DordaNor.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ExamPage : BaseContentPage
     {
-        float scrollUpdateTime = 0.2f;
+        float scrollSettleDelay = 0.2f;
         bool StopTimerAtBackground;
         long ExamDurationSecond;
         public long SecondsElapsed = 0;
@@ -40,9 +40,9 @@ namespace DordaNor.Views
         int QuestionButtonNumberOnScreen; // Question btuton adet 
 
         #region autoscroll with delay
-        int _questionIndex;
-        float _scrollUpdateTime = 0;
-        private bool _b;
+        int scrolledQuestionIndex;
+        float scrollSettleTime = 0;
+        private bool justScrolled;
 
 
         #endregion
@@ -90,29 +90,29 @@ namespace DordaNor.Views
         // Scrollview scroll eventine bağlı, scroll olduğunda tetiklenir
         private void OnScrolled(object sender, ScrolledEventArgs e)
         {
-            double highestScrollPosition = (double)scrollview.ScrollX;
+            double scrollPosition = scrollview.ScrollX;
 
             // Every scroll event resets the settle counter. The question loads only once scrolling
             // has been still for a while.
-            _scrollUpdateTime = 0;
+            scrollSettleTime = 0;
 
             // Each button takes 30 units of scroll, so ScrollX 95 rounds to index 3.
-            _questionIndex = (int)Math.Round(highestScrollPosition / 30);
+            scrolledQuestionIndex = (int)Math.Round(scrollPosition / 30);
 
             Console.WriteLine(DateTime.Now.ToString() + "scrolled");
             // Marks that a scroll just happened. The delay timer below spends one extra tick
             // clearing this flag before it can load a question.
-            _b = true;
+            justScrolled = true;
             // questionIndex stays the question on screen until LoadQuestion has kept its answers.
-            if (_questionIndex != questionIndex)
+            if (scrolledQuestionIndex != questionIndex)
             {
                 int questionButtonOnScreenPoint = 0;// bu değer scroll edilen yerden itibaren hakgı soruların ekran üzerinde ölçeklendirileceğini gösterir
                 // Without this, the first question was not scaled unless the user had scrolled.
-                if (_questionIndex == 0) questionButtonOnScreenPoint = -1;// bu olmadan scroll edilmediği sürece ilk sorunun ölçeklendirilmiyordu
+                if (scrolledQuestionIndex == 0) questionButtonOnScreenPoint = -1;// bu olmadan scroll edilmediği sürece ilk sorunun ölçeklendirilmiyordu
 
-                if (_questionIndex > 1)
+                if (scrolledQuestionIndex > 1)
                 {
-                    questionButtonOnScreenPoint = _questionIndex - 1;// soru butonlarının ölçeklendirilmeye yarayan değişkene ata
+                    questionButtonOnScreenPoint = scrolledQuestionIndex - 1;// soru butonlarının ölçeklendirilmeye yarayan değişkene ata
                 }
 
                 for (int i = 0; i < stackQuestionButtonsWithNumbers.Children.Count; i++)// tüm soru buttonları döngü
@@ -135,7 +135,7 @@ namespace DordaNor.Views
                         // way.
                         int value = Convert.ToInt32((stackQuestionButtonsWithNumbers.Children[i] as Button).Text) - 1;// soru buttonunda ki text 
 
-                        if (value == _questionIndex)// soru index ile oluşturulan buttonun index i aynı ise 
+                        if (value == scrolledQuestionIndex)// soru index ile oluşturulan buttonun index i aynı ise 
                         {
                             // mevcut soru ölçeklendiriliyor
                             (stackQuestionButtonsWithNumbers.Children[i] as Button).WidthRequest = 40;
@@ -171,27 +171,27 @@ namespace DordaNor.Views
                 new Command(() =>
                 {
 
-                    // Ticks every 100 ms and adds 0.1 until the counter reaches scrollUpdateTime
+                    // Ticks every 100 ms and adds 0.1 until the counter reaches scrollSettleDelay
                     // (0.2), so there are about two quiet ticks. It then snaps the strip to the
-                    // whole button at _questionIndex * 30, loads that question and stops.
+                    // whole button at scrolledQuestionIndex * 30, loads that question and stops.
                     Device.StartTimer(new TimeSpan(0, 0, 0, 0, 100), () =>
                     {
                         // A new scroll event resets this counter to 0 and so restarts the wait.
-                        if (_scrollUpdateTime < scrollUpdateTime)
+                        if (scrollSettleTime < scrollSettleDelay)
                         {
-                            _scrollUpdateTime += 0.1f;
+                            scrollSettleTime += 0.1f;
                             return true;
                         }
 
-                        if (_b)
+                        if (justScrolled)
                         {
-                            _b = false;
+                            justScrolled = false;
                             return true;
                         }
-                        else if (_scrollUpdateTime >= scrollUpdateTime)
+                        else if (scrollSettleTime >= scrollSettleDelay)
                         {
-                            scrollview.ScrollToAsync((_questionIndex) * 30, scrollview.ScrollY, false);
-                            LoadQuestion(_questionIndex);
+                            scrollview.ScrollToAsync(scrolledQuestionIndex * 30, scrollview.ScrollY, false);
+                            LoadQuestion(scrolledQuestionIndex);
                             return false;
                         }
                         else
