@@ -475,12 +475,12 @@ namespace DordaNor.Views
                     for (int i = 0; i < SelectedQuestion.Options.Count; i++)
                     {
 
-                        OnExamQuestionOptionDto question = SelectedQuestion.Options[i];
+                        OnExamQuestionOptionDto option = SelectedQuestion.Options[i];
                         // The row, the option view and the selector button all share the OptionId
                         // as ClassId, so a click handler can tell which option was touched.
                         StackLayout paneItem = new StackLayout
                         {
-                            ClassId = question.OptionId.ToString(),
+                            ClassId = option.OptionId.ToString(),
                             VerticalOptions = LayoutOptions.FillAndExpand,
                             HorizontalOptions = LayoutOptions.FillAndExpand,
                             Orientation = StackOrientation.Horizontal
@@ -488,9 +488,9 @@ namespace DordaNor.Views
 
                         QuestionOptionView labelItem = new QuestionOptionView()
                         {
-                            ClassId = question.OptionId.ToString(),
-                            ParamOptionText = question.OptionText,
-                            ParamSelectCellType = string.IsNullOrEmpty(question.AnswerText) == false ? ExamConsts.ExamQuestionOptionClickEventType.SelectCell : ExamConsts.ExamQuestionOptionClickEventType.Unselect,
+                            ClassId = option.OptionId.ToString(),
+                            ParamOptionText = option.OptionText,
+                            ParamSelectCellType = string.IsNullOrEmpty(option.AnswerText) == false ? ExamConsts.ExamQuestionOptionClickEventType.SelectCell : ExamConsts.ExamQuestionOptionClickEventType.Unselect,
                             VerticalOptions = LayoutOptions.Center,
                             HorizontalOptions = LayoutOptions.FillAndExpand,
                         };
@@ -502,7 +502,7 @@ namespace DordaNor.Views
 
                         Button buttonSelectItem = new Button
                         {
-                            ClassId = question.OptionId.ToString(),
+                            ClassId = option.OptionId.ToString(),
                             CornerRadius = 24,
                             BackgroundColor = Color.White,
                             BorderWidth = 0,
