@@ -110,9 +110,6 @@ namespace DordaNor.Views
         {
             var draggableView = sender as DraggableView;
             var newYValue = draggableView.NewYValue;
-            var _h = stackOptions.Y;
-            var y = stackOptions.Y;
-            var h = stackOptions.Height;
             itemDragged = draggableView.ClassId;
             itemDropped = draggableView.ClassId;
             double addedAmount = 0;

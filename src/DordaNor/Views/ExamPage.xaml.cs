@@ -372,7 +372,7 @@ namespace DordaNor.Views
             if (!isFirstLoad && AnswerChanged)
             {
                 loadingIndicator1.ShowIndicator = true;
-                bool saveAnswer = await Task.Run(() => SaveAnswer());
+                await Task.Run(() => SaveAnswer());
                 FocusOnQuestionIndex();
             }
             // An index past the last question means the user moved forward from the last one, so
