@@ -282,10 +282,7 @@ namespace DordaNor.Views
                 {
                     case EnvConsts.QuestionTypes.MultipleChoiseOneSelection:
                     case EnvConsts.QuestionTypes.AdaptiveMultipleChoiseOneSelection:
-                        SelectedQuestion.Options.ForEach(new Action<OnExamQuestionOptionDto>(delegate (OnExamQuestionOptionDto x)
-                        {
-                            x.OptionSelected = false;
-                        }));
+                        SelectedQuestion.Options.ForEach(x => x.OptionSelected = false);
                         foreach (var item in this.stackOptions.Children)
                         {
                             if (item is QuestionOptionView)
