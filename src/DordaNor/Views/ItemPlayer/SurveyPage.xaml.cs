@@ -447,7 +447,7 @@ namespace DordaNor.Views.ItemPlayer
                     // Button text is the 1-based question number. B_QuestionIndex_Clicked and
                     // ChangeSubQuestionIndexButtonsColors both parse it back to an index, so the
                     // text must stay a plain number.
-                    var buttonTemp = new Button
+                    var questionButton = new Button
                     {
                         Text = (i + 1).ToString(),
                         HorizontalOptions = LayoutOptions.Center,
@@ -463,9 +463,8 @@ namespace DordaNor.Views.ItemPlayer
                         Margin = new Thickness(0,0,0,0),
                         Padding = new Thickness(0,0,0,0)
                     };
-                    var b = buttonTemp;
-                    b.Clicked += B_QuestionIndex_Clicked;
-                    stackQuestionButtonsWithNumbers.Children.Add(b);
+                    questionButton.Clicked += B_QuestionIndex_Clicked;
+                    stackQuestionButtonsWithNumbers.Children.Add(questionButton);
                 }
             }
         }
