@@ -399,9 +399,9 @@ namespace DordaNor.Views.ItemPlayer
         {
             AnswerChanged = true;
 
-            OnSurveyQuestionOptionDto tappedType = e.SelectedItem as OnSurveyQuestionOptionDto;
+            OnSurveyQuestionOptionDto tappedOption = e.SelectedItem as OnSurveyQuestionOptionDto;
 
-            if (tappedType == null)
+            if (tappedOption == null)
                 return;
 
             switch (SelectedQuestion.QuestionType)
@@ -417,17 +417,17 @@ namespace DordaNor.Views.ItemPlayer
                     break;
             }
 
-            OnSurveyQuestionOptionDto selectedType = SelectedQuestion.Options.FirstOrDefault(a => a.OptionId == tappedType.OptionId);
-            if (selectedType.OptionSelected)
+            OnSurveyQuestionOptionDto option = SelectedQuestion.Options.FirstOrDefault(a => a.OptionId == tappedOption.OptionId);
+            if (option.OptionSelected)
             {
-                selectedType.OptionSelected = false;
+                option.OptionSelected = false;
                 frameUserAnswerInputText.IsVisible = false;
                 editorUserAnswerInputText.Text = "";
             }
             else
             {
-                selectedType.OptionSelected = true;
-                if (selectedType.IsOther)
+                option.OptionSelected = true;
+                if (option.IsOther)
                 {
                     frameUserAnswerInputText.IsVisible = true;
                 }
