@@ -142,7 +142,7 @@ namespace DordaNor.Views.ItemPlayer
                 // result is not checked, so the finished view appears even if this update fails.
                 if (TrainingId != null && TrainingItemId != null)
                 {
-                    var _result = await TrainingController.TrainingParticipantItemChangeSet((long)TrainingId, (long)TrainingItemId);
+                    await TrainingController.TrainingParticipantItemChangeSet((long)TrainingId, (long)TrainingItemId);
                 }
 
                 // The finished view replaces the task view in the same AbsoluteLayout rather than
@@ -203,7 +203,7 @@ namespace DordaNor.Views.ItemPlayer
             {
                 if (TrainingId != null && TrainingItemId != null)
                 {
-                    var _result = await TrainingController.TrainingParticipantItemChangeSet((long)TrainingId, (long)TrainingItemId);
+                    await TrainingController.TrainingParticipantItemChangeSet((long)TrainingId, (long)TrainingItemId);
                 }
 
                 stackTaskProcess.IsVisible = false;
