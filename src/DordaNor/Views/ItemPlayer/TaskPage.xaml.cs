@@ -191,9 +191,7 @@ namespace DordaNor.Views.ItemPlayer
 
             }
 
-            var _txtTaskUserInput = editorImputText.Text;
-
-            var taskCompleteResult = await TaskController.CompleteTask(AssignmentId, _txtTaskUserInput, _base64StringFileList);
+            var taskCompleteResult = await TaskController.CompleteTask(AssignmentId, editorImputText.Text, _base64StringFileList);
 
             loadingIndicator1.ShowIndicator = false;
 
@@ -292,11 +290,7 @@ namespace DordaNor.Views.ItemPlayer
                 Image _img = new Image
                 {
                     ClassId = selectedMediaFiles.Count.ToString(),
-                    Source = ImageSource.FromStream(() =>
-                    {
-                        var stream = file.GetStream();
-                        return stream;
-                    }),
+                    Source = ImageSource.FromStream(() => file.GetStream()),
                     WidthRequest = 64,
                     HeightRequest = 64
                 };
