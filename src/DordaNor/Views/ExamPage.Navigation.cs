@@ -38,11 +38,11 @@ namespace DordaNor.Views
 
                     // Button text is the 1-based question number, turned into a 0-based index
                     // here. Text that is not numeric makes Convert.ToInt32 throw.
-                    int stackNumber = Convert.ToInt32((stackQuestionButtonsWithNumbers.Children[i] as Button).Text) - 1;
+                    int buttonQuestionIndex = Convert.ToInt32((stackQuestionButtonsWithNumbers.Children[i] as Button).Text) - 1;
                     // The current question's button is enlarged to 40 with a larger font, and all
                     // others are reset to 30, so a button shrinks again once the learner moves
                     // away.
-                    if (stackNumber == questionIndex)
+                    if (buttonQuestionIndex == questionIndex)
                     {
                         (stackQuestionButtonsWithNumbers.Children[i] as Button).WidthRequest = 40;
                         (stackQuestionButtonsWithNumbers.Children[i] as Button).HeightRequest = 40;
@@ -60,7 +60,7 @@ namespace DordaNor.Views
                     // A question counts as answered when any option is selected or holds typed
                     // answer text. Answered questions get a filled background, unanswered ones an
                     // outline look.
-                    if (examDto.Questions[stackNumber].Options.Where(a => a.OptionSelected ||
+                    if (examDto.Questions[buttonQuestionIndex].Options.Where(a => a.OptionSelected ||
                     !string.IsNullOrEmpty(a.AnswerText)).Count() > 0)
                     {
                         (stackQuestionButtonsWithNumbers.Children[i] as Button).TextColor = Color.White;

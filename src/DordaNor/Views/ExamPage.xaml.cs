@@ -133,9 +133,9 @@ namespace DordaNor.Views
                         // Button text holds the 1-based question number, so subtracting 1 gives
                         // its index into examDto.Questions. Only Button children are read this
                         // way.
-                        int value = Convert.ToInt32((stackQuestionButtonsWithNumbers.Children[i] as Button).Text) - 1;// soru buttonunda ki text 
+                        int buttonQuestionIndex = Convert.ToInt32((stackQuestionButtonsWithNumbers.Children[i] as Button).Text) - 1;// soru buttonunda ki text 
 
-                        if (value == scrolledQuestionIndex)// soru index ile oluşturulan buttonun index i aynı ise 
+                        if (buttonQuestionIndex == scrolledQuestionIndex)// soru index ile oluşturulan buttonun index i aynı ise 
                         {
                             // mevcut soru ölçeklendiriliyor
                             (stackQuestionButtonsWithNumbers.Children[i] as Button).WidthRequest = 40;
@@ -153,7 +153,7 @@ namespace DordaNor.Views
                             (stackQuestionButtonsWithNumbers.Children[i] as Button).Margin = new Thickness(0, 0, 0, 0);
                         }
                         //soru buttonlarının cevaplanma finklerine göre yeniden reload edilen syntax
-                        if (examDto.Questions[value].Options.Where(a => a.OptionSelected || !string.IsNullOrEmpty(a.AnswerText)).Count() > 0)
+                        if (examDto.Questions[buttonQuestionIndex].Options.Where(a => a.OptionSelected || !string.IsNullOrEmpty(a.AnswerText)).Count() > 0)
                         {
                             (stackQuestionButtonsWithNumbers.Children[i] as Button).TextColor = Color.White;
                             (stackQuestionButtonsWithNumbers.Children[i] as Button).BackgroundColor = Color.FromHex("#2A1E5E");
