@@ -112,27 +112,27 @@ namespace DordaNor.Views
             var newYValue = draggableView.NewYValue;
             itemDragged = draggableView.ClassId;
             itemDropped = draggableView.ClassId;
-            double addedAmount = 0;
-            double subtratedAmount = 0;
+            double slotBottom = 0;
+            double slotTop = 0;
             var childrenWithoutSpaceHolders = stackOptions.Children.Where(a => a is DraggableView).ToList();
             for (int i = 0; i < childrenWithoutSpaceHolders.Count; i++)
             {
                 if (i == 0)
                 {
-                    subtratedAmount = 0;
-                    addedAmount = subtratedAmount + childrenWithoutSpaceHolders[i].Height;
+                    slotTop = 0;
+                    slotBottom = slotTop + childrenWithoutSpaceHolders[i].Height;
                 }
                 else if (childrenWithoutSpaceHolders.Count > (i + 1))
                 {
-                    subtratedAmount = childrenWithoutSpaceHolders[i - 1].Y + childrenWithoutSpaceHolders[i - 1].Height;
-                    addedAmount = childrenWithoutSpaceHolders[i].Y + childrenWithoutSpaceHolders[i].Height;
+                    slotTop = childrenWithoutSpaceHolders[i - 1].Y + childrenWithoutSpaceHolders[i - 1].Height;
+                    slotBottom = childrenWithoutSpaceHolders[i].Y + childrenWithoutSpaceHolders[i].Height;
                 }
                 else
                 {
-                    subtratedAmount = childrenWithoutSpaceHolders[i].Y;
-                    addedAmount = subtratedAmount + childrenWithoutSpaceHolders[i].Height;
+                    slotTop = childrenWithoutSpaceHolders[i].Y;
+                    slotBottom = slotTop + childrenWithoutSpaceHolders[i].Height;
                 }
-                if (newYValue >= subtratedAmount && newYValue <= addedAmount)
+                if (newYValue >= slotTop && newYValue <= slotBottom)
                 {
                     itemDropped = childrenWithoutSpaceHolders[i].ClassId;
                     break;
