@@ -20,7 +20,7 @@ namespace DordaNor.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ExamPage : BaseContentPage
     {
-        float scrollUpdateTime = 0.2f;
+        float scrollSettleDelay = 0.2f;
         bool StopTimerAtBackground;
         long ExamDurationSecond;
         public long SecondsElapsed = 0;
@@ -40,9 +40,9 @@ namespace DordaNor.Views
         int QuestionButtonNumberOnScreen; // Question btuton adet 
 
         #region autoscroll with delay
-        int _questionIndex;
-        float _scrollUpdateTime = 0;
-        private bool _b;
+        int scrolledQuestionIndex;
+        float scrollSettleTime = 0;
+        private bool justScrolled;
 
 
         #endregion
@@ -90,29 +90,29 @@ namespace DordaNor.Views
         // Scrollview scroll eventine bağlı, scroll olduğunda tetiklenir
         private void OnScrolled(object sender, ScrolledEventArgs e)
         {
-            double highestScrollPosition = (double)scrollview.ScrollX;
+            double scrollPosition = scrollview.ScrollX;
 
             // Every scroll event resets the settle counter. The question loads only once scrolling
             // has been still for a while.
-            _scrollUpdateTime = 0;
+            scrollSettleTime = 0;
 
             // Each button takes 30 units of scroll, so ScrollX 95 rounds to index 3.
-            _questionIndex = (int)Math.Round(highestScrollPosition / 30);
+            scrolledQuestionIndex = (int)Math.Round(scrollPosition / 30);
 
             Console.WriteLine(DateTime.Now.ToString() + "scrolled");
             // Marks that a scroll just happened. The delay timer below spends one extra tick
             // clearing this flag before it can load a question.
-            _b = true;
+            justScrolled = true;
             // questionIndex stays the question on screen until LoadQuestion has kept its answers.
-            if (_questionIndex != questionIndex)
+            if (scrolledQuestionIndex != questionIndex)
             {
                 int questionButtonOnScreenPoint = 0;// bu değer scroll edilen yerden itibaren hakgı soruların ekran üzerinde ölçeklendirileceğini gösterir
                 // Without this, the first question was not scaled unless the user had scrolled.
-                if (_questionIndex == 0) questionButtonOnScreenPoint = -1;// bu olmadan scroll edilmediği sürece ilk sorunun ölçeklendirilmiyordu
+                if (scrolledQuestionIndex == 0) questionButtonOnScreenPoint = -1;// bu olmadan scroll edilmediği sürece ilk sorunun ölçeklendirilmiyordu
 
-                if (_questionIndex > 1)
+                if (scrolledQuestionIndex > 1)
                 {
-                    questionButtonOnScreenPoint = _questionIndex - 1;// soru butonlarının ölçeklendirilmeye yarayan değişkene ata
+                    questionButtonOnScreenPoint = scrolledQuestionIndex - 1;// soru butonlarının ölçeklendirilmeye yarayan değişkene ata
                 }
 
                 for (int i = 0; i < stackQuestionButtonsWithNumbers.Children.Count; i++)// tüm soru buttonları döngü
@@ -133,9 +133,9 @@ namespace DordaNor.Views
                         // Button text holds the 1-based question number, so subtracting 1 gives
                         // its index into examDto.Questions. Only Button children are read this
                         // way.
-                        int value = Convert.ToInt32((stackQuestionButtonsWithNumbers.Children[i] as Button).Text) - 1;// soru buttonunda ki text 
+                        int buttonQuestionIndex = Convert.ToInt32((stackQuestionButtonsWithNumbers.Children[i] as Button).Text) - 1;// soru buttonunda ki text 
 
-                        if (value == _questionIndex)// soru index ile oluşturulan buttonun index i aynı ise 
+                        if (buttonQuestionIndex == scrolledQuestionIndex)// soru index ile oluşturulan buttonun index i aynı ise 
                         {
                             // mevcut soru ölçeklendiriliyor
                             (stackQuestionButtonsWithNumbers.Children[i] as Button).WidthRequest = 40;
@@ -153,7 +153,7 @@ namespace DordaNor.Views
                             (stackQuestionButtonsWithNumbers.Children[i] as Button).Margin = new Thickness(0, 0, 0, 0);
                         }
                         //soru buttonlarının cevaplanma finklerine göre yeniden reload edilen syntax
-                        if (examDto.Questions[value].Options.Where(a => a.OptionSelected || !string.IsNullOrEmpty(a.AnswerText)).Count() > 0)
+                        if (examDto.Questions[buttonQuestionIndex].Options.Where(a => a.OptionSelected || !string.IsNullOrEmpty(a.AnswerText)).Count() > 0)
                         {
                             (stackQuestionButtonsWithNumbers.Children[i] as Button).TextColor = Color.White;
                             (stackQuestionButtonsWithNumbers.Children[i] as Button).BackgroundColor = Color.FromHex("#2A1E5E");
@@ -171,27 +171,27 @@ namespace DordaNor.Views
                 new Command(() =>
                 {
 
-                    // Ticks every 100 ms and adds 0.1 until the counter reaches scrollUpdateTime
+                    // Ticks every 100 ms and adds 0.1 until the counter reaches scrollSettleDelay
                     // (0.2), so there are about two quiet ticks. It then snaps the strip to the
-                    // whole button at _questionIndex * 30, loads that question and stops.
+                    // whole button at scrolledQuestionIndex * 30, loads that question and stops.
                     Device.StartTimer(new TimeSpan(0, 0, 0, 0, 100), () =>
                     {
                         // A new scroll event resets this counter to 0 and so restarts the wait.
-                        if (_scrollUpdateTime < scrollUpdateTime)
+                        if (scrollSettleTime < scrollSettleDelay)
                         {
-                            _scrollUpdateTime += 0.1f;
+                            scrollSettleTime += 0.1f;
                             return true;
                         }
 
-                        if (_b)
+                        if (justScrolled)
                         {
-                            _b = false;
+                            justScrolled = false;
                             return true;
                         }
-                        else if (_scrollUpdateTime >= scrollUpdateTime)
+                        else if (scrollSettleTime >= scrollSettleDelay)
                         {
-                            scrollview.ScrollToAsync((_questionIndex) * 30, scrollview.ScrollY, false);
-                            LoadQuestion(_questionIndex);
+                            scrollview.ScrollToAsync(scrolledQuestionIndex * 30, scrollview.ScrollY, false);
+                            LoadQuestion(scrolledQuestionIndex);
                             return false;
                         }
                         else
@@ -372,7 +372,7 @@ namespace DordaNor.Views
             if (!isFirstLoad && AnswerChanged)
             {
                 loadingIndicator1.ShowIndicator = true;
-                bool saveAnswer = await Task.Run(() => SaveAnswer());
+                await Task.Run(() => SaveAnswer());
                 FocusOnQuestionIndex();
             }
             // An index past the last question means the user moved forward from the last one, so
@@ -475,12 +475,12 @@ namespace DordaNor.Views
                     for (int i = 0; i < SelectedQuestion.Options.Count; i++)
                     {
 
-                        OnExamQuestionOptionDto question = SelectedQuestion.Options[i];
+                        OnExamQuestionOptionDto option = SelectedQuestion.Options[i];
                         // The row, the option view and the selector button all share the OptionId
                         // as ClassId, so a click handler can tell which option was touched.
                         StackLayout paneItem = new StackLayout
                         {
-                            ClassId = question.OptionId.ToString(),
+                            ClassId = option.OptionId.ToString(),
                             VerticalOptions = LayoutOptions.FillAndExpand,
                             HorizontalOptions = LayoutOptions.FillAndExpand,
                             Orientation = StackOrientation.Horizontal
@@ -488,9 +488,9 @@ namespace DordaNor.Views
 
                         QuestionOptionView labelItem = new QuestionOptionView()
                         {
-                            ClassId = question.OptionId.ToString(),
-                            ParamOptionText = question.OptionText,
-                            ParamSelectCellType = string.IsNullOrEmpty(question.AnswerText) == false ? ExamConsts.ExamQuestionOptionClickEventType.SelectCell : ExamConsts.ExamQuestionOptionClickEventType.Unselect,
+                            ClassId = option.OptionId.ToString(),
+                            ParamOptionText = option.OptionText,
+                            ParamSelectCellType = string.IsNullOrEmpty(option.AnswerText) == false ? ExamConsts.ExamQuestionOptionClickEventType.SelectCell : ExamConsts.ExamQuestionOptionClickEventType.Unselect,
                             VerticalOptions = LayoutOptions.Center,
                             HorizontalOptions = LayoutOptions.FillAndExpand,
                         };
@@ -502,7 +502,7 @@ namespace DordaNor.Views
 
                         Button buttonSelectItem = new Button
                         {
-                            ClassId = question.OptionId.ToString(),
+                            ClassId = option.OptionId.ToString(),
                             CornerRadius = 24,
                             BackgroundColor = Color.White,
                             BorderWidth = 0,

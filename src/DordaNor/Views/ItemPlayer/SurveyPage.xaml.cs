@@ -399,9 +399,9 @@ namespace DordaNor.Views.ItemPlayer
         {
             AnswerChanged = true;
 
-            OnSurveyQuestionOptionDto tappedType = e.SelectedItem as OnSurveyQuestionOptionDto;
+            OnSurveyQuestionOptionDto tappedOption = e.SelectedItem as OnSurveyQuestionOptionDto;
 
-            if (tappedType == null)
+            if (tappedOption == null)
                 return;
 
             switch (SelectedQuestion.QuestionType)
@@ -417,17 +417,17 @@ namespace DordaNor.Views.ItemPlayer
                     break;
             }
 
-            OnSurveyQuestionOptionDto selectedType = SelectedQuestion.Options.FirstOrDefault(a => a.OptionId == tappedType.OptionId);
-            if (selectedType.OptionSelected)
+            OnSurveyQuestionOptionDto option = SelectedQuestion.Options.FirstOrDefault(a => a.OptionId == tappedOption.OptionId);
+            if (option.OptionSelected)
             {
-                selectedType.OptionSelected = false;
+                option.OptionSelected = false;
                 frameUserAnswerInputText.IsVisible = false;
                 editorUserAnswerInputText.Text = "";
             }
             else
             {
-                selectedType.OptionSelected = true;
-                if (selectedType.IsOther)
+                option.OptionSelected = true;
+                if (option.IsOther)
                 {
                     frameUserAnswerInputText.IsVisible = true;
                 }
@@ -447,7 +447,7 @@ namespace DordaNor.Views.ItemPlayer
                     // Button text is the 1-based question number. B_QuestionIndex_Clicked and
                     // ChangeSubQuestionIndexButtonsColors both parse it back to an index, so the
                     // text must stay a plain number.
-                    var buttonTemp = new Button
+                    var questionButton = new Button
                     {
                         Text = (i + 1).ToString(),
                         HorizontalOptions = LayoutOptions.Center,
@@ -463,9 +463,8 @@ namespace DordaNor.Views.ItemPlayer
                         Margin = new Thickness(0,0,0,0),
                         Padding = new Thickness(0,0,0,0)
                     };
-                    var b = buttonTemp;
-                    b.Clicked += B_QuestionIndex_Clicked;
-                    stackQuestionButtonsWithNumbers.Children.Add(b);
+                    questionButton.Clicked += B_QuestionIndex_Clicked;
+                    stackQuestionButtonsWithNumbers.Children.Add(questionButton);
                 }
             }
         }

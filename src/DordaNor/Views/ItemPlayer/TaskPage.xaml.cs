@@ -142,7 +142,7 @@ namespace DordaNor.Views.ItemPlayer
                 // result is not checked, so the finished view appears even if this update fails.
                 if (TrainingId != null && TrainingItemId != null)
                 {
-                    var _result = await TrainingController.TrainingParticipantItemChangeSet((long)TrainingId, (long)TrainingItemId);
+                    await TrainingController.TrainingParticipantItemChangeSet((long)TrainingId, (long)TrainingItemId);
                 }
 
                 // The finished view replaces the task view in the same AbsoluteLayout rather than
@@ -191,9 +191,7 @@ namespace DordaNor.Views.ItemPlayer
 
             }
 
-            var _txtTaskUserInput = editorImputText.Text;
-
-            var taskCompleteResult = await TaskController.CompleteTask(AssignmentId, _txtTaskUserInput, _base64StringFileList);
+            var taskCompleteResult = await TaskController.CompleteTask(AssignmentId, editorImputText.Text, _base64StringFileList);
 
             loadingIndicator1.ShowIndicator = false;
 
@@ -203,7 +201,7 @@ namespace DordaNor.Views.ItemPlayer
             {
                 if (TrainingId != null && TrainingItemId != null)
                 {
-                    var _result = await TrainingController.TrainingParticipantItemChangeSet((long)TrainingId, (long)TrainingItemId);
+                    await TrainingController.TrainingParticipantItemChangeSet((long)TrainingId, (long)TrainingItemId);
                 }
 
                 stackTaskProcess.IsVisible = false;
@@ -292,11 +290,7 @@ namespace DordaNor.Views.ItemPlayer
                 Image _img = new Image
                 {
                     ClassId = selectedMediaFiles.Count.ToString(),
-                    Source = ImageSource.FromStream(() =>
-                    {
-                        var stream = file.GetStream();
-                        return stream;
-                    }),
+                    Source = ImageSource.FromStream(() => file.GetStream()),
                     WidthRequest = 64,
                     HeightRequest = 64
                 };

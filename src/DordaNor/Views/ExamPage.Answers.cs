@@ -110,32 +110,29 @@ namespace DordaNor.Views
         {
             var draggableView = sender as DraggableView;
             var newYValue = draggableView.NewYValue;
-            var _h = stackOptions.Y;
-            var y = stackOptions.Y;
-            var h = stackOptions.Height;
             itemDragged = draggableView.ClassId;
             itemDropped = draggableView.ClassId;
-            double addedAmount = 0;
-            double subtratedAmount = 0;
+            double slotBottom = 0;
+            double slotTop = 0;
             var childrenWithoutSpaceHolders = stackOptions.Children.Where(a => a is DraggableView).ToList();
             for (int i = 0; i < childrenWithoutSpaceHolders.Count; i++)
             {
                 if (i == 0)
                 {
-                    subtratedAmount = 0;
-                    addedAmount = subtratedAmount + childrenWithoutSpaceHolders[i].Height;
+                    slotTop = 0;
+                    slotBottom = slotTop + childrenWithoutSpaceHolders[i].Height;
                 }
                 else if (childrenWithoutSpaceHolders.Count > (i + 1))
                 {
-                    subtratedAmount = childrenWithoutSpaceHolders[i - 1].Y + childrenWithoutSpaceHolders[i - 1].Height;
-                    addedAmount = childrenWithoutSpaceHolders[i].Y + childrenWithoutSpaceHolders[i].Height;
+                    slotTop = childrenWithoutSpaceHolders[i - 1].Y + childrenWithoutSpaceHolders[i - 1].Height;
+                    slotBottom = childrenWithoutSpaceHolders[i].Y + childrenWithoutSpaceHolders[i].Height;
                 }
                 else
                 {
-                    subtratedAmount = childrenWithoutSpaceHolders[i].Y;
-                    addedAmount = subtratedAmount + childrenWithoutSpaceHolders[i].Height;
+                    slotTop = childrenWithoutSpaceHolders[i].Y;
+                    slotBottom = slotTop + childrenWithoutSpaceHolders[i].Height;
                 }
-                if (newYValue >= subtratedAmount && newYValue <= addedAmount)
+                if (newYValue >= slotTop && newYValue <= slotBottom)
                 {
                     itemDropped = childrenWithoutSpaceHolders[i].ClassId;
                     break;
@@ -285,10 +282,7 @@ namespace DordaNor.Views
                 {
                     case EnvConsts.QuestionTypes.MultipleChoiseOneSelection:
                     case EnvConsts.QuestionTypes.AdaptiveMultipleChoiseOneSelection:
-                        SelectedQuestion.Options.ForEach(new Action<OnExamQuestionOptionDto>(delegate (OnExamQuestionOptionDto x)
-                        {
-                            x.OptionSelected = false;
-                        }));
+                        SelectedQuestion.Options.ForEach(x => x.OptionSelected = false);
                         foreach (var item in this.stackOptions.Children)
                         {
                             if (item is QuestionOptionView)
