@@ -47,7 +47,7 @@ namespace DordaNor.Views
         {
             // The index follows the XAML child order: 0 Profil, 1 iletişim, 2 Main, 3 Ayarlar, 4
             // Çıkış. Reordering the tabs breaks the checks against 2 here and in OnAppearing.
-            int Page = Children.IndexOf(CurrentPage);
+            int pageIndex = Children.IndexOf(CurrentPage);
 
             // The first change after construction is ignored, so it doesn't push a second MainMenu
             // over the one the constructor pushed.
@@ -57,14 +57,14 @@ namespace DordaNor.Views
                 return;
             }
 
-            if (Page == 2) //Home index on Controls/Bottom Controls/Tabbed Page/Page index
+            if (pageIndex == 2) //Home index on Controls/Bottom Controls/Tabbed Page/Page index
             {
                 //download and refresh to navigation stack
                 ReturnHome();
                 _main.PushAsync(new MainMenu(), true);
             }
 
-            Logger.AddDeviceLog(this, "Page No:" + Page);
+            Logger.AddDeviceLog(this, "Page No:" + pageIndex);
         }
         protected override void OnAppearing()
         {

@@ -45,8 +45,6 @@ namespace DordaNor.Views
         
         private void MainPage_CurrentPageChanged(object sender, EventArgs e)
         {
-            int Page = Children.IndexOf(CurrentPage);
-
             // This handler only clears the first-load flag. Switching tabs here pushes nothing and
             // logs nothing.
             if (isFirstLoad)
