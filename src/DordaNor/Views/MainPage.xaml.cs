@@ -135,7 +135,7 @@ namespace dordaNor.Views
             if (newPage != null && Detail != newPage)
             {            
                 Detail = newPage;
-                if (Device.RuntimePlatform == "Android")
+                if (Device.RuntimePlatform == Device.Android)
                 {
                     await Task.Delay(100);
                 }
