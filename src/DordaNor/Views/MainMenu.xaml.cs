@@ -119,13 +119,13 @@ namespace DordaNor.Views
             if (ForceNewToken)
             {
                 this.loadingIndicator1.ShowIndicator = true;
-                var response1 = await System.Threading.Tasks.Task.Run(() => UserController.UpdateUserToken());
-                if (response1.success == true && response1.result == true)
+                var tokenResponse = await System.Threading.Tasks.Task.Run(() => UserController.UpdateUserToken());
+                if (tokenResponse.success == true && tokenResponse.result == true)
                 {
                     // Settings are fetched only after the token renewal reports both success and a
                     // true result. The indicator is hidden whatever this fetch returns.
-                    var response2 = await System.Threading.Tasks.Task.Run(() => SettingsController.GetEnvSettings());
-                    if (response2.success == true)
+                    var settingsResponse = await System.Threading.Tasks.Task.Run(() => SettingsController.GetEnvSettings());
+                    if (settingsResponse.success == true)
                     {
                         this.loadingIndicator1.ShowIndicator = false;
                     }
