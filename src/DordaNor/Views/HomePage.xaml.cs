@@ -74,10 +74,10 @@ namespace dordaNor.Views
         /// </summary>
         private async Task<bool> CheckPermissions()
         {
-            var statusC = await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Camera);
+            var cameraStatus = await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Camera);
 
 
-            if (statusC != PermissionStatus.Granted)
+            if (cameraStatus != PermissionStatus.Granted)
             {
                 // On iOS an explanation is shown before the system prompt; other platforms go
                 // straight to the request.
@@ -89,17 +89,17 @@ namespace dordaNor.Views
                 var results = await CrossPermissions.Current.RequestPermissionsAsync(new[] { Permission.Camera });
                 // The status is replaced with the result of the request, so the check below
                 // reflects the user's answer rather than the earlier status.
-                statusC = results[Permission.Camera];
+                cameraStatus = results[Permission.Camera];
             }
 
-            var statusS = await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Storage);
-            if (statusS != PermissionStatus.Granted)
+            var storageStatus = await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Storage);
+            if (storageStatus != PermissionStatus.Granted)
             {
                 var results = await CrossPermissions.Current.RequestPermissionsAsync(new[] { Permission.Storage });
-                statusS = results[Permission.Storage];
+                storageStatus = results[Permission.Storage];
             }
 
-            return (statusC == PermissionStatus.Granted && statusS == PermissionStatus.Granted);
+            return (cameraStatus == PermissionStatus.Granted && storageStatus == PermissionStatus.Granted);
         }
 
 
