@@ -25,9 +25,9 @@ namespace DordaNor.Views
         private EnvConsts.EventListStatus _EventListStatus;
         private string plusicon = "plus_icon.png";
         private string minusicon = "minus_icon.png";
-        private bool activeSurveysShowing;
-        private bool completedSurveysShowing;
-        private bool upcomingSurveysShowing;
+        private bool activeClassesShowing;
+        private bool completedClassesShowing;
+        private bool upcomingClassesShowing;
         private EventHandler ehandler1;
 
         public VirtualClassListPage()
@@ -38,10 +38,10 @@ namespace DordaNor.Views
 
             Title = MobileResource.SanalSiniflarim;
 
-            // show  and hide survey lists
-            activeSurveysShowing = true;
-            completedSurveysShowing = false;
-            upcomingSurveysShowing = false;
+            // show  and hide class lists
+            activeClassesShowing = true;
+            completedClassesShowing = false;
+            upcomingClassesShowing = false;
             // The loading overlay is given the device height so it covers the scrolled content.
             loadingIndicator1.HeightRequest= AppSettings.DEVICEHEIGHT;
 
@@ -109,7 +109,7 @@ namespace DordaNor.Views
                 XamExtensions.ShowCustomDialog(dialog1, ehandler1, MobileResource.Uyari,
                     MobileResource.VerilerYuklenirkenHataOlustu + myResult.error.message, 
                     MobileResource.TekrarDene, "", MobileResource.Kapat,
-                    DialogSurveyDataConfirmButton_Click, DialogSurveyDataCancelButton_Click);
+                    DialogVirtualClassDataConfirmButton_Click, DialogVirtualClassDataCancelButton_Click);
             }
 
 
@@ -214,13 +214,13 @@ namespace DordaNor.Views
         /// <summary>
         /// Retry from the error dialog reloads whichever section was last requested.
         /// </summary>
-        public async void DialogSurveyDataConfirmButton_Click()
+        public async void DialogVirtualClassDataConfirmButton_Click()
         {
             loadingIndicator1.ShowIndicator = true;
             await LoadListItemsAsync(_EventListStatus);
         }
 
-        public void DialogSurveyDataCancelButton_Click()
+        public void DialogVirtualClassDataCancelButton_Click()
         {
             loadingIndicator1.ShowIndicator = false;
         }
@@ -250,9 +250,9 @@ namespace DordaNor.Views
         /// </summary>
         public void UpdatePage()
         {
-            ActiveItemsStack.IsVisible = activeSurveysShowing;
-            CompletedItemsStack.IsVisible = completedSurveysShowing;
-            UpcomingItemsStack.IsVisible = upcomingSurveysShowing;
+            ActiveItemsStack.IsVisible = activeClassesShowing;
+            CompletedItemsStack.IsVisible = completedClassesShowing;
+            UpcomingItemsStack.IsVisible = upcomingClassesShowing;
         }
 
         /// <summary>
