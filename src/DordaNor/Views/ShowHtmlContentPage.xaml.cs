@@ -128,7 +128,7 @@ namespace DordaNor.Views
             
         }
 
-        private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
+        private void ButtonBack_Clicked(object sender, EventArgs e)
         {
             // Blanking the web view before leaving stops any page or media still loading in it.
             webViewPlayer.Source = "".ToHtmlWebViewSource();
