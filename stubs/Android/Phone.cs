@@ -76,13 +76,15 @@ namespace StandIn
         }
 
         /// <summary>
-        /// Waits until the main queue stays empty, no request is on the network and every async handler of
-        /// the UI has ended or waits for the user's answer to an alert. Rethrows what stopped the app.
+        /// Waits until the main queue stays empty, no request is on the network, the thread pool has no work
+        /// queued or finishing (tasks the UI started without awaiting them) and every async handler of the UI
+        /// has ended or waits for the user's answer to an alert. Rethrows what stopped the app.
         /// </summary>
         public static void RunUntilIdle()
         {
             var deadline = DateTime.UtcNow.AddMinutes(1);
             DateTime? quietSince = null;
+            long poolWorkDone = -1;
             while (true)
             {
                 var stopped = Interlocked.Exchange(ref crash, null);
@@ -90,7 +92,9 @@ namespace StandIn
                     throw new InvalidOperationException("The app stopped: " + stopped.Message, stopped);
                 bool waitsForUser;
                 lock (toasts) waitsForUser = alerts.Count > 0;
-                var quiet = looper.IsEmpty && Volatile.Read(ref requestsInFlight) == 0 && (looper.AsyncOperations == 0 || waitsForUser);
+                var poolQuiet = ThreadPool.PendingWorkItemCount == 0 && ThreadPool.CompletedWorkItemCount == poolWorkDone;
+                poolWorkDone = ThreadPool.CompletedWorkItemCount;
+                var quiet = looper.IsEmpty && Volatile.Read(ref requestsInFlight) == 0 && poolQuiet && (looper.AsyncOperations == 0 || waitsForUser);
                 if (!quiet)
                     quietSince = null;
                 else if (quietSince == null)

@@ -153,6 +153,9 @@ namespace DordaNor.Tests
             Environment.SetEnvironmentVariable("DORDANOR_OFFLINE", null);
             Screen.Tap("Kontrol Et");
             Assert.DoesNotContain(MobileResource.InterneteBagliDegilsiniz_BaglantiAyarlarniziKontrolEtmelisiniz, Screen.Render());
+            // The profile tab's load failed offline and tries again half a second later; it must not land in the next test.
+            System.Threading.Thread.Sleep(500);
+            Phone.RunUntilIdle();
         }
 
         [Fact]
