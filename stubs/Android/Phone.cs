@@ -92,8 +92,9 @@ namespace StandIn
                     throw new InvalidOperationException("The app stopped: " + stopped.Message, stopped);
                 bool waitsForUser;
                 lock (toasts) waitsForUser = alerts.Count > 0;
-                var poolQuiet = ThreadPool.PendingWorkItemCount == 0 && ThreadPool.CompletedWorkItemCount == poolWorkDone;
-                poolWorkDone = ThreadPool.CompletedWorkItemCount;
+                var done = ThreadPool.CompletedWorkItemCount;
+                var poolQuiet = ThreadPool.PendingWorkItemCount == 0 && done == poolWorkDone;
+                poolWorkDone = done;
                 var quiet = looper.IsEmpty && Volatile.Read(ref requestsInFlight) == 0 && poolQuiet && (looper.AsyncOperations == 0 || waitsForUser);
                 if (!quiet)
                     quietSince = null;
